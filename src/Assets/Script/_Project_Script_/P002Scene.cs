@@ -1,0 +1,39 @@
+using UnityEngine;
+using ADV;
+
+public class P002Scene : PBase
+{
+    public P002Scene()
+    {
+
+    }
+
+    protected override void SuperAwake()
+    {
+        base.SuperAwake();
+    }
+
+    protected override void SuperStart()
+    {
+        base.SuperStart();
+
+    }
+
+    protected override void OnFinishLoading()
+    {
+        base.OnFinishLoading();
+
+    }
+
+    //场景清理
+    protected override void SuperDestroy()
+    {
+        base.SuperDestroy();
+
+    }
+
+    protected override WJCommon.PageNumber GetPageNum()
+    {
+        return WJCommon.PageNumber.P002;
+    }
+}
