@@ -1,0 +1,163 @@
+// The start: does the Unity player's part and no more. It registers the scenes (Scenes.cs), loads
+// the first scene, then reads typed commands from standard input, one a line:
+//   wait S | tap PATH | drag PATH TARGET | tree [PATH] | scene | prefs | quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Start();
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			if (!Execute(line)) break;
+		}
+		return 0;
+	}
+
+	/// <summary>Registers the scenes and loads the first one, as the player does at launch.</summary>
+	public static void Start()
+	{
+		Scenes.Register();
+		SceneManager.LoadNow(Scenes.First, LoadSceneMode.Single);
+		Console.Out.WriteLine("> started: scene \"" + Scenes.First + "\" loaded");
+	}
+
+	/// <summary>Runs one typed command; false once the program should end.</summary>
+	public static bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		try
+		{
+			switch (words[0])
+			{
+				case "quit":
+					Console.Out.WriteLine("> bye");
+					return false;
+				case "wait":
+					float seconds;
+					if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
+						return Error("usage: wait SECONDS");
+					EngineLoop.Run(seconds);
+					Say("waited " + words[1] + " s; time is " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
+					return true;
+				case "scene":
+					foreach (Scene s in EngineLoop.LoadedScenes())
+						Say("scene \"" + s.name + "\"" + (s == SceneManager.GetActiveScene() ? " (active)" : "") + ": " + s.rootCount + " root object(s)");
+					return true;
+				case "prefs":
+					int n = 0;
+					foreach (KeyValuePair<string, object> kv in PlayerPrefs.All()) { Say(kv.Key + " = " + kv.Value); n++; }
+					if (n == 0) Say("no PlayerPrefs");
+					return true;
+				case "tree":
+					if (words.Length > 2) return Error("usage: tree [PATH]");
+					if (words.Length == 1)
+					{
+						foreach (Scene s in EngineLoop.LoadedScenes())
+						{
+							Say("scene \"" + s.name + "\"");
+							foreach (GameObject root in s.GetRootGameObjects()) PrintTree(root.transform, 1);
+						}
+						return true;
+					}
+					GameObject at = Lookup(words[1]);
+					if (at == null) return Error("no object \"" + words[1] + "\" in the loaded scenes");
+					PrintTree(at.transform, 0);
+					return true;
+				case "tap":
+					if (words.Length != 2) return Error("usage: tap PATH");
+					GameObject tapped = Lookup(words[1]);
+					if (tapped == null) return Error("no object \"" + words[1] + "\" in the loaded scenes");
+					Say(TouchInput.Tap(tapped));
+					return true;
+				case "drag":
+					if (words.Length != 3) return Error("usage: drag PATH TARGET");
+					GameObject from = Lookup(words[1]), to = Lookup(words[2]);
+					if (from == null) return Error("no object \"" + words[1] + "\" in the loaded scenes");
+					if (to == null) return Error("no object \"" + words[2] + "\" in the loaded scenes");
+					Say(TouchInput.Drag(from, to));
+					return true;
+				default:
+					return Error("unknown command \"" + words[0] + "\" (wait S, tap PATH, drag PATH TARGET, tree [PATH], scene, prefs, quit)");
+			}
+		}
+		catch (Exception e)
+		{
+			return Error(e.GetType().Name + ": " + e.Message);
+		}
+	}
+
+	static void Say(string text) { Console.Out.WriteLine("> " + text); }
+
+	static bool Error(string text)
+	{
+		Console.Out.WriteLine("> error: " + text);
+		return true;
+	}
+
+	/// <summary>An object of the loaded scenes by a path from a root ("UI Root/Center/play") or by a name anywhere, active ones first. Nothing is made.</summary>
+	public static GameObject Lookup(string path)
+	{
+		if (path.Contains("/"))
+		{
+			string[] parts = path.Split('/');
+			foreach (Scene s in EngineLoop.LoadedScenes())
+				foreach (GameObject root in s.GetRootGameObjects())
+				{
+					if (root.name != parts[0]) continue;
+					Transform t = root.transform;
+					for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
+					if (t != null) return t.gameObject;
+				}
+			return null;
+		}
+		GameObject inactive = null;
+		Queue<Transform> queue = new Queue<Transform>();
+		foreach (Scene s in EngineLoop.LoadedScenes())
+			foreach (GameObject root in s.GetRootGameObjects()) queue.Enqueue(root.transform);
+		while (queue.Count > 0)
+		{
+			Transform t = queue.Dequeue();
+			if (t.name == path)
+			{
+				if (t.gameObject.activeInHierarchy) return t.gameObject;
+				if (inactive == null) inactive = t.gameObject;
+			}
+			for (int i = 0; i < t.childCount; i++) queue.Enqueue(t.GetChild(i));
+		}
+		return inactive;
+	}
+
+	static Transform Child(Transform t, string name)
+	{
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).name == name) return t.GetChild(i);
+		return null;
+	}
+
+	static void PrintTree(Transform t, int depth)
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append(' ', depth * 2).Append(t.name);
+		if (!t.gameObject.activeSelf) sb.Append(" [inactive]");
+		Vector3 p = t.position;
+		sb.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+		foreach (Component c in t.GetComponents<Component>())
+		{
+			if (c is Transform) continue;
+			sb.Append(" ").Append(c.GetType().Name);
+			IStateText state = c as IStateText;
+			if (state != null) sb.Append("{").Append(state.StateText).Append("}");
+		}
+		Say(sb.ToString());
+		for (int i = 0; i < t.childCount; i++) PrintTree(t.GetChild(i), depth + 1);
+	}
+}

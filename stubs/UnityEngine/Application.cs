@@ -1,0 +1,37 @@
+// Stand-in for UnityEngine.Application (Unity's engine is not here): persistentDataPath and the
+// temporary folder point at a folder of this run that exists.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static partial class Application
+	{
+		static string s_RunFolder;
+		static int s_Runs;
+
+		internal static void NewRunFolder()
+		{
+			s_Runs++;
+			s_RunFolder = Path.Combine(Path.GetTempPath(), "libby-run-" + Environment.ProcessId + "-" + s_Runs);
+			Directory.CreateDirectory(Path.Combine(s_RunFolder, "persistent"));
+			Directory.CreateDirectory(Path.Combine(s_RunFolder, "temporary"));
+		}
+
+		static string Folder(string name)
+		{
+			if (s_RunFolder == null) NewRunFolder();
+			return Path.Combine(s_RunFolder, name);
+		}
+
+		public static string persistentDataPath { get { return Folder("persistent"); } }
+		public static string temporaryCachePath { get { return Folder("temporary"); } }
+		public static string dataPath { get { return Folder("data"); } }
+		public static string streamingAssetsPath { get { return Folder("streaming"); } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static string version { get { return "1.0"; } }
+		public static int targetFrameRate { get; set; } = 30;
+		public static bool runInBackground { get; set; }
+	}
+}

@@ -1,0 +1,54 @@
+// Stand-in for UnityEngine.Debug (Unity's engine is not here): prints to standard output; errors and
+// exceptions are also kept in EngineLoop.Errors.
+using System;
+
+namespace UnityEngine
+{
+	public static partial class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + Text(message)); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+
+		public static void LogError(object message)
+		{
+			string line = "Error: " + Text(message);
+			EngineLoop.Errors.Add(line);
+			Console.Out.WriteLine(line);
+		}
+
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+
+		public static void LogException(Exception exception)
+		{
+			string line = "Exception: " + exception.GetType().Name + ": " + exception.Message;
+			EngineLoop.Errors.Add(line + "\n" + exception.StackTrace);
+			Console.Out.WriteLine(line);
+			Console.Out.WriteLine(exception.StackTrace);
+		}
+
+		public static void LogException(Exception exception, Object context) { LogException(exception); }
+
+		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
+		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
+
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+
+		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>A stand-in component that can say its state (widgets: alpha, sprite, text...) for the start's `tree` command.</summary>
+	public interface IStateText
+	{
+		string StateText { get; }
+	}
+}
