@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Extensions;
-using ZUI;
 using WelneVan;
 using UnityEngine;
 

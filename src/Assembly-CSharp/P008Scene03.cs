@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Extensions;
 using UnityEngine;
-using ZUI;
 using WelneVan;
 
 /// <summary>

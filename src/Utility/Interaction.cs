@@ -1,15 +1,9 @@
 using System;
-using DK.Json;
-using DK.Utility;
 using DG.Tweening;
 using DG.Tweening.Core;
 using Extensions;
 using Spine.Unity;
 using UnityEngine;
-using ZCore;
-using ZCore.Audio;
-using ZLanguage;
-using ZUI;
 using Object = UnityEngine.Object;
 
 namespace WelneVan

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
 using WelneVan;
-using Sound;
 using DG.Tweening;
-using WelneVan.One;
 using Extensions;
 
 public class P007Scene : PBase

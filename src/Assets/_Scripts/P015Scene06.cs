@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ZJUtils;
 using System;
 using WelneVan;
 using Extensions;

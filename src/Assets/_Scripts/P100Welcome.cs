@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZJUtils;
 
 using DG.Tweening;
 using TORVILOR;

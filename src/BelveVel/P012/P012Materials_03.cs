@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using HighlightingSystem;
 using EasyTouch = HedgehogTeam.EasyTouch.EasyTouch;
 using DG.Tweening;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
 using WelneVan;
-using ZJScrollWidget;
 
 #pragma warning disable 0169,414
 

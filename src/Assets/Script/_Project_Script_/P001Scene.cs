@@ -1,5 +1,4 @@
 using UnityEngine;
-using ADV;
 using DG.Tweening;
 
 public class P001Scene : DressLayer

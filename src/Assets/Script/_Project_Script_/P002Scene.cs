@@ -1,5 +1,4 @@
 using UnityEngine;
-using ADV;
 
 public class P002Scene : PBase
 {

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
-using sydavan.tstd.lib.hotdll;
 
 
 public class Commoneat : PBase
