@@ -1,0 +1,56 @@
+// Stand-in for UnityEngine.Input, Random, SystemInfo-like platform facts and the rest of
+// UnityEngine.Application (Unity's engine is not here): a device lying still (the gyroscope's
+// attitude is the identity), Unity's Random bounds on a seedable generator, and an Android
+// platform whose links are only logged.
+namespace UnityEngine
+{
+	public static partial class Input
+	{
+		static readonly Gyroscope s_Gyro = new Gyroscope();
+
+		public static Gyroscope gyro { get { return s_Gyro; } }
+	}
+
+	public partial class Gyroscope
+	{
+		public bool enabled { get; set; }
+		public Quaternion attitude { get { return Quaternion.identity; } }
+	}
+
+	public static partial class Random
+	{
+		static System.Random s_Random = new System.Random();
+
+		public static void InitState(int seed) { s_Random = new System.Random(seed); }
+
+		/// <summary>A float in [0, 1], both ends included, as Unity's.</summary>
+		public static float value { get { return (float)(s_Random.Next(0, (1 << 24) + 1) / (double)(1 << 24)); } }
+
+		/// <summary>An int in [min, max) (max excluded), as Unity's; min when they are equal, in (max, min] when max is below.</summary>
+		public static int Range(int min, int max)
+		{
+			if (max == min) return min;
+			return max > min ? s_Random.Next(min, max) : max + 1 + s_Random.Next(0, min - max);
+		}
+
+		/// <summary>A float in [min, max], both ends included, as Unity's.</summary>
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+	public static partial class Application
+	{
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+		public static void Quit() { Debug.Log("Application.Quit"); }
+	}
+
+	public static partial class Debug
+	{
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+	}
+}

@@ -1,0 +1,103 @@
+// Stand-in for UnityEngine.Material, Shader, Renderer, MeshRenderer, MeshFilter and Mesh (Unity's
+// renderer is not here): they keep the state the game sets (textures by property name, colour,
+// render queue, sorting) so it reads back what it set.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public partial class Material : Object
+	{
+		Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source)
+		{
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
+			m_Colors = new Dictionary<string, Color>(source.m_Colors);
+			m_Floats = new Dictionary<string, float>(source.m_Floats);
+			name = source.name;
+		}
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; } = 3000;
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
+		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
+		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
+		public bool HasProperty(string name) { return m_Textures.ContainsKey(name) || m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name); }
+		public void SetColor(string name, Color value) { m_Colors[name] = value; }
+		public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : Color.white; }
+		public void SetFloat(string name, float value) { m_Floats[name] = value; }
+		public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
+
+		protected override Object CloneAsset() { Material m = new Material(this); m.name = name + "(Clone)"; return m; }
+	}
+
+	public partial class Renderer : Component
+	{
+		Material m_SharedMaterial;
+		Material m_Instance;
+
+		public bool enabled { get; set; } = true;
+		public string sortingLayerName { get; set; } = "Default";
+		public int sortingOrder { get; set; }
+		public int sortingLayerID { get; set; }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+
+		public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; m_Instance = null; } }
+
+		// As Unity: reading material gives this renderer its own copy of the shared one.
+		public Material material
+		{
+			get
+			{
+				if (m_Instance == null)
+				{
+					m_Instance = m_SharedMaterial == null ? new Material((Shader)null) : new Material(m_SharedMaterial);
+					m_SharedMaterial = m_Instance;
+				}
+				return m_Instance;
+			}
+			set { m_SharedMaterial = value; m_Instance = value; }
+		}
+
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+
+	public partial class MeshRenderer : Renderer
+	{
+		public override Bounds bounds
+		{
+			get
+			{
+				MeshFilter f = gameObject.GetComponent<MeshFilter>();
+				if (f == null) return base.bounds;
+				Bounds local = f.sharedMesh.bounds;
+				return ColliderTriggers.WorldBox(transform, local.center, local.size);
+			}
+		}
+	}
+
+	public partial class MeshFilter : Component
+	{
+		Mesh m_Mesh;
+
+		public Mesh sharedMesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
+		public Mesh mesh { get { return sharedMesh; } set { m_Mesh = value; } }
+	}
+
+	public partial class Mesh : Object
+	{
+		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
+	}
+}
