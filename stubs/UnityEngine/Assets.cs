@@ -1,7 +1,7 @@
 // Stand-in wiring for UnityEngine's asset types (Unity's asset files are not here): what
 // Resources.Load gives for a missing texture (a 4x4 transparent Texture2D), material, audio clip
 // (one second long), sprite (over a 4x4 transparent texture), animation clip and animator
-// controller; and the per-frame trigger checks of the colliders.
+// controller; the per-frame trigger checks of the colliders; the same random seed for each run.
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -18,6 +18,7 @@ namespace UnityEngine
 			Resources.RegisterBlankAsset(typeof(AnimationClip), name => new AnimationClip());
 			Resources.RegisterBlankAsset(typeof(RuntimeAnimatorController), name => new RuntimeAnimatorController());
 			ColliderTriggers.Hook();
+			EngineLoop.OnReset += () => Random.InitState(0);
 		}
 	}
 }

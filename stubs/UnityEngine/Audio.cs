@@ -13,28 +13,23 @@ namespace UnityEngine
 	public partial class AudioSource : Behaviour
 	{
 		float m_StartedAt = -1f;
-		bool m_Paused;
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying
 		{
 			get
 			{
-				if (m_StartedAt < 0f || m_Paused || clip == null || !isActiveAndEnabled) return false;
+				if (m_StartedAt < 0f || clip == null || !isActiveAndEnabled) return false;
 				return loop || Time.time - m_StartedAt < clip.length;
 			}
 		}
 
-		public void Play() { m_StartedAt = Time.time; m_Paused = false; }
-		public void Stop() { m_StartedAt = -1f; m_Paused = false; }
-		public void Pause() { m_Paused = true; }
-		public void UnPause() { m_Paused = false; }
+		public void Play() { m_StartedAt = Time.time; }
+		public void Stop() { m_StartedAt = -1f; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}

@@ -1,27 +1,18 @@
 // Stand-in for UnityEngine.Camera and UnityEngine.Screen (Unity's renderer is not here). The screen is
 // 1024x768 and every camera maps it to the world as NGUI's UI Root sets its camera up: screen
 // (512,384) is world (0,0) and 384 pixels make one world unit (world y runs from -1 to 1 across the
-// screen's height). Camera.main is the game's camera tagged MainCamera, or a "Main Camera" made in the
-// active scene on first use.
+// screen's height); a screen point's z is kept as the world z. Camera.main is the game's enabled
+// camera tagged MainCamera, or a "Main Camera" made in the active scene on first use.
 namespace UnityEngine
 {
 	public partial class Camera : Behaviour
 	{
-		internal const float PixelsPerUnit = 384f;
+		const float PixelsPerUnit = 384f;
 
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 1f;
-		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = -10f;
-		public float farClipPlane { get; set; } = 10f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main
 		{
@@ -45,12 +36,15 @@ namespace UnityEngine
 			return new Vector3(position.x * PixelsPerUnit + Screen.width / 2f, position.y * PixelsPerUnit + Screen.height / 2f, position.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(ViewportToScreenPoint(position)); }
-		public Vector3 WorldToViewportPoint(Vector3 position) { return ScreenToViewportPoint(WorldToScreenPoint(position)); }
-		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
 
-		/// <summary>Nothing is drawn here: rendering into targetTexture leaves its pixels as they are.</summary>
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 s = WorldToScreenPoint(position);
+			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+		}
+
+		/// <summary>Nothing is drawn here: rendering into targetTexture leaves it as it is.</summary>
 		public void Render() { }
 	}
 
@@ -58,9 +52,8 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
-		public static float dpi { get { return 132f; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 }

@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Collider, BoxCollider, Collider2D and BoxCollider2D (Unity's physics is not
 // here). A box's world bounds come from its transform (position, rotation, lossy scale) and its
 // center and size. Each frame, before Update, enabled colliders on active objects whose world boxes
-// start or stop overlapping get OnTriggerEnter/OnTriggerExit (OnTriggerEnter2D/Exit2D between 2D
-// ones) with the other collider, as Unity's physics sends them.
+// start or stop overlapping get OnTriggerEnter/OnTriggerExit with the other collider, as Unity's
+// physics sends them: to every script of both objects, disabled ones too, and no exit when a
+// collider is disabled, deactivated or destroyed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -31,8 +32,6 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
-		internal bool Live { get { return enabled && !m_Destroyed && gameObject != null && gameObject.activeInHierarchy; } }
 	}
 
 	public partial class BoxCollider2D : Collider2D
@@ -71,34 +70,27 @@ namespace UnityEngine
 
 		static void Check()
 		{
-			List<Component> live = new List<Component>();
+			List<Collider> live = new List<Collider>();
 			foreach (Object o in EngineLoop.AllLiveObjects(typeof(Collider)))
-				if (((Collider)o).Live) live.Add((Component)o);
-			int n3 = live.Count;
-			foreach (Object o in EngineLoop.AllLiveObjects(typeof(Collider2D)))
-				if (((Collider2D)o).Live) live.Add((Component)o);
+				if (((Collider)o).Live) live.Add((Collider)o);
 
 			HashSet<(Component, Component)> now = new HashSet<(Component, Component)>();
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
-				{
-					if ((i < n3) != (j < n3) || live[i].gameObject == live[j].gameObject) continue;
-					if (Overlap(BoundsOf(live[i]), BoundsOf(live[j]))) now.Add((live[i], live[j]));
-				}
+					if (live[i].gameObject != live[j].gameObject && Overlap(live[i].bounds, live[j].bounds)) now.Add((live[i], live[j]));
 
 			foreach ((Component, Component) pair in now)
-				if (!s_Touching.Contains(pair)) Send(pair, "OnTriggerEnter");
+				if (!Has(s_Touching, pair)) Send(pair, "OnTriggerEnter");
 			foreach ((Component, Component) pair in new List<(Component, Component)>(s_Touching))
-				if (!now.Contains(pair)) Send(pair, "OnTriggerExit");
+				if (!Has(now, pair) && ((Collider)pair.Item1).Live && ((Collider)pair.Item2).Live) Send(pair, "OnTriggerExit");
 			s_Touching.Clear();
 			s_Touching.UnionWith(now);
 		}
 
-		static Bounds BoundsOf(Component c) { return c is Collider ? ((Collider)c).bounds : ((Collider2D)c).bounds; }
+		static bool Has(HashSet<(Component, Component)> set, (Component, Component) pair) { return set.Contains(pair) || set.Contains((pair.Item2, pair.Item1)); }
 
 		static void Send((Component, Component) pair, string message)
 		{
-			if (pair.Item1 is Collider2D) message += "2D";
 			Deliver(pair.Item1, pair.Item2, message);
 			Deliver(pair.Item2, pair.Item1, message);
 		}
@@ -107,10 +99,7 @@ namespace UnityEngine
 		{
 			if (self.m_Destroyed || self.gameObject == null || !self.gameObject.activeInHierarchy) return;
 			foreach (Component c in self.gameObject.m_Components.ToArray())
-			{
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && mb.enabled) EngineLoop.SendToComponent(mb, message, other);
-			}
+				if (c is MonoBehaviour) EngineLoop.SendToComponent((MonoBehaviour)c, message, other);
 		}
 	}
 }

@@ -1,7 +1,6 @@
-// Stand-in for UnityEngine.Input, Random, SystemInfo-like platform facts and the rest of
-// UnityEngine.Application (Unity's engine is not here): a device lying still (the gyroscope's
-// attitude is the identity), Unity's Random bounds on a seedable generator, and an Android
-// platform whose links are only logged.
+// Stand-in for UnityEngine.Input, Random, the rest of UnityEngine.Application and Debug (Unity's
+// engine is not here): a device lying still (the gyroscope's attitude is the identity), Unity's
+// Random bounds, an Android platform whose links and quitting are only logged.
 namespace UnityEngine
 {
 	public static partial class Input
@@ -13,14 +12,14 @@ namespace UnityEngine
 
 	public partial class Gyroscope
 	{
-		public bool enabled { get; set; }
 		public Quaternion attitude { get { return Quaternion.identity; } }
 	}
 
 	public static partial class Random
 	{
-		static System.Random s_Random = new System.Random();
+		static System.Random s_Random = new System.Random(0);
 
+		/// <summary>Each run starts from the same seed (EngineLoop.Reset), so runs repeat.</summary>
 		public static void InitState(int seed) { s_Random = new System.Random(seed); }
 
 		/// <summary>A float in [0, 1], both ends included, as Unity's.</summary>
@@ -51,6 +50,5 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 }

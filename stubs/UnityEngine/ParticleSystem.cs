@@ -3,11 +3,10 @@
 // reach its child systems as Unity's do.
 namespace UnityEngine
 {
-	public partial class ParticleSystem : Component
+	public partial class ParticleSystem : Component, IStateText
 	{
 		MainModule m_Main = new MainModule { duration = 5f, loop = true };
 		float m_StartedAt = -1f;
-		bool m_Paused;
 
 		public struct MainModule
 		{
@@ -19,25 +18,12 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return m_StartedAt >= 0f && !m_Paused && gameObject.activeInHierarchy && (m_Main.loop || Time.time - m_StartedAt < m_Main.duration); }
+			get { return m_StartedAt >= 0f && gameObject.activeInHierarchy && (m_Main.loop || Time.time - m_StartedAt < m_Main.duration); }
 		}
 
-		public bool isStopped { get { return !isPlaying && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
+		public void Play() { foreach (ParticleSystem p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) p.m_StartedAt = Time.time; }
+		public void Stop() { foreach (ParticleSystem p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) p.m_StartedAt = -1f; }
 
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { ForEach(withChildren, p => { p.m_StartedAt = Time.time; p.m_Paused = false; }); }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { ForEach(withChildren, p => { p.m_StartedAt = -1f; p.m_Paused = false; }); }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { ForEach(withChildren, p => p.m_Paused = true); }
-		public void Clear() { }
-		public void Clear(bool withChildren) { }
-
-		void ForEach(bool withChildren, System.Action<ParticleSystem> act)
-		{
-			if (!withChildren) { act(this); return; }
-			foreach (ParticleSystem p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) act(p);
-		}
+		public string StateText { get { return isPlaying ? "playing" : "stopped"; } }
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Material, Shader, Renderer, MeshRenderer, MeshFilter and Mesh (Unity's
 // renderer is not here): they keep the state the game sets (textures by property name, colour,
-// render queue, sorting) so it reads back what it set.
+// render queue, sorting) so it reads back what it set. A mesh the game did not build is empty
+// (zero bounds), as the mesh files are not here.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,32 +14,24 @@ namespace UnityEngine
 	public partial class Material : Object
 	{
 		Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			shader = source.shader;
 			renderQueue = source.renderQueue;
+			color = source.color;
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
-			m_Colors = new Dictionary<string, Color>(source.m_Colors);
-			m_Floats = new Dictionary<string, float>(source.m_Floats);
 			name = source.name;
 		}
 
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 3000;
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Color color { get; set; } = Color.white;
 
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
-		public bool HasProperty(string name) { return m_Textures.ContainsKey(name) || m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name); }
-		public void SetColor(string name, Color value) { m_Colors[name] = value; }
-		public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : Color.white; }
-		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
 
 		protected override Object CloneAsset() { Material m = new Material(this); m.name = name + "(Clone)"; return m; }
 	}
@@ -51,8 +44,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
-		public int sortingLayerID { get; set; }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; m_Instance = null; } }
 
@@ -98,6 +89,6 @@ namespace UnityEngine
 
 	public partial class Mesh : Object
 	{
-		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
+		public Bounds bounds { get; set; }
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Texture, Texture2D, RenderTexture, Sprite and ImageConversion (Unity's
-// renderer is not here). A Texture2D holds real pixels (row 0 at the bottom, as Unity), so drawing and
+// Stand-in for UnityEngine.Texture, Texture2D, RenderTexture and Sprite (Unity's renderer is not
+// here). A Texture2D holds real pixels (row 0 at the bottom, as Unity), so drawing and
 // cleaning code computes on them; EncodeToPNG and LoadImage read and write real PNG files (8-bit
 // RGBA out; 8-bit grey, RGB and RGBA, with or without alpha, non-interlaced in). Nothing is drawn
 // here, so ReadPixels reads a blank screen or render texture: transparent black.
@@ -15,8 +15,8 @@ namespace UnityEngine
 	{
 		internal int m_Width, m_Height;
 
-		public virtual int width { get { return m_Width; } set { m_Width = value; } }
-		public virtual int height { get { return m_Height; } set { m_Height = value; } }
+		public int width { get { return m_Width; } }
+		public int height { get { return m_Height; } }
 	}
 
 	public partial class Texture2D : Texture
@@ -27,17 +27,9 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
-			format = textureFormat;
-			Init(width, height);
-		}
-
-		public TextureFormat format { get; private set; }
-
-		void Init(int w, int h)
-		{
-			m_Width = w;
-			m_Height = h;
-			m_Pixels = new Color32[w * h];
+			m_Width = width;
+			m_Height = height;
+			m_Pixels = new Color32[width * height];
 		}
 
 		int Index(int x, int y) { return Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1); }
@@ -67,9 +59,6 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-
-		public bool Resize(int width, int height) { Init(width, height); return true; }
 
 		/// <summary>Reads a block of the active render texture or the screen into the texture at (destX, destY): all transparent black here.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -100,24 +89,11 @@ namespace UnityEngine
 		}
 	}
 
-	public static class ImageConversion
-	{
-		public static byte[] EncodeToPNG(this Texture2D tex) { return tex.EncodeToPNG(); }
-		public static bool LoadImage(this Texture2D tex, byte[] data) { return tex.LoadImage(data); }
-	}
-
 	public partial class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
 
-		public int depth { get; set; }
 		public static RenderTexture active { get; set; }
-
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
-		public bool Create() { return true; }
-		public void Release() { }
 	}
 
 	public partial class Sprite : Object
@@ -125,14 +101,11 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		// pivot is given as a fraction of the rect and kept in pixels, as Unity does
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			// pivot is given as a fraction of the rect, kept in pixels as Unity does
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
 		}
 	}
 
