@@ -8,6 +8,7 @@ namespace UnityEngine
 {
 	static class AssetStandIns
 	{
+#pragma warning disable CA2255 // the stand-in's own wiring runs when the engine's assembly loads
 		[ModuleInitializer]
 		internal static void Register()
 		{

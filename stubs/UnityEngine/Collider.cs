@@ -29,7 +29,6 @@ namespace UnityEngine
 
 	public partial class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -74,10 +73,13 @@ namespace UnityEngine
 			foreach (Object o in EngineLoop.AllLiveObjects(typeof(Collider)))
 				if (((Collider)o).Live) live.Add((Collider)o);
 
+			Bounds[] boxes = new Bounds[live.Count];
+			for (int i = 0; i < live.Count; i++) boxes[i] = live[i].bounds;
+
 			HashSet<(Component, Component)> now = new HashSet<(Component, Component)>();
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
-					if (live[i].gameObject != live[j].gameObject && Overlap(live[i].bounds, live[j].bounds)) now.Add((live[i], live[j]));
+					if (live[i].gameObject != live[j].gameObject && Overlap(boxes[i], boxes[j])) now.Add((live[i], live[j]));
 
 			foreach ((Component, Component) pair in now)
 				if (!Has(s_Touching, pair)) Send(pair, "OnTriggerEnter");
