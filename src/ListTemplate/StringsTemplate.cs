@@ -45,6 +45,10 @@ template = new StringsTemplate();
 template.key="@1004";
 template.text="为我们点赞";
 msData.Add(template.key, template);
+template = new StringsTemplate();
+template.key="survey:ageHint";
+template.text="请输入你的年龄";
+msData.Add(template.key, template);
 
 } else {
 StringsTemplate template = null;
@@ -63,6 +67,10 @@ msData.Add(template.key, template);
 template = new StringsTemplate();
 template.key="@1004";
 template.text="like us";
+msData.Add(template.key, template);
+template = new StringsTemplate();
+template.key="survey:ageHint";
+template.text="Please enter your age";
 msData.Add(template.key, template);
 
 }

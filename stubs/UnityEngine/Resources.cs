@@ -40,6 +40,7 @@ namespace UnityEngine
 				if (type == typeof(GameObject)) return prefab;
 				return type.IsAbstract ? null : prefab.GetComponent(type);
 			}
+			if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.Blank(type, name);
 			Func<string, Object> make;
 			for (Type t = type; t != null; t = t.BaseType)
 				if (s_Factories.TryGetValue(t, out make)) { Object o = make(name); o.name = name; return o; }

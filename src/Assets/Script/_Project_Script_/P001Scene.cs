@@ -44,9 +44,9 @@ public class P001Scene : DressLayer
         base.SuperDestroy();
     }
 
-    protected override WJCommon.PageNumber GetPageNum()
+    protected override PageNumber GetPageNum()
     {
-        return WJCommon.PageNumber.P001;
+        return PageNumber.P001;
     }
 
     protected override void OnNotifySnapshotBefore()

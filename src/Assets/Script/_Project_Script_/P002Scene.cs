@@ -31,8 +31,8 @@ public class P002Scene : PBase
 
     }
 
-    protected override WJCommon.PageNumber GetPageNum()
+    protected override PageNumber GetPageNum()
     {
-        return WJCommon.PageNumber.P002;
+        return PageNumber.P002;
     }
 }

@@ -37,7 +37,7 @@ public class P003Scene : DressLayer
         if (Singleton<GameManager>.Instance.isFirstGameInP003())
         {
             GameObject temp1 = WJUtils.FindGameObjectByNameInAllChildren(m_libbyintro, "libby");
-            GameObject temp = createNpc(0, DressLayer.eModelDirection.tFront, temp1);
+            GameObject temp = createNpc(0, eModelDirection.tFront, temp1);
             m_curLibbyModel = temp.GetComponent<Model>();
 
             GameObject.Destroy(temp1);
@@ -342,9 +342,9 @@ public class P003Scene : DressLayer
         base.SuperDestroy();
     }
 
-    protected override WJCommon.PageNumber GetPageNum()
+    protected override PageNumber GetPageNum()
     {
-        return WJCommon.PageNumber.P003;
+        return PageNumber.P003;
     }
     protected override void OnNotifySnapshotBefore()
     {

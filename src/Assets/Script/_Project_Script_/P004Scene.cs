@@ -31,7 +31,7 @@ public class P004Scene : PBase
         if (Singleton<GameManager>.Instance.isFirstGameInP004())
         {
             GameObject temp1 = WJUtils.FindGameObjectByNameInAllChildren(m_libbyintro, "libby");
-            GameObject temp = createNpc(0, DressLayer.eModelDirection.tFront, temp1);
+            GameObject temp = createNpc(0, eModelDirection.tFront, temp1);
             m_curLibbyModel = temp.GetComponent<Model>();
 
             GameObject.Destroy(temp1);
@@ -274,9 +274,9 @@ public class P004Scene : PBase
         base.SuperDestroy();
     }
 
-    protected override WJCommon.PageNumber GetPageNum()
+    protected override PageNumber GetPageNum()
     {
-        return WJCommon.PageNumber.P004;
+        return PageNumber.P004;
     }
 
     protected void playLevelToIcon(int curLevel)

@@ -48,12 +48,12 @@ public class P010Scene : PBase {
 
     protected override void OnNotifySnapshotBefore() {
         base.OnNotifySnapshotBefore();
-        Utility.Interaction.HideFingerTipPanel();
+        Interaction.HideFingerTipPanel();
     }
 
     protected override void OnNotifySnapshotClose() {
         base.OnNotifySnapshotClose();
-        Utility.Interaction.ShowFingerTipPanel();
+        Interaction.ShowFingerTipPanel();
     }
 
     #region 初始化

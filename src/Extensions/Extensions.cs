@@ -1,0 +1,272 @@
+using System;
+using DG.Tweening;
+using Spine;
+using Spine.Unity;
+using UnityEngine;
+using WelneVan;
+
+namespace Extensions
+{
+	// Shortcuts of the pages on their objects; where the game's helpers hold the work, they call them.
+	public static class Extensions
+	{
+		public static GameObject Show(this GameObject go)
+		{
+			go.SetActive(true);
+			return go;
+		}
+
+		public static void Hide(this GameObject go)
+		{
+			go.SetActive(false);
+		}
+
+		public static void Show(this Component component)
+		{
+			component.gameObject.SetActive(true);
+		}
+
+		public static void Hide(this Component component)
+		{
+			component.gameObject.SetActive(false);
+		}
+
+		public static void ShowGracefully<T>(this T component) where T : Component
+		{
+			component.Show();
+		}
+
+		public static void HideGracefully<T>(this T component) where T : Component
+		{
+			component.Hide();
+		}
+
+		public static bool IsVisiable(this GameObject go)
+		{
+			return go.activeInHierarchy;
+		}
+
+		public static GameObject Parent(this GameObject go)
+		{
+			Transform parent = go.transform.parent;
+			return parent == null ? null : parent.gameObject;
+		}
+
+		public static void Parent(this GameObject go, GameObject parent)
+		{
+			go.transform.parent = parent.transform;
+		}
+
+		public static void ChangeParent(this GameObject go, GameObject parent, bool worldPositionStays)
+		{
+			go.transform.SetParent(parent.transform, worldPositionStays);
+		}
+
+		public static void SaveCurrentPatent(this GameObject go)
+		{
+			go.SaveUserData("SavedParent", go.transform.parent);
+		}
+
+		public static void RestoreSavedParent(this GameObject go, bool worldPositionStays)
+		{
+			if (go.ContainsUserData("SavedParent"))
+			{
+				go.transform.SetParent((Transform)go.GetUserData("SavedParent"), worldPositionStays);
+			}
+		}
+
+		public static void MarkParentAsChanged(this GameObject go)
+		{
+			NGUITools.MarkParentAsChanged(go);
+		}
+
+		public static GameObject FindGameObjectByName(this GameObject go, string name)
+		{
+			return WJUtils.FindGameObjectByName(go, name);
+		}
+
+		public static GameObject FindGameObjectByNameInAllChildren(this GameObject go, string name)
+		{
+			return WJUtils.FindGameObjectByNameInAllChildren(go, name);
+		}
+
+		public static GameObject InstantiateDump(this GameObject parent, string name)
+		{
+			return myUtils.InstantiateDump(parent, name);
+		}
+
+		public static void PlayStopParticles(this GameObject particle, Vector3 position, bool play = true)
+		{
+			myUtils.PlayStopParticles(particle, position, play);
+		}
+
+		public static void ResetTransform(this GameObject go)
+		{
+			GameUtils.ResetTransform(go);
+		}
+
+		public static void ActiveBoxCollider(this GameObject go, bool enable)
+		{
+			GameUtils.SetBoxcolliderEnable(go, enable);
+		}
+
+		public static void SetEnable(this GameObject go, bool enable)
+		{
+			Interaction.SetEnable(go, enable);
+		}
+
+		public static void SetEnable(this Component component, bool enable)
+		{
+			Interaction.SetEnable(component.gameObject, enable);
+		}
+
+		public static void Alpha(this GameObject go, float alpha)
+		{
+			GameUtils.SetAlpha(go, alpha);
+		}
+
+		public static void SetDepth(this GameObject go, int depth)
+		{
+			UIWidget widget = go.GetComponent<UIWidget>();
+			if (widget != null)
+			{
+				widget.depth = depth;
+			}
+			UIPanel panel = go.GetComponent<UIPanel>();
+			if (panel != null)
+			{
+				panel.depth = depth;
+			}
+		}
+
+		// Sorting layer and order of the object's renderer (particles, spines) or panel.
+		public static void Layer(this GameObject go, string layerName)
+		{
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null)
+			{
+				renderer.sortingLayerName = layerName;
+			}
+			UIPanel panel = go.GetComponent<UIPanel>();
+			if (panel != null)
+			{
+				panel.Layer(layerName);
+			}
+		}
+
+		public static void Order(this GameObject go, int order)
+		{
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null)
+			{
+				renderer.sortingOrder = order;
+			}
+			UIPanel panel = go.GetComponent<UIPanel>();
+			if (panel != null)
+			{
+				panel.SortingOrder(order);
+			}
+		}
+
+		public static void Layer(this UIPanel panel, string layerName)
+		{
+			panel.sortingLayerName = layerName;
+		}
+
+		public static void SortingOrder(this UIPanel panel, int order)
+		{
+			panel.sortingOrder = order;
+		}
+
+		public static void SaveCurrentLayerAndOrder(this GameObject go)
+		{
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null)
+			{
+				go.SaveUserData("SavedLayer", renderer.sortingLayerName);
+				go.SaveUserData("SavedOrderInLayer", renderer.sortingOrder);
+			}
+		}
+
+		public static int GetSavedOrderInLayer(this GameObject go)
+		{
+			return (int)go.GetUserData("SavedOrderInLayer");
+		}
+
+		public static void RestoreSavedLayerAndOrder(this GameObject go)
+		{
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null && go.ContainsUserData("SavedOrderInLayer"))
+			{
+				renderer.sortingLayerName = (string)go.GetUserData("SavedLayer");
+				renderer.sortingOrder = go.GetSavedOrderInLayer();
+			}
+		}
+
+		public static Tweener MoveIn(this GameObject go, Action action, float delay = 0, Ease ease = Ease.OutBack, bool playSound = true, bool singelPlay = true)
+		{
+			return Interaction.MoveIn(go, action, delay, ease, playSound, singelPlay);
+		}
+
+		public static void MoveOut(this GameObject go, Direction direction, Action action, float delay = 0, bool disable = true, bool active = true, bool playSound = false)
+		{
+			Interaction.MoveOut(go, direction, action, delay, disable, active, playSound);
+		}
+
+		public static void MovePanelOut(this GameObject pnl, Direction direction, Action callback, float delay = 0, bool disable = true, bool playSound = false)
+		{
+			Interaction.MovePanelOut(pnl, direction, callback, delay, disable, playSound);
+		}
+
+		public static void SetObjectOutScreen(this GameObject go, Direction direction, bool enable = false)
+		{
+			Interaction.SetObjectOutScreen(go, direction, enable);
+		}
+
+		public static void SetPnlOutScreen(this GameObject pnl, Direction direction)
+		{
+			Interaction.SetPnlOutScreen(pnl, direction);
+		}
+
+		public static Sequence PlayBounceAction(this GameObject go, int repeatTimes = -1, float firstDelay = 0, bool playSound = false)
+		{
+			return Interaction.PlayBounceAction(go, repeatTimes, firstDelay, playSound);
+		}
+
+		public static void PlayShakeAnim(this GameObject go, float firstDelay = 0.0f, float duration = 0.6f, float interval = 6.0f, int repeatTimes = -1)
+		{
+			AnimationHelper.PlayShakeAnim(go, firstDelay, duration, interval, repeatTimes);
+		}
+
+		public static void PlaySuspenAnim(this GameObject go)
+		{
+			AnimationHelper.PlaySuspenAnim(go);
+		}
+
+		public static TrackEntry Play(this SkeletonAnimation anim, string animationName, bool loop = false)
+		{
+			return anim.state.SetAnimation(0, animationName, loop);
+		}
+
+		public static Color SetColorTransparent(this Color color)
+		{
+			color.a = 0f;
+			return color;
+		}
+
+		public static void DelayExec(this float delay, Action action)
+		{
+			Interaction.DelayExec(delay, action);
+		}
+
+		public static int GetNumberInName(this string name, int length = 1)
+		{
+			return Utility.GetNumberInName(name, length);
+		}
+
+		public static GameObject WJFind(this string name)
+		{
+			return Utility.WJFind(name);
+		}
+	}
+}

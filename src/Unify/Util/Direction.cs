@@ -1,0 +1,10 @@
+namespace WelneVan
+{
+	public enum Direction
+	{
+		Left,
+		Right,
+		Up,
+		Down,
+	}
+}
