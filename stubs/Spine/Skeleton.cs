@@ -1,5 +1,5 @@
 // Stand-in for Spine's runtime (spine-csharp, namespace Spine): the skeleton keeps the skin and colour
-// it is given. No skeleton data is loaded: any animation name gives an animation of the placeholder
+// it is given, and the attachment set in each slot. No skeleton data is loaded: any animation name gives an animation of the placeholder
 // length, and every bone sits at the skeleton's origin.
 namespace Spine
 {
@@ -18,10 +18,18 @@ namespace Spine
 		public SkeletonData data;
 		public float a = 1f;
 		internal string skinName;
+		internal readonly System.Collections.Generic.SortedDictionary<string, string> attachments = new System.Collections.Generic.SortedDictionary<string, string>();
 
 		internal Skeleton(SkeletonData data) { this.data = data; }
 
 		public void SetSkin(string skinName) { this.skinName = skinName; }
+
+		/// <summary>Shows the attachment in the slot (none when null).</summary>
+		public void SetAttachment(string slotName, string attachmentName)
+		{
+			if (attachmentName == null) attachments.Remove(slotName);
+			else attachments[slotName] = attachmentName;
+		}
 
 		public Bone FindBone(string boneName) { return new Bone(); }
 	}

@@ -33,6 +33,7 @@ namespace Spine.Unity
 			{
 				string text = state.Describe();
 				if (skeleton.skinName != null) text += (text.Length > 0 ? ", " : "") + "skin " + skeleton.skinName;
+				foreach (string attachment in skeleton.attachments.Values) text += (text.Length > 0 ? ", " : "") + attachment;
 				return text;
 			}
 		}
