@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public partial class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public partial class Material : Object
@@ -62,29 +61,19 @@ namespace UnityEngine
 			set { m_SharedMaterial = value; m_Instance = value; }
 		}
 
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		// No mesh is drawn here: the box has no size, at the object's position.
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public partial class MeshRenderer : Renderer
 	{
-		public override Bounds bounds
-		{
-			get
-			{
-				MeshFilter f = gameObject.GetComponent<MeshFilter>();
-				if (f == null) return base.bounds;
-				Bounds local = f.sharedMesh.bounds;
-				return ColliderTriggers.WorldBox(transform, local.center, local.size);
-			}
-		}
 	}
 
 	public partial class MeshFilter : Component
 	{
 		Mesh m_Mesh;
 
-		public Mesh sharedMesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
-		public Mesh mesh { get { return sharedMesh; } set { m_Mesh = value; } }
+		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
 	}
 
 	public partial class Mesh : Object
