@@ -189,7 +189,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
 					bool copy = standIn || f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 					if (!copy) continue;
 					f.SetValue(dst, Remap(f.GetValue(src), map));

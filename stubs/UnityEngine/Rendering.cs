@@ -8,6 +8,7 @@ namespace UnityEngine
 {
 	public partial class Shader : Object
 	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public partial class Material : Object
