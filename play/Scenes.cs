@@ -1,6 +1,7 @@
 // The scene table: what each scene of GameManager's map (and the two loading scenes) carries. The scene
 // files are not here; each scene is a blank "UI Root" (or "Loading") placeholder carrying the page or
-// loading component that the scene would carry. A page class joins when its file joins the build; a
+// loading component that the scene would carry, scaled as NGUI's UIRoot scales it for the game's
+// 768-pixel height. A page class joins when its file joins the build; a
 // scene whose class is not in src/ loads empty.
 using System;
 using System.Collections.Generic;
@@ -45,6 +46,7 @@ public static class Scenes
 	static void Build(string rootName, params string[] components)
 	{
 		GameObject root = EngineLoop.NewPlaceholder(rootName);
+		root.transform.localScale = Vector3.one * (2f / 768f);
 		foreach (string name in components)
 		{
 			Type type = GameType(name);
