@@ -298,7 +298,7 @@ public class ScrollBaseLayer : MonoBehaviour {
 		this.m_CloseScrollCallback = callback;
 	}
 
-	public void hide(bool animate,bool hideAll = true,float delay = 0f,bool isPlaySound = true,bool isHideSecendMenu = false) {
+	public void hide(bool animate = true,bool hideAll = true,float delay = 0f,bool isPlaySound = true,bool isHideSecendMenu = false) {
 		CancelInvoke ("updateWaitIcon");
 
 		m_uiLayer.transform.DOKill (false);
@@ -935,7 +935,7 @@ public class ScrollBaseLayer : MonoBehaviour {
 		}
 	}
 
-	public void setItemIsSelected(string bigcategory,int usertag,bool isSelected,string subcategory = ""){
+	public void setItemIsSelected(string bigcategory,int usertag,bool isSelected = true,string subcategory = ""){
 		ScrollCategoryConfig ik = ScrollCategoryConfig.Tem (bigcategory);
 		if (ik.iconDragRemove) {
 			return;

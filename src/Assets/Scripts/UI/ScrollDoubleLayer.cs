@@ -1,0 +1,37 @@
+using UnityEngine;
+
+// The two-level scroll menu (prefab/ScrollLayer): a bar of category icons, and beside it the items of the
+// category last tapped (the first one at the start).
+public class ScrollDoubleLayer : ScrollBaseLayer {
+
+	ED_Void m_clickCategoryCallback;
+
+	public static ScrollDoubleLayer create (eDirection direction, Transform parent) {
+		ScrollDoubleLayer layer = WJUtils.InstantiatePrefab ("prefab/ScrollLayer", parent.gameObject).AddComponent<ScrollDoubleLayer> ();
+		layer.Init (2, direction, parent);
+		return layer;
+	}
+
+	public void initCategoryIcons (int count, float offsetX, float offsetY, params string[] categories) {
+		mCategoryOffset = new Vector3 (offsetX, offsetY);
+		for (int i = 0; i < count; i++) {
+			string category = categories [i];
+			ScrollCategoryConfig cfg = ScrollCategoryConfig.Tem (category);
+			UISprite icon = NGUITools.AddSprite (m_categoryScroll.gameObject, Resources.Load (cfg.iconPath, typeof (UIAtlas)) as UIAtlas, cfg.IconName);
+			icon.name = category;
+			icon.transform.localPosition = mCategoryOffset + (float)i * Vector3.down * mCategorySpace;
+			icon.gameObject.AddComponent<BoxCollider> ();
+			icon.gameObject.AddComponent<NGUIEventDelegate> ().OnSingleClick += delegate (NGUIEventDelegate sender) {
+				Common.PlaySoundEffect ("Common:010");
+				loadItemsWithCategory (category);
+				if (m_clickCategoryCallback != null) m_clickCategoryCallback ();
+			};
+			m_firstIconList.Add (icon);
+		}
+		loadItemsWithCategory (categories [0]);
+	}
+
+	public void setClickCategoryCallback (ED_Void callback) {
+		m_clickCategoryCallback = callback;
+	}
+}
