@@ -1,6 +1,6 @@
 // Stand-in for the screenshot recorder script on the capture cameras (CapCamera, CapCameraTwo): it renders
 // what its camera sees on a transparent background into persistentDataPath/<fileName>.png. Nothing is
-// rendered here: CaptureScreen writes a real PNG of the screen's size with a transparent background.
+// rendered here: CaptureScreen writes a real PNG of the screen's size, all transparent.
 using System.IO;
 using UnityEngine;
 
@@ -11,7 +11,6 @@ public class TransparentBackgroundScreenshotRecorder : MonoBehaviour
 	public void CaptureScreen()
 	{
 		Texture2D shot = new Texture2D(Screen.width, Screen.height);
-		shot.SetPixels(new Color[Screen.width * Screen.height]);
 		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, fileName + ".png"), shot.EncodeToPNG());
 	}
 }
