@@ -127,7 +127,7 @@ public class P015Scene05 : PBase
         _lastBigDrawPercent = 0;
         _lastSmallDrawPercent = 0;
 
-        ObjectDragPanel dragPnl = Interaction.GetOrCreateObjectDragPnl();
+        GameObject dragPnl = Interaction.GetOrCreateObjectDragPnl();
         dragPnl.GetComponent<UIPanel>().Layer("pop");
     }
 
