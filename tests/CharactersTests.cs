@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class CharactersTests
@@ -30,5 +33,32 @@ public class CharactersTests
 		Assert.False(npcs.isEatEmptyPos());
 		npcs.updateEatNpcPoUnlock(2);
 		Assert.Equal(2, npcs.geEatNpcPos().m_posIndex);
+	}
+
+	// Libby as DressLayer.initModel makes her: a change is kept only once saveDataToFile runs (Next),
+	// and the next Libby made wears it.
+	[Fact]
+	public void DressUpChangeIsSavedAndReadBack()
+	{
+		Game.Fresh();
+		// Game.Fresh nulls ModelConfig's table but cannot re-run its initializer: give it back
+		typeof(ModelConfig).GetField("msData", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<string, ModelConfig>());
+		GameObject root = new GameObject("UI Root");
+		Model libby = makeLibby(root);
+		libby.changeDressUp(ModelBase.kLibbyHair, 3, false);
+		libby.changeDressUp(ModelBase.kLibbyShoes, 2, false);
+		Assert.Equal(0, makeLibby(root).getCategorySelectedIndex(ModelBase.kLibbyHair));
+		libby.saveDataToFile();
+
+		Model again = makeLibby(root);
+		Assert.Equal(3, again.getCategorySelectedIndex(ModelBase.kLibbyHair));
+		Assert.Equal(2, again.getCategorySelectedIndex(ModelBase.kLibbyShoes));
+		Assert.Equal(0, again.getCategorySelectedIndex(ModelBase.kLibbyHat));
+		Assert.Contains("libby_hair_3", ((IStateText)again.getSkeletonAnimation()).StateText);
+	}
+
+	static Model makeLibby(GameObject parent)
+	{
+		return WJUtils.InstantiatePrefab("prefab/npc/" + ModelBase.kModelLibby + "_spine", parent).GetComponent<Model>();
 	}
 }
