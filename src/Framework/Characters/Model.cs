@@ -46,7 +46,6 @@ public class Model : ModelBase
 	void Awake()
 	{
 		m_modelName = name.Replace("(Clone)", string.Empty).Replace("_spine", string.Empty);
-		m_npcIndex = NPCManager.instance.getNpcIndexByName(m_modelName);
 		m_config = ModelConfig.Tem(m_modelName);
 
 		//点击区域
@@ -111,6 +110,11 @@ public class Model : ModelBase
 	public string getModelName()
 	{
 		return m_modelName;
+	}
+
+	public void setNpcIndex(int index)
+	{
+		m_npcIndex = index;
 	}
 
 	public int getNpcIndex()

@@ -62,11 +62,6 @@ public class NPCManager
 		return s_npcNames[index];
 	}
 
-	public int getNpcIndexByName(string name)
-	{
-		return System.Array.IndexOf(s_npcNames, name);
-	}
-
 	public bool isPet(int npcIndex)
 	{
 		return npcIndex >= 8;
