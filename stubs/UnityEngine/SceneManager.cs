@@ -201,14 +201,15 @@ namespace UnityEngine.SceneManagement
 			if (sceneUnloaded != null) sceneUnloaded(new Scene(s));
 		}
 
+		/// <summary>Unloads every scene, DontDestroyOnLoad's too, as the game quitting does; what listens to scene events stays.</summary>
 		internal static void ResetAll()
 		{
-			s_Loaded.Clear();
 			s_Pending.Clear();
+			foreach (SceneData s in s_Loaded.ToArray()) Unload(s);
+			if (s_DontDestroy != null)
+				foreach (GameObject root in s_DontDestroy.roots.ToArray()) EngineLoop.DestroyNow(root);
+			s_Loaded.Clear();
 			s_Active = s_Building = s_DontDestroy = null;
-			sceneLoaded = null;
-			sceneUnloaded = null;
-			activeSceneChanged = null;
 		}
 	}
 }
