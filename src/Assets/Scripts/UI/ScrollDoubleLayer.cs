@@ -22,7 +22,6 @@ public class ScrollDoubleLayer : ScrollBaseLayer {
 			icon.transform.localPosition = mCategoryOffset + (float)i * Vector3.down * mCategorySpace;
 			icon.gameObject.AddComponent<BoxCollider> ();
 			icon.gameObject.AddComponent<NGUIEventDelegate> ().OnSingleClick += delegate (NGUIEventDelegate sender) {
-				Common.PlaySoundEffect ("Common:010");
 				loadItemsWithCategory (category);
 				if (m_clickCategoryCallback != null) m_clickCategoryCallback ();
 			};
