@@ -21,9 +21,17 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Registers the scenes and loads the first one, as the player does at launch.</summary>
+	static bool s_Listening;
+
+	/// <summary>Registers the scenes and loads the first one, as the player does at launch; scene loads are told.</summary>
 	public static void Start()
 	{
+		if (!s_Listening)
+		{
+			s_Listening = true;
+			SceneManager.sceneLoaded += (s, mode) => Say("scene \"" + s.name + "\" loaded" + (mode == LoadSceneMode.Additive ? " additively" : ""));
+			SceneManager.sceneUnloaded += s => Say("scene \"" + s.name + "\" unloaded");
+		}
 		Scenes.Register();
 		SceneManager.LoadNow(Scenes.First, LoadSceneMode.Single);
 		Console.Out.WriteLine("> started: scene \"" + Scenes.First + "\" loaded");
