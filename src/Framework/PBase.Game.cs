@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 /*
  * 小游戏: the items a game sells (ITEM_KEY on the item; ScrollItemsConfig getType 1 = reward video or purchase,
- * 2 = purchase), the guest's wish, the stars at the end of a game with the hearts and recipes it earns, and the
- * photo of the food that the guest then eats (Commoneat).
+ * 2 = purchase), the guest's wish, and the stars at the end of a game with the hearts and recipes it earns.
  */
 public abstract partial class PBase
 {
@@ -147,35 +145,5 @@ public abstract partial class PBase
 			}
 		}
 		manager.clearRecipeList();
-	}
-
-	private string getFoodPicPath()
-	{
-		return Application.persistentDataPath + "/p" + ((int)getStartGameNumber()).ToString("D3") + "_foodpic.png";
-	}
-
-	//场景里的CaptureCamera拍下做好的食物
-	protected void captureFoodPic()
-	{
-		Camera camera = WJUtils.FindGameObjectByNameInAllChildren(mUIRoot, "CaptureCamera").GetComponent<Camera>();
-		RenderTexture target = camera.targetTexture;
-		if (target == null)
-		{
-			target = new RenderTexture(512, 512, 24);
-			camera.targetTexture = target;
-		}
-		camera.Render();
-		RenderTexture.active = target;
-		Texture2D texture = new Texture2D(target.width, target.height, TextureFormat.ARGB32, false);
-		texture.ReadPixels(new Rect(0, 0, target.width, target.height), 0, 0);
-		texture.Apply();
-		RenderTexture.active = null;
-		File.WriteAllBytes(getFoodPicPath(), texture.EncodeToPNG());
-	}
-
-	protected void showGameFoodPhoto()
-	{
-		WJUtils.CaptureScreenFromFile(getFoodPicPath());
-		Takepic.ShowDialog();
 	}
 }
