@@ -93,6 +93,7 @@ public abstract partial class PBase : MonoBehaviour
 			m_menu = menu;
 			m_menu.OnClickGoHome += goHome;
 			m_menu.OnClickTakePhoto += takeSnapshot;
+			break;
 		}
 		Store.OnStorePurchasedCallback += OnNotityPurchased;
 	}
@@ -237,7 +238,6 @@ public abstract partial class PBase : MonoBehaviour
 
 	private IEnumerator snapshot()
 	{
-		SetSceneTouchEnable(false);
 		OnNotifySnapshotBefore();
 		yield return new WaitForEndOfFrame();
 		Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
@@ -249,16 +249,10 @@ public abstract partial class PBase : MonoBehaviour
 		Snapshot panel = FindObjectOfType<Snapshot>();
 		if (panel != null)
 		{
-			panel.OnClickClose -= closeSnapshot;
-			panel.OnClickClose += closeSnapshot;
+			panel.OnClickClose -= OnNotifySnapshotClose;
+			panel.OnClickClose += OnNotifySnapshotClose;
 		}
 		LBSnapshot.Current.ShowSnapshot(texture);
-	}
-
-	private void closeSnapshot()
-	{
-		SetSceneTouchEnable(true);
-		OnNotifySnapshotClose();
 	}
 
 	protected virtual void OnNotifySnapshotBefore()
