@@ -1,5 +1,3 @@
-using System;
-using DG.Tweening;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -8,7 +6,7 @@ using WelneVan;
 namespace Extensions
 {
 	// Shortcuts of the pages on their objects; where the game's helpers hold the work, they call them.
-	public static class Extensions
+	public static partial class Extensions
 	{
 		public static GameObject Show(this GameObject go)
 		{
@@ -90,16 +88,6 @@ namespace Extensions
 			return WJUtils.FindGameObjectByNameInAllChildren(go, name);
 		}
 
-		public static GameObject InstantiateDump(this GameObject parent, string name)
-		{
-			return myUtils.InstantiateDump(parent, name);
-		}
-
-		public static void PlayStopParticles(this GameObject particle, Vector3 position, bool play = true)
-		{
-			myUtils.PlayStopParticles(particle, position, play);
-		}
-
 		public static void ResetTransform(this GameObject go)
 		{
 			GameUtils.ResetTransform(go);
@@ -110,14 +98,11 @@ namespace Extensions
 			GameUtils.SetBoxcolliderEnable(go, enable);
 		}
 
-		public static void SetEnable(this GameObject go, bool enable)
+		// Whether a point of the screen's plane is inside the box (its depth does not count).
+		public static bool ContainsPoint(this BoxCollider collider, Vector3 point)
 		{
-			Interaction.SetEnable(go, enable);
-		}
-
-		public static void SetEnable(this Component component, bool enable)
-		{
-			Interaction.SetEnable(component.gameObject, enable);
+			Bounds bounds = collider.bounds;
+			return point.x >= bounds.min.x && point.x <= bounds.max.x && point.y >= bounds.min.y && point.y <= bounds.max.y;
 		}
 
 		public static void Alpha(this GameObject go, float alpha)
@@ -203,36 +188,6 @@ namespace Extensions
 			}
 		}
 
-		public static Tweener MoveIn(this GameObject go, Action action, float delay = 0, Ease ease = Ease.OutBack, bool playSound = true, bool singelPlay = true)
-		{
-			return Interaction.MoveIn(go, action, delay, ease, playSound, singelPlay);
-		}
-
-		public static void MoveOut(this GameObject go, Direction direction, Action action, float delay = 0, bool disable = true, bool active = true, bool playSound = false)
-		{
-			Interaction.MoveOut(go, direction, action, delay, disable, active, playSound);
-		}
-
-		public static void MovePanelOut(this GameObject pnl, Direction direction, Action callback, float delay = 0, bool disable = true, bool playSound = false)
-		{
-			Interaction.MovePanelOut(pnl, direction, callback, delay, disable, playSound);
-		}
-
-		public static void SetObjectOutScreen(this GameObject go, Direction direction, bool enable = false)
-		{
-			Interaction.SetObjectOutScreen(go, direction, enable);
-		}
-
-		public static void SetPnlOutScreen(this GameObject pnl, Direction direction)
-		{
-			Interaction.SetPnlOutScreen(pnl, direction);
-		}
-
-		public static Sequence PlayBounceAction(this GameObject go, int repeatTimes = -1, float firstDelay = 0, bool playSound = false)
-		{
-			return Interaction.PlayBounceAction(go, repeatTimes, firstDelay, playSound);
-		}
-
 		public static void PlayShakeAnim(this GameObject go, float firstDelay = 0.0f, float duration = 0.6f, float interval = 6.0f, int repeatTimes = -1)
 		{
 			AnimationHelper.PlayShakeAnim(go, firstDelay, duration, interval, repeatTimes);
@@ -252,11 +207,6 @@ namespace Extensions
 		{
 			color.a = 0f;
 			return color;
-		}
-
-		public static void DelayExec(this float delay, Action action)
-		{
-			Interaction.DelayExec(delay, action);
 		}
 
 		public static int GetNumberInName(this string name, int length = 1)

@@ -51,4 +51,4 @@ public enum AnchorType
 
 public delegate void ED_Void();
 
-public delegate R ED_3Param_Return<A, B, C, R>(A a, B b, C c);
+public delegate R ED_3Param_Return<R, A, B, C>(A a, B b, C c);

@@ -97,7 +97,6 @@ namespace UnityEngine
 		/// <summary>Forgets every scene, object, preference and timer, as a new run of the game.</summary>
 		public static void Reset()
 		{
-			foreach (SceneData s in SceneManager.SearchOrder()) foreach (GameObject root in s.roots) Forget(root);
 			SceneManager.ResetAll();
 			s_Behaviours.Clear();
 			s_Coroutines.Clear();
@@ -110,14 +109,6 @@ namespace UnityEngine
 			Resources.ClearCache();
 			Application.NewRunFolder();
 			if (OnReset != null) OnReset();
-		}
-
-		// The objects of the last run are gone, as after the end of a process: they compare equal to null.
-		static void Forget(GameObject go)
-		{
-			foreach (Transform child in go.transform.m_Children) Forget(child.gameObject);
-			foreach (Component c in go.m_Components) c.m_Destroyed = true;
-			go.m_Destroyed = true;
 		}
 
 		/// <summary>A blank placeholder root in the scene being built or the active one (the start builds scenes with it).</summary>
