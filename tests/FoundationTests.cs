@@ -1,8 +1,29 @@
 using TORVILOR;
+using UnityEngine;
 using Xunit;
 
 public class FoundationTests
 {
+	[Fact]
+	public void HeartsShownRefreshAfterAPost()
+	{
+		Game.Fresh();
+		GameObject ui = EngineLoop.NewPlaceholder("CommonUI");
+		ui.AddComponent<CommonUI>();
+		UILabel hearts = WJUtils.FindComponent<UILabel>(ui, "heartlabel");
+		Assert.Equal("0", hearts.text);
+
+		GameManager.Instance.setHeartNum(12, true);
+		Assert.Equal("12", hearts.text);
+		GameManager.Instance.setHeartNum(13);
+		Assert.Equal("12", hearts.text);
+
+		Object.Destroy(ui);
+		EngineLoop.Step();
+		GameManager.Instance.setHeartNum(14, true);
+		Assert.Equal("12", hearts.text);
+	}
+
 	[Fact]
 	public void TemplatesFollowTheSettingsLanguage()
 	{
