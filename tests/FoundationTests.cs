@@ -41,4 +41,14 @@ public class FoundationTests
 			SettingReader.ScriptableObject.Language = Language.English;
 		}
 	}
+
+	[Fact]
+	public void SurveyAnswersAnEmptyAgeWithItsHint()
+	{
+		Game.Start();
+		LBPlayerSurvey.ShowAge();
+		Game.Do("wait 1", "tap ok");
+		Assert.Contains("ShowMessageBox(Please enter your age)", Game.Output);
+		Assert.Equal(0, PlayerPrefs.GetInt("playerSurveyAge", 0));
+	}
 }
