@@ -5,34 +5,34 @@ using Xunit;
 
 public class CharactersTests
 {
-	// The restaurant's tables as P000Main.initNpcPos lays them (table 3 locked), then guests seated
-	// through NPCManager as onClickWaitNpcIcon does, until no table is free (Nochair).
+	// In the restaurant, guests come to the waiting spots; a guest's chair bubble seats it at a free
+	// table (tables 1 and 2; table 3 is locked), and the third guest gets Nochair.
 	[Fact]
 	public void GuestIsSeatedAtAFreeTableThenRefusedWhenNoneIsFree()
 	{
-		Game.Fresh();
-		NPCManager npcs = NPCManager.instance;
-		for (int i = 0; i < 3; i++)
+		Game.Start();
+		giveBackModelConfig();
+		Game.Do("wait 15", "tap play", "wait 10", "tap gift01", "wait 20");
+		List<Model> waiting = new List<Model>();
+		foreach (Model m in Object.FindObjectsOfType<Model>())
+			if (m.getBubbleIcon().activeInHierarchy && m.getBubbleIcon().GetComponent<UISprite>().spriteName == "chairicon") waiting.Add(m);
+		Assert.Equal(3, waiting.Count);
+
+		for (int table = 0; table < 2; table++)
 		{
-			npcs.addWaitNpcToList(new WaitNpc { m_posIndex = i, isFree = true });
-			npcs.addEatNpcToList(new EatNpc { m_posIndex = i, isFree = i < 2, isUnlock = i < 2 });
+			TouchInput.Tap(waiting[table].getBubbleIcon());
+			Game.Do("wait 1");
+			EatNpc eat = NPCManager.instance.getEatList()[table];
+			Assert.False(eat.isFree);
+			Assert.Equal(waiting[table].getNpcIndex(), eat.m_npcIndex);
+			Assert.InRange(eat.m_gameno, (int)PageNumber.P008, (int)PageNumber.P015);
 		}
-		for (int seated = 0; seated < 2; seated++)
-		{
-			WaitNpc wait = npcs.getWaitNpcPos();
-			int guest = npcs.getNpcIndexFormList();
-			npcs.updateWaitNpcPosInfo(wait.m_posIndex, false, guest, npcs.getNpcDir(guest));
-			Assert.True(npcs.isEatEmptyPos());
-			npcs.deleteWaitNpcFromList(wait.m_posIndex);
-			EatNpc eat = npcs.geEatNpcPos();
-			npcs.updateEatNpcPosInfo(eat.m_posIndex, false, guest, 8);
-			Assert.Equal(seated, eat.m_posIndex);
-			Assert.Equal(guest, npcs.getEatList()[seated].m_npcIndex);
-		}
-		Assert.NotEqual(npcs.getEatList()[0].m_npcIndex, npcs.getEatList()[1].m_npcIndex);
-		Assert.False(npcs.isEatEmptyPos());
-		npcs.updateEatNpcPoUnlock(2);
-		Assert.Equal(2, npcs.geEatNpcPos().m_posIndex);
+		Assert.Null(Object.FindObjectOfType<Nochair>());
+		TouchInput.Tap(waiting[2].getBubbleIcon());
+		Game.Do("wait 1");
+		Assert.NotNull(Object.FindObjectOfType<Nochair>());
+		Assert.True(waiting[2].getBubbleIcon().activeInHierarchy);
+		Assert.False(NPCManager.instance.getEatList()[2].isUnlock);
 	}
 
 	// Libby as DressLayer.initModel makes her: a change is kept only once saveDataToFile runs (Next),
@@ -41,8 +41,7 @@ public class CharactersTests
 	public void DressUpChangeIsSavedAndReadBack()
 	{
 		Game.Fresh();
-		// Game.Fresh nulls ModelConfig's table but cannot re-run its initializer: give it back
-		typeof(ModelConfig).GetField("msData", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<string, ModelConfig>());
+		giveBackModelConfig();
 		GameObject root = new GameObject("UI Root");
 		Model libby = makeLibby(root);
 		libby.changeDressUp(ModelBase.kLibbyHair, 3, false);
@@ -60,5 +59,11 @@ public class CharactersTests
 	static Model makeLibby(GameObject parent)
 	{
 		return WJUtils.InstantiatePrefab("prefab/npc/" + ModelBase.kModelLibby + "_spine", parent).GetComponent<Model>();
+	}
+
+	// Game.Fresh nulls ModelConfig's table but cannot re-run its initializer: give it back
+	static void giveBackModelConfig()
+	{
+		typeof(ModelConfig).GetField("msData", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<string, ModelConfig>());
 	}
 }
