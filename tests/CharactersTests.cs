@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +10,6 @@ public class CharactersTests
 	public void GuestIsSeatedAtAFreeTableThenRefusedWhenNoneIsFree()
 	{
 		Game.Start();
-		giveBackModelConfig();
 		Game.Do("wait 15", "tap play", "wait 10", "tap gift01", "wait 20");
 		List<Model> waiting = new List<Model>();
 		foreach (Model m in Object.FindObjectsOfType<Model>())
@@ -41,7 +39,6 @@ public class CharactersTests
 	public void DressUpChangeIsSavedAndReadBack()
 	{
 		Game.Fresh();
-		giveBackModelConfig();
 		GameObject root = new GameObject("UI Root");
 		Model libby = makeLibby(root);
 		libby.changeDressUp(ModelBase.kLibbyHair, 3, false);
@@ -59,11 +56,5 @@ public class CharactersTests
 	static Model makeLibby(GameObject parent)
 	{
 		return WJUtils.InstantiatePrefab("prefab/npc/" + ModelBase.kModelLibby + "_spine", parent).GetComponent<Model>();
-	}
-
-	// Game.Fresh nulls ModelConfig's table but cannot re-run its initializer: give it back
-	static void giveBackModelConfig()
-	{
-		typeof(ModelConfig).GetField("msData", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<string, ModelConfig>());
 	}
 }
