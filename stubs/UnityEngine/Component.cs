@@ -8,8 +8,13 @@ namespace UnityEngine
 	{
 		internal GameObject m_GameObject;
 
-		public GameObject gameObject { get { return m_GameObject; } }
-		public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
+		public GameObject gameObject { get { Alive(); return m_GameObject; } }
+		public Transform transform { get { Alive(); return m_GameObject == null ? null : m_GameObject.m_Transform; } }
+
+		void Alive()
+		{
+			if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+		}
 
 		public override string name
 		{
@@ -59,6 +64,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
+		public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy; } }
 	}
 }

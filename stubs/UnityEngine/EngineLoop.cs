@@ -210,7 +210,7 @@ namespace UnityEngine
 			{
 				if (go.activeInHierarchy) Disable(go);
 				DestroyTree(go);
-				Transform t = go.transform;
+				Transform t = go.m_Transform;
 				if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
 				else if (go.m_Scene != null) go.m_Scene.roots.Remove(go);
 				return;
@@ -224,7 +224,7 @@ namespace UnityEngine
 			if (c != null)
 			{
 				DestroyComponent(c);
-				c.gameObject.m_Components.Remove(c);
+				c.m_GameObject.m_Components.Remove(c);
 				return;
 			}
 			o.m_Destroyed = true;
@@ -232,8 +232,8 @@ namespace UnityEngine
 
 		static void DestroyTree(GameObject go)
 		{
-			foreach (Transform child in go.transform.m_Children.ToArray())
-				if (!child.m_Destroyed) DestroyTree(child.gameObject);
+			foreach (Transform child in go.m_Transform.m_Children.ToArray())
+				if (!child.m_Destroyed) DestroyTree(child.m_GameObject);
 			foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
 			go.m_Destroyed = true;
 		}

@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsPlaceholder;
 		internal SceneData m_Scene;
-		Transform m_Transform;
+		internal Transform m_Transform;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -43,7 +43,14 @@ namespace UnityEngine
 			return go;
 		}
 
-		public Transform transform { get { return m_Transform; } }
+		public Transform transform
+		{
+			get
+			{
+				if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+				return m_Transform;
+			}
+		}
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
