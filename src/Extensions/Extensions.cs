@@ -8,25 +8,27 @@ namespace Extensions
 	// Shortcuts of the pages on their objects; where the game's helpers hold the work, they call them.
 	public static partial class Extensions
 	{
-		public static GameObject Show(this GameObject go)
+		public static T Show<T>(this T target) where T : Object
 		{
-			go.SetActive(true);
-			return go;
+			GameObjectOf(target).SetActive(true);
+			return target;
 		}
 
-		public static void Hide(this GameObject go)
+		public static T Hide<T>(this T target) where T : Object
 		{
-			go.SetActive(false);
+			GameObjectOf(target).SetActive(false);
+			return target;
 		}
 
-		public static void Show(this Component component)
+		private static GameObject GameObjectOf(Object target)
 		{
-			component.gameObject.SetActive(true);
+			GameObject go = target as GameObject;
+			return go != null ? go : ((Component)target).gameObject;
 		}
 
-		public static void Hide(this Component component)
+		public static void Destroy(this GameObject go)
 		{
-			component.gameObject.SetActive(false);
+			Object.Destroy(go);
 		}
 
 		public static void ShowGracefully<T>(this T component) where T : Component
@@ -78,11 +80,6 @@ namespace Extensions
 			NGUITools.MarkParentAsChanged(go);
 		}
 
-		public static GameObject FindGameObjectByName(this GameObject go, string name)
-		{
-			return WJUtils.FindGameObjectByName(go, name);
-		}
-
 		public static GameObject FindGameObjectByNameInAllChildren(this GameObject go, string name)
 		{
 			return WJUtils.FindGameObjectByNameInAllChildren(go, name);
@@ -91,11 +88,6 @@ namespace Extensions
 		public static void ResetTransform(this GameObject go)
 		{
 			GameUtils.ResetTransform(go);
-		}
-
-		public static void ActiveBoxCollider(this GameObject go, bool enable)
-		{
-			GameUtils.SetBoxcolliderEnable(go, enable);
 		}
 
 		// Whether a point of the screen's plane is inside the box (its depth does not count).
@@ -108,20 +100,6 @@ namespace Extensions
 		public static void Alpha(this GameObject go, float alpha)
 		{
 			GameUtils.SetAlpha(go, alpha);
-		}
-
-		public static void SetDepth(this GameObject go, int depth)
-		{
-			UIWidget widget = go.GetComponent<UIWidget>();
-			if (widget != null)
-			{
-				widget.depth = depth;
-			}
-			UIPanel panel = go.GetComponent<UIPanel>();
-			if (panel != null)
-			{
-				panel.depth = depth;
-			}
 		}
 
 		// Sorting layer and order of the object's renderer (particles, spines) or panel.

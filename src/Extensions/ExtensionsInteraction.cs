@@ -58,6 +58,16 @@ namespace Extensions
 			return Interaction.PlayBounceAction(go, repeatTimes, firstDelay, playSound);
 		}
 
+		public static void ShowThing(this GameObject go, float duration, float delay)
+		{
+			Interaction.ShowThing(go, duration, delay);
+		}
+
+		public static Tweener DOSimpleMove(this GameObject go, Vector3 position)
+		{
+			return go.transform.DOMove(position, Interaction.GetTimeToOnePos(go, position));
+		}
+
 		public static void DelayExec(this float delay, Action action)
 		{
 			Interaction.DelayExec(delay, action);
