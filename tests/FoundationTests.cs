@@ -51,4 +51,21 @@ public class FoundationTests
 		Assert.Contains("ShowMessageBox(Please enter your age)", Game.Output);
 		Assert.Equal(0, PlayerPrefs.GetInt("playerSurveyAge", 0));
 	}
+
+	[Fact]
+	public void LevelItemWaitsToBeGotOnceThePlayerReachesItsLevel()
+	{
+		Game.Fresh();
+		ScrollLayer menu = ScrollLayer.create(eDirection.eDirectionRight, "libby_hair", new GameObject("UI Root").transform);
+		ZJScrollItem hair5 = System.Array.Find(menu.GetComponentsInChildren<ZJScrollItem>(true), i => i.getUserTag() == 5);
+		GameManager.Instance.setRoleLevel(2);
+		EngineLoop.Run(1f);
+		Assert.Equal(eItemState.eItemNeedLevel, hair5.getIconState());
+		Assert.False(GameManager.Instance.isWaitItemGetted("libby_hair_5"));
+
+		GameManager.Instance.setRoleLevel(3);
+		EngineLoop.Run(1f);
+		Assert.True(GameManager.Instance.isWaitItemGetted("libby_hair_5"));
+		Assert.Equal(eItemState.eItemNeedLevel, hair5.getIconState());
+	}
 }
