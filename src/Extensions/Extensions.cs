@@ -22,8 +22,7 @@ namespace Extensions
 
 		private static GameObject GameObjectOf(Object target)
 		{
-			GameObject go = target as GameObject;
-			return go != null ? go : ((Component)target).gameObject;
+			return target is GameObject go ? go : ((Component)target).gameObject;
 		}
 
 		public static void Destroy(this GameObject go)
