@@ -477,7 +477,7 @@ public class P011Scene04 : PBase
             var tag = item.getUserTag();
             var config = ScrollItemsConfig.Tem(nameString + "_" + tag);
             var key = nameString + "_" + tag;
-            GameObject go = _decorationLayerEx.addDecoration(config.iconPath, config.contentFile, UICamera.mainCamera.ScreenToWorldPoint(UICamera.currentTouch.pos), defaultMask: "p011_deco");
+            GameObject go = _decorationLayerEx.addDecoration(config.iconPath, config.contentFile, UICamera.mainCamera.ScreenToWorldPoint(UICamera.currentTouch.pos), category: "p011_deco");
             if (go)
             {
                 decoCount++;
@@ -509,7 +509,7 @@ public class P011Scene04 : PBase
             }
             else
             {
-                GameObject go = _decorationLayerEx.addDecoration(config.iconPath, config.contentFile, defaultMask: "p011_deco");
+                GameObject go = _decorationLayerEx.addDecoration(config.iconPath, config.contentFile, category: "p011_deco");
                 if (go)
                 {
                     decoCount++;
@@ -629,7 +629,7 @@ public class P011Scene04 : PBase
                 _haveTakePhoto = true;
                 m_commonUI.m_camera.Hide();
                 WelneVan.Utility.HideFingerScaleTip();
-                WelneVan.Interaction.PlaySceneEndParticle("StageHorn", delay: 4.0f);
+                WelneVan.Interaction.PlaySceneEndParticle("StageHorn", duration: 4.0f);
                 WelneVan.SoundUtil.PlaySceneEndStageHornSound(1f);
                 WelneVan.Interaction.DelayExec(2, () =>
                 {
@@ -729,7 +729,7 @@ public class P011Scene04 : PBase
     /// <param name="go"></param>
     private void PlayDecoParticle(GameObject go, string key)
     {
-        WelneVan.Interaction.PlayRandomParticle(position: go.transform.position, names: new string[] { "deco01", "deco02", "deco03", "deco04", "deco05", "deco06" });
+        WelneVan.Interaction.PlayRandomParticle(pos: go.transform.position, names: new string[] { "deco01", "deco02", "deco03", "deco04", "deco05", "deco06" });
         if (!string.IsNullOrEmpty(key))
         {
             var isRight = m_Pettips.isRightItem(key);
@@ -754,10 +754,10 @@ public class P011Scene04 : PBase
     /// </summary>
     private void PlayCreamToolTip()
     {
-        WelneVan.TipUtil.PlayFingerMoveTip(fingerObject: _currentTool, 
-                                                 endObject: _cake, 
-                                                 endDelay: 1.5f,
-                                                 duration: 2.0f,
-                                                 fadeOutDuration: 6.0f);
+        WelneVan.TipUtil.PlayFingerMoveTip(start: _currentTool, 
+                                                 end: _cake, 
+                                                 firstDelay: 1.5f,
+                                                 count: 2.0f,
+                                                 interval: 6.0f);
     }
 }

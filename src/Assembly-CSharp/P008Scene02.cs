@@ -195,8 +195,7 @@ public class P008Scene02 : PBase {
             {
                 spine.state.TimeScale = 0;
 
-                Interaction.MoveOut(_huhuSpine, Direction.Right, GoNextScene, 1.5f,
-                    showOrHideCustomRenderer: false);
+                Interaction.MoveOut(_huhuSpine, Direction.Right, GoNextScene, 1.5f);
 
                 //完成结束的特效
                 Interaction.PlayParticle("finish");
@@ -285,8 +284,7 @@ public class P008Scene02 : PBase {
 
             _butter.GetComponent<BoxCollider>().enabled = false;
 
-            Interaction.MoveOut(_butter, Direction.Right, MoveInHuhu, 0.5f,
-                    showOrHideCustomRenderer: false);
+            Interaction.MoveOut(_butter, Direction.Right, MoveInHuhu, 0.5f);
         }
     }
 

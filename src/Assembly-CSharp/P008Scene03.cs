@@ -75,7 +75,7 @@ public class P008Scene03 : PBase
 
     private void DelayShowTip()
     {
-        _tipSequence = Interaction.PlayArrowBlinkTip(_tipArrow, numOfPause: 3);
+        _tipSequence = Interaction.PlayArrowBlinkTip(_tipArrow, tipCount: 3);
 
         _muziPanel.GetComponent<BoxCollider>().enabled = true;
     }

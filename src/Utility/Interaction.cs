@@ -57,7 +57,7 @@ namespace WelneVan
             return time;
         }
 
-        public static Tweener MoveIn(GameObject go, Action action, float delay, Ease ease = Ease.OutBack, bool playSound = true, bool singelPlay = true)
+        public static Tweener MoveIn(GameObject go, Action action, float delay = 0f, Ease ease = Ease.OutBack, bool playSound = true, bool singelPlay = true)
         {
             go.SetActive(true);
 
@@ -89,7 +89,7 @@ namespace WelneVan
             return tweener;
         }
 
-        public static void MoveOut(GameObject go, Direction direction, Action action, float delay,
+        public static void MoveOut(GameObject go, Direction direction, Action action, float delay = 0f,
             bool disable = true, bool active = true, bool playSound = false)
         {
             go.SetActive(active);
@@ -174,7 +174,7 @@ namespace WelneVan
             pnl.transform.position = GetPnlOutScreenPos(pnl, direction);
         }
 
-        public static void MovePanelOut(GameObject pnl, Direction direction, Action callback, float delay, bool disable = true,
+        public static void MovePanelOut(GameObject pnl, Direction direction, Action callback, float delay = 0f, bool disable = true,
             bool playSound = false)
         {
             var targetPos = GetPnlOutScreenPos(pnl, direction);
@@ -810,7 +810,7 @@ namespace WelneVan
             go.GetComponent<BoxCollider>().enabled = flag;
         }
 
-        public static void SetActive(string name, bool enable, GameObject parent = null)
+        public static void SetActive(string name, bool enable = true, GameObject parent = null)
         {
             GameObject go;
             if (parent == null)

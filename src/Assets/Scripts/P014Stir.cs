@@ -292,8 +292,8 @@ public class P014Stir : PBase
 			if (!tipLoopBool) {
 				tipLoopBool = true;
 				obj.transform.parent = _bowl_panel.transform ;
-				Sequence seq = DOTween.Sequence().Append(obj.transform.DOMove(_butter.transform.Find ("butter02").transform.position, 0.5f,false));
-				seq.InsertCallback (0.5f, () => {
+				Sequence seq_butter = DOTween.Sequence().Append(obj.transform.DOMove(_butter.transform.Find ("butter02").transform.position, 0.5f,false));
+				seq_butter.InsertCallback (0.5f, () => {
 					playButterAnimation(_lisClick[0]);
 				}
 				);

@@ -81,7 +81,7 @@ public class P011Scene02 : PBase
 		{
 			if (this.m_Pettips.isNeedShowPettips("p011_cup"))
 			{
-				this.m_Pettips.show(SKE_DIR._SKE_DIR_up, false);
+				this.m_Pettips.show(SKE_DIR._SKE_DIR_up);
 			}
 			Utility.Show("cupdish_s", null);
 			this._scrollLayer.show(true, 1f, true);

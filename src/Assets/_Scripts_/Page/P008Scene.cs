@@ -660,7 +660,7 @@ public class P008Scene : PBase
             SoundUtil.PlaySmallStepComplete(0f, false);
         }
        
-        Interaction.PlayParticle("finish03", null);
+        Interaction.PlayParticle("finish03", (GameObject)null);
         
         Action MoveOut = () =>
         {
@@ -676,7 +676,7 @@ public class P008Scene : PBase
             else
             {
                 SoundUtil.StopRepeatPlay("P008:001", true);
-                Interaction.PlayParticle("bigfinish", null);
+                Interaction.PlayParticle("bigfinish", (GameObject)null);
                 m_commonUI.lightToStar(1, true, true);
                 MoveDeskToCenter();
                 CloseOtherMaterialBoxcollider();
@@ -741,7 +741,7 @@ public class P008Scene : PBase
         SoundUtil.DelayPlaySound("P008:009", 0.2f);
         0.4f.DelayExec(() =>
         {
-            Interaction.PlayParticle("cover",null);
+            Interaction.PlayParticle("cover",(GameObject)null);
         });
         tool.GetComponent<BoxCollider>().enabled = true;
         NGUIEventDelegate t = tool.AddComponent<NGUIEventDelegate>();
@@ -753,7 +753,7 @@ public class P008Scene : PBase
     {
         Utility.Show("Spine GameObject (tool)", null);
         Common.PlaySoundEffect("P008:021");
-        var particle = Interaction.PlayParticle("mixing_p008",null);
+        var particle = Interaction.PlayParticle("mixing_p008",(GameObject)null);
         GameObject blendAni = _blenderToolPnl.FindGameObjectByNameInAllChildren("Spine GameObject (tool)");
         StopFingerClickTip();
         blendAni.SetActive(true);
@@ -792,7 +792,7 @@ public class P008Scene : PBase
         toolAni.SetActive(false);
         0.1f.DelayExec(() =>
         {
-            Interaction.PlayParticle("cover", null);
+            Interaction.PlayParticle("cover", (GameObject)null);
         });
         Interaction.MovePanelOut(_blenderToolPnl, Direction.Right,
             () => { gotoScene(PageNumber.P008_2); }, 0.8f);

@@ -143,7 +143,7 @@ public class P011Scene : PBase
         TipUtil.StopFingerMoveTip();
         _draggingMaterial.Add(sender.gameObject.name);       
         SoundUtil.PlayFingerAttatch();
-        WelneVan.Interaction.SetGameObjectToHighLevel(sender.gameObject);
+        WelneVan.Interaction.SetGameObjectToHighLevel(sender.gameObject, "default", 900);
         sender.gameObject.ActiveBoxCollider(false);        
         sender.transform.parent = WelneVan.Interaction.GetOrCreateObjectDragPnl().transform;
         NGUITools.MarkParentAsChanged(sender.gameObject);        
