@@ -241,12 +241,19 @@ public class UIAtlas : MonoBehaviour
 	Texture2D mTexture;
 	Dictionary<string, UISpriteData> mSprites = new Dictionary<string, UISpriteData>();
 
-	/// <summary>The atlas texture: blank here, as the atlas files are not.</summary>
+	/// <summary>The atlas texture: blank here, as the atlas files are not; opaque, so that each sprite covers its rectangle.</summary>
 	public Texture texture
 	{
 		get
 		{
-			if (mTexture == null) mTexture = new Texture2D(100, 100) { name = name };
+			if (mTexture == null)
+			{
+				mTexture = new Texture2D(100, 100) { name = name };
+				Color[] opaque = new Color[100 * 100];
+				for (int i = 0; i < opaque.Length; i++) opaque[i] = Color.white;
+				mTexture.SetPixels(opaque);
+				mTexture.Apply();
+			}
 			return mTexture;
 		}
 	}
