@@ -241,12 +241,18 @@ public class UIAtlas : MonoBehaviour
 	Texture2D mTexture;
 	Dictionary<string, UISpriteData> mSprites = new Dictionary<string, UISpriteData>();
 
-	/// <summary>The atlas texture: blank here, as the atlas files are not.</summary>
+	/// <summary>The atlas texture: blank here, as the atlas files are not; opaque, as its sprites cover their rectangles.</summary>
 	public Texture texture
 	{
 		get
 		{
-			if (mTexture == null) mTexture = new Texture2D(100, 100) { name = name };
+			if (mTexture == null)
+			{
+				mTexture = new Texture2D(100, 100) { name = name };
+				Color32[] opaque = new Color32[100 * 100];
+				for (int i = 0; i < opaque.Length; i++) opaque[i] = new Color32(255, 255, 255, 255);
+				mTexture.SetPixels32(opaque);
+			}
 			return mTexture;
 		}
 	}

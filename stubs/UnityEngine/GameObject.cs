@@ -251,10 +251,15 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>An active object with the tag; missing, the object of the scene file carrying it is a blank placeholder (as Find makes one), named after the tag.</summary>
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
+			if (all.Length > 0) return all[0];
+			GameObject made = Find(tag);
+			if (made == null || !made.m_IsPlaceholder) return null;
+			made.tag = tag;
+			return made;
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
