@@ -47,7 +47,7 @@ public class P012Materials_05 : PBase
         int icecode = myUtils.MyGetDataInt ("P012indexIce");
         int index = myUtils.MyGetDataInt ("matrix");
         cake = GameObject.Find ("cake");
-        cake.GetComponent<UISprite> ().name = "cake0" + index;
+        cake.GetComponent<UISprite> ().spriteName = "cake0" + index;
         ball002.GetComponent<UISprite> ().spriteName = "ball_" + icecode + "_01";
         Screen_Center = GameObject.Find ("UI Root").FindGameObjectByName ("Screen_Center");
         circle = GameObject.Find ("circle");
