@@ -1,0 +1,172 @@
+// The sold cooking games P011 (cupcake) and P012 (waffle), cooked from the recipe book, behind the game
+// pack lock: unpaid the lock holds; bought through the store it opened, each game plays to its ending.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class P011P012Tests
+{
+	/// <summary>From the start to the recipe book's page of the game (0 is P008), its cook and Cookcheck's yes.</summary>
+	static void Cook(int page)
+	{
+		Game.Do("wait 15", "tap play", "wait 10", "tap menu001panel", "wait 20");
+		for (int i = 0; i < page; i++) Game.Do("tap jt001", "wait 2");
+		Game.Do("tap cook", "wait 2");
+		Cookcheck dialog = Program.Lookup("cookcheck(Clone)").GetComponent<Cookcheck>();
+		// the prefab's yes button
+		dialog.transform.Find("yes").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "OnButtonClick"));
+		Game.Do("tap yes");
+	}
+
+	/// <summary>The game pack item of the store the lock opened (the prefab's StoreItem) tapped: a purchase asked.</summary>
+	static void TapGamePack()
+	{
+		GameObject pack = Program.Lookup("UI Root/ministore(Clone)/content/gamepack");
+		pack.AddComponent<UIButton>();
+		pack.AddComponent<StoreItem>();
+		Game.Do("wait 0.1", "tap gamepack", "wait 2");
+	}
+
+	/// <summary>A scene of the game whose page needs wiring of the scene file before it wakes.</summary>
+	static void Scene<T>(string name, Action<Transform, T> wire) where T : Component
+	{
+		SceneManager.RegisterScene(name, () =>
+		{
+			GameObject root = EngineLoop.NewPlaceholder("UI Root");
+			root.transform.localScale = Vector3.one * (2f / 768f);
+			root.SetActive(false);
+			wire(root.transform, root.AddComponent<T>());
+			root.SetActive(true);
+		});
+	}
+
+	/// <summary>A point of the screen to drag to.</summary>
+	static void Marker(string name, float x)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, 0f, 0f);
+		UnityEngine.Object.DontDestroyOnLoad(go);
+	}
+
+	static void AssertInOrder(params string[] lines)
+	{
+		int at = 0;
+		foreach (string line in lines)
+		{
+			at = Game.Output.IndexOf(line, at, StringComparison.Ordinal);
+			Assert.True(at >= 0, "missing, or out of order: " + line);
+		}
+	}
+
+	[Fact]
+	public void UnpaidTheGamePackLockHolds()
+	{
+		Game.Start();
+		Cook(3);
+		Game.Do("wait 10");
+		GameObject lockButton = Program.Lookup("UI Root/preview(Clone)/lock");
+		Assert.True(lockButton.activeInHierarchy);
+		Assert.False(Program.Lookup("UI Root/preview(Clone)/getfree").activeSelf);
+		Assert.True(Program.Lookup("UI Root/ministore(Clone)/content/gamepack").activeSelf);
+
+		TapGamePack();
+		Assert.Contains("InAppPurchase(9002, lb20180604pldessertsweetpack)", Game.Output);
+		TouchInput.Tap(Program.Lookup("UI Root/ministore(Clone)/close"));
+		Game.Do("wait 3");
+		Assert.Null(Program.Lookup("ministore(Clone)"));
+
+		// the lock's button (the prefab's) opens the store again
+		lockButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(lockButton.GetComponentInParent<Preview>(), "iapLockSpriteClick"));
+		TouchInput.Tap(lockButton);
+		Game.Do("wait 20");
+		Assert.NotNull(Program.Lookup("ministore(Clone)"));
+		Assert.True(lockButton.activeInHierarchy);
+		Assert.True(PBase.isGameLocked("p011"));
+		Assert.Equal("p011_001", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void CupcakeCookedBehindTheLockToTheEnding()
+	{
+		Game.Start();
+		Cook(3);
+		Game.Do("wait 10");
+		int errors = EngineLoop.Errors.Count;
+		Assert.NotNull(Program.Lookup("preview(Clone)"));
+		TapGamePack();
+		PlatformServices.MarkPurchased(StoreTemplate.Tem("p011").IapId);
+		Game.Do("wait 2");
+		Assert.Null(Program.Lookup("preview(Clone)"));
+
+		// the scene keeps the batter's spine and the mixing particles in the bowl's panel
+		Transform bowl = Program.Lookup("bowl_panel").transform;
+		Program.Lookup("huhu_spine").transform.parent = bowl;
+		bowl.Find("mixing_p011");
+		Game.Do("drag butter bowl", "wait 5", "drag egg bowl", "wait 5", "drag milk bowl", "wait 5", "drag flour bowl", "wait 8", "tap tool", "wait 15",
+			"tap ScrollItemUtil(Clone)", "wait 1", "tap next", "wait 4", "drag huhu_spine cupdish", "wait 20",
+			"tap cupdish", "wait 3", "tap off", "wait 16");
+		// cream strokes across the cake, the first dish, the first decoration
+		Marker("right", 0.3f);
+		Marker("left", -0.3f);
+		Game.Do("drag creamtool001 right", "wait 1", "drag creamtool001 left", "wait 3", "tap ScrollItemUtil(Clone)", "wait 1", "tap next", "wait 2");
+		Transform decoMenu = Program.Lookup("UI Root/Screen_Right/UI_Panel").transform.GetChild(1);
+		TouchInput.Tap(decoMenu.GetComponentsInChildren<ZJScrollItem>()[1].gameObject);
+		Game.Do("wait 1", "tap next", "wait 5");
+		Assert.Contains("p011_deco_1", GameManager.Instance.getRecipeKeyList());
+		Game.Do("tap next", "wait 10");
+
+		AssertInOrder("PBase: P011 goes to P011_2", "PBase: P011_2 goes to P011_3", "PBase: P011_3 goes to P011_4", "PBase: P011_4 goes to P000");
+		Assert.Equal("main", SceneManager.GetActiveScene().name);
+		Assert.True(File.Exists(Application.persistentDataPath + "/p011_foodpic.png"));
+		Assert.Equal(1, typeof(Commoneat).GetField("s_dishIndex", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+		Assert.Equal(errors, EngineLoop.Errors.Count);
+	}
+
+	[Fact]
+	public void WaffleCookedBehindTheLockToTheEnding()
+	{
+		Game.Start();
+		// the scene files: the material panels by tag and the bowl's drop box; the machine page's
+		// inspector value (no mould preset: the one chosen) and its drop box
+		Scene<P012Materials>("P012_001", (root, page) =>
+		{
+			string[] panels = { "flour_panel", "milk_panel", "butter_panel" };
+			for (int i = 0; i < 3; i++) root.Find(panels[i]).gameObject.tag = "materials_" + (i + 1);
+			root.Find("bowl_panel").GetComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
+		});
+		Scene<P012Materials_03>("P012_003", (root, page) =>
+		{
+			page.P012_03_GameIndex = -1;
+			root.Find("panelBox").GetComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
+		});
+		Cook(4);
+		Game.Do("wait 4");
+		int errors = EngineLoop.Errors.Count;
+		Assert.Null(Program.Lookup("preview(Clone)"));
+		Game.Do("wait 6");
+		Assert.NotNull(Program.Lookup("preview(Clone)"));
+		TapGamePack();
+		PlatformServices.MarkPurchased(StoreTemplate.Tem("p012").IapId);
+		Game.Do("wait 2");
+
+		Marker("near", 0.2f);
+		Game.Do("drag flour_panel near", "wait 5", "drag milk_panel near", "wait 5", "drag eggAnimation near", "wait 5", "drag butter near", "wait 9",
+			"tap toolpanel", "wait 12", "tap 004", "wait 6", "drag huhuAnimation near", "wait 8", "tap machine", "wait 20",
+			"tap 2", "wait 2", "tap next", "wait 8", "tap ScrollItemUtil(Clone)", "wait 1", "tap p012_deco", "wait 2");
+		TouchInput.Tap(Program.Lookup("itemsScroll").GetComponentsInChildren<ZJScrollItem>()[1].gameObject);
+		Assert.Equal("cake04", Program.Lookup("cake").GetComponent<UISprite>().spriteName);
+		Assert.True(Program.Lookup("circle").activeSelf);
+		Assert.Contains("p012_waffle_4", GameManager.Instance.getRecipeKeyList());
+		Game.Do("wait 1", "tap next", "wait 6", "tap next", "wait 10");
+
+		AssertInOrder("PBase: P012 goes to P012_2", "PBase: P012_2 goes to P012_3", "PBase: P012_3 goes to P012_4", "PBase: P012_4 goes to P012_5", "PBase: P012_5 goes to P000");
+		Assert.Equal("main", SceneManager.GetActiveScene().name);
+		Assert.Equal(4, PlayerPrefs.GetInt("matrix"));
+		Assert.Equal(2, PlayerPrefs.GetInt("P012indexIce"));
+		Assert.True(File.Exists(Application.persistentDataPath + "/p012_foodpic.png"));
+		Assert.Equal(errors, EngineLoop.Errors.Count);
+	}
+}
