@@ -136,14 +136,15 @@ namespace DG.Tweening
 			Goto(FullDuration, false);
 		}
 
-		/// <summary>Runs a callback; an error in it is reported as a warning and the tween goes on.</summary>
-		internal static void Fire(TweenCallback callback)
+		/// <summary>Runs a callback; an error in it is reported as a warning and, as in DOTween's safe mode, ends the tween (false).</summary>
+		internal static bool Fire(TweenCallback callback)
 		{
-			if (callback == null) return;
-			try { callback(); }
+			if (callback == null) return true;
+			try { callback(); return true; }
 			catch (Exception e)
 			{
 				Debug.LogWarning("DOTween: an error inside a tween callback was taken care of > " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+				return false;
 			}
 		}
 
@@ -307,7 +308,7 @@ namespace DG.Tweening
 				{
 					if (callbacks && (from < 0f ? i.position >= 0f : i.position > from))
 					{
-						Fire(i.callback);
+						if (!Fire(i.callback)) return false;
 						if (!active) return true;
 					}
 					continue;
