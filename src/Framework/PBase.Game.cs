@@ -123,6 +123,11 @@ public abstract partial class PBase
 		{
 			finishGame(game);
 		}
+		//客人吃完了: 回到首页时在他的餐桌上显示爱心
+		if (getStartGameNumber() == PageNumber.Commoneat)
+		{
+			NPCManager.instance.updateEatNpcComplete(Singleton<GameManager>.Instance.getGameNpcDeskPosIndex(), star);
+		}
 		Singleton<GameManager>.Instance.setMiniGameHeartCount(star);
 		m_commonUI.lightToStar(star);
 		StartCoroutine(callLater(2f, callback));
