@@ -66,6 +66,7 @@ public abstract partial class PBase : MonoBehaviour
 		mBottomLeft = WJUtils.FindGameObjectByName(mUIRoot, "Screen_BottomLeft");
 		mGameMenu = WJUtils.FindGameObjectByNameInAllChildren(mUIRoot, "GameMenu");
 		m_deco = WJUtils.FindGameObjectByNameInAllChildren(mBottomLeft, "deco");
+		GameUtils.saveCurrentPropertys(m_deco);
 
 		m_commonUI = Common.InstantiateDump("prefab/commonui", mUIRoot, true).GetComponent<CommonUI>();
 		m_commonUI.setHomeClickBtn(goHome);
