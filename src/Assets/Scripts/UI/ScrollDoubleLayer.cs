@@ -5,6 +5,8 @@ using UnityEngine;
 public class ScrollDoubleLayer : ScrollBaseLayer {
 
 	ED_Void m_clickCategoryCallback;
+	int m_categoryCount;
+	string[] m_categories;
 
 	public static ScrollDoubleLayer create (eDirection direction, Transform parent) {
 		ScrollDoubleLayer layer = WJUtils.InstantiatePrefab ("prefab/ScrollLayer", parent.gameObject).AddComponent<ScrollDoubleLayer> ();
@@ -12,10 +14,17 @@ public class ScrollDoubleLayer : ScrollBaseLayer {
 		return layer;
 	}
 
+	//菜单的图标和第一类的物品在菜单Start时才做出来(打开菜单的页面Start之后)
 	public void initCategoryIcons (int count, float offsetX, float offsetY, params string[] categories) {
 		mCategoryOffset = new Vector3 (offsetX, offsetY);
-		for (int i = 0; i < count; i++) {
-			string category = categories [i];
+		m_categoryCount = count;
+		m_categories = categories;
+	}
+
+	void Start () {
+		if (m_categories == null) return;
+		for (int i = 0; i < m_categoryCount; i++) {
+			string category = m_categories [i];
 			ScrollCategoryConfig cfg = ScrollCategoryConfig.Tem (category);
 			UISprite icon = NGUITools.AddSprite (m_categoryScroll.gameObject, Resources.Load (cfg.iconPath, typeof (UIAtlas)) as UIAtlas, cfg.IconName);
 			icon.name = category;
@@ -27,7 +36,7 @@ public class ScrollDoubleLayer : ScrollBaseLayer {
 			};
 			m_firstIconList.Add (icon);
 		}
-		loadItemsWithCategory (categories [0]);
+		loadItemsWithCategory (m_categories [0]);
 	}
 
 	public void setClickCategoryCallback (ED_Void callback) {
