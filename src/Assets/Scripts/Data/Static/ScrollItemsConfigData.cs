@@ -4,6 +4,8 @@ using System.Collections.Generic;
 // of its icon, whether a guest may ask for it, and how it is got. getType is the item's eItemState
 // (0 free, 1 reward video or pack, 2 pack, 3 hearts, 4 daily bonus, 6 level); getTypeValue holds
 // "<getFreeKey>#<StoreTemplate key>" (1, 2), the hearts it costs (3) or the level that unlocks it (6).
+// Items 1 to 4 of each kind a game hands to GameManager.addKeyToRecipeList at its end reveal the recipe
+// at that place (0 to 3) of the game's page in the recipe book (P005).
 public partial class ScrollItemsConfig
 {
 	public static Dictionary<string, ScrollItemsConfig> Dic()
@@ -140,10 +142,10 @@ public partial class ScrollItemsConfig
 		add("p006_bottom_5", "UI/Atlas/p006", false, 0, "");
 		add("p006_bottom_6", "UI/Atlas/p006", false, 0, "");
 
-		add("p008_modal_1", "UI/Atlas/p008_pattern", true, 0, "");
-		add("p008_modal_2", "UI/Atlas/p008_pattern", true, 0, "");
-		add("p008_modal_3", "UI/Atlas/p008_pattern", true, 0, "");
-		add("p008_modal_4", "UI/Atlas/p008_pattern", true, 0, "");
+		add("p008_modal_1", "UI/Atlas/p008_pattern", true, 0, "", 0);
+		add("p008_modal_2", "UI/Atlas/p008_pattern", true, 0, "", 1);
+		add("p008_modal_3", "UI/Atlas/p008_pattern", true, 0, "", 2);
+		add("p008_modal_4", "UI/Atlas/p008_pattern", true, 0, "", 3);
 		add("p008_modal_5", "UI/Atlas/p008_pattern", true, 0, "");
 		add("p008_modal_6", "UI/Atlas/p008_pattern", true, 0, "");
 
@@ -201,10 +203,10 @@ public partial class ScrollItemsConfig
 		add("p009_deco_10", "UI/Atlas/p009", true, 0, "");
 		add("p009_deco_11", "UI/Atlas/p009", true, 0, "");
 
-		add("p009_ball_1", "UI/Atlas/p009", true, 0, "");
-		add("p009_ball_2", "UI/Atlas/p009", true, 0, "");
-		add("p009_ball_3", "UI/Atlas/p009", true, 0, "");
-		add("p009_ball_4", "UI/Atlas/p009", true, 0, "");
+		add("p009_ball_1", "UI/Atlas/p009", true, 0, "", 0);
+		add("p009_ball_2", "UI/Atlas/p009", true, 0, "", 1);
+		add("p009_ball_3", "UI/Atlas/p009", true, 0, "", 2);
+		add("p009_ball_4", "UI/Atlas/p009", true, 0, "", 3);
 		add("p009_ball_5", "UI/Atlas/p009", true, 0, "");
 		add("p009_ball_6", "UI/Atlas/p009", true, 0, "");
 		add("p009_ball_7", "UI/Atlas/p009", true, 0, "");
@@ -221,10 +223,10 @@ public partial class ScrollItemsConfig
 		add("p010_cream_6", "UI/Atlas/p010_deco", true, 0, "");
 		add("p010_cream_7", "UI/Atlas/p010_deco", true, 0, "");
 
-		add("p010_mermaid_1", "UI/Atlas/p010_deco", true, 0, "");
-		add("p010_mermaid_2", "UI/Atlas/p010_deco", true, 0, "");
-		add("p010_mermaid_3", "UI/Atlas/p010_deco", true, 0, "");
-		add("p010_mermaid_4", "UI/Atlas/p010_deco", true, 0, "");
+		add("p010_mermaid_1", "UI/Atlas/p010_deco", true, 0, "", 0);
+		add("p010_mermaid_2", "UI/Atlas/p010_deco", true, 0, "", 1);
+		add("p010_mermaid_3", "UI/Atlas/p010_deco", true, 0, "", 2);
+		add("p010_mermaid_4", "UI/Atlas/p010_deco", true, 0, "", 3);
 		add("p010_mermaid_5", "UI/Atlas/p010_deco", true, 0, "");
 		add("p010_mermaid_6", "UI/Atlas/p010_deco", true, 0, "");
 
@@ -251,17 +253,17 @@ public partial class ScrollItemsConfig
 		add("p011_dish_5", "UI/Atlas/p011_dish", true, 0, "");
 		add("p011_dish_6", "UI/Atlas/p011_dish", true, 0, "");
 
-		add("p011_cup_1", "UI/Atlas/p011_dish", true, 0, "");
-		add("p011_cup_2", "UI/Atlas/p011_dish", true, 0, "");
-		add("p011_cup_3", "UI/Atlas/p011_dish", true, 0, "");
-		add("p011_cup_4", "UI/Atlas/p011_dish", true, 0, "");
+		add("p011_cup_1", "UI/Atlas/p011_dish", true, 0, "", 0);
+		add("p011_cup_2", "UI/Atlas/p011_dish", true, 0, "", 1);
+		add("p011_cup_3", "UI/Atlas/p011_dish", true, 0, "", 2);
+		add("p011_cup_4", "UI/Atlas/p011_dish", true, 0, "", 3);
 		add("p011_cup_5", "UI/Atlas/p011_dish", true, 0, "");
 		add("p011_cup_6", "UI/Atlas/p011_dish", true, 0, "");
 
-		add("p011_deco_1", "UI/Atlas/p011_dish", true, 0, "");
-		add("p011_deco_2", "UI/Atlas/p011_dish", true, 0, "");
-		add("p011_deco_3", "UI/Atlas/p011_dish", true, 0, "");
-		add("p011_deco_4", "UI/Atlas/p011_dish", true, 0, "");
+		add("p011_deco_1", "UI/Atlas/p011_dish", true, 0, "", 0);
+		add("p011_deco_2", "UI/Atlas/p011_dish", true, 0, "", 1);
+		add("p011_deco_3", "UI/Atlas/p011_dish", true, 0, "", 2);
+		add("p011_deco_4", "UI/Atlas/p011_dish", true, 0, "", 3);
 		add("p011_deco_5", "UI/Atlas/p011_dish", true, 0, "");
 		add("p011_deco_6", "UI/Atlas/p011_dish", true, 0, "");
 		add("p011_deco_7", "UI/Atlas/p011_dish", true, 0, "");
@@ -270,10 +272,10 @@ public partial class ScrollItemsConfig
 		add("p011_deco_10", "UI/Atlas/p011_dish", true, 1, "p011_deco_10#_unlockItem_");
 		add("p011_deco_11", "UI/Atlas/p011_dish", true, 0, "");
 
-		add("p012_waffle_1", "", true, 0, "");
-		add("p012_waffle_2", "", true, 0, "");
-		add("p012_waffle_3", "", true, 0, "");
-		add("p012_waffle_4", "", true, 0, "");
+		add("p012_waffle_1", "", true, 0, "", 0);
+		add("p012_waffle_2", "", true, 0, "", 1);
+		add("p012_waffle_3", "", true, 0, "", 2);
+		add("p012_waffle_4", "", true, 0, "", 3);
 		add("p012_waffle_5", "", true, 0, "");
 		add("p012_waffle_6", "", true, 0, "");
 
@@ -310,10 +312,10 @@ public partial class ScrollItemsConfig
 		add("p012_deco_10", "UI/Atlas/p012_deco", true, 2, "p012_deco_10#_unlockItem_");
 		add("p012_deco_11", "UI/Atlas/p012_deco", true, 0, "");
 
-		add("p013_final_1", "", true, 0, "");
-		add("p013_final_2", "", true, 0, "");
-		add("p013_final_3", "", true, 0, "");
-		add("p013_final_4", "", true, 0, "");
+		add("p013_final_1", "", true, 0, "", 0);
+		add("p013_final_2", "", true, 0, "", 1);
+		add("p013_final_3", "", true, 0, "", 2);
+		add("p013_final_4", "", true, 0, "", 3);
 		add("p013_final_5", "", true, 0, "");
 		add("p013_final_6", "", true, 0, "");
 
@@ -343,10 +345,10 @@ public partial class ScrollItemsConfig
 		add("p014_pattern_5", "UI/Atlas/p014_pattern", true, 0, "");
 		add("p014_pattern_6", "UI/Atlas/p014_pattern", true, 0, "");
 
-		add("p014_pot_1", "UI/Atlas/p014_pattern", true, 0, "");
-		add("p014_pot_2", "UI/Atlas/p014_pattern", true, 0, "");
-		add("p014_pot_3", "UI/Atlas/p014_pattern", true, 0, "");
-		add("p014_pot_4", "UI/Atlas/p014_pattern", true, 0, "");
+		add("p014_pot_1", "UI/Atlas/p014_pattern", true, 0, "", 0);
+		add("p014_pot_2", "UI/Atlas/p014_pattern", true, 0, "", 1);
+		add("p014_pot_3", "UI/Atlas/p014_pattern", true, 0, "", 2);
+		add("p014_pot_4", "UI/Atlas/p014_pattern", true, 0, "", 3);
 		add("p014_pot_5", "UI/Atlas/p014_pattern", true, 0, "");
 		add("p014_pot_6", "UI/Atlas/p014_pattern", true, 0, "");
 
@@ -364,17 +366,17 @@ public partial class ScrollItemsConfig
 		add("p015_smallcream_5", "UI/Atlas/p015_cake", true, 0, "");
 		add("p015_smallcream_6", "UI/Atlas/p015_cake", true, 0, "");
 
-		add("p015_decoA_1", "UI/Atlas/p015_deco", true, 0, "");
-		add("p015_decoA_2", "UI/Atlas/p015_deco", true, 0, "");
-		add("p015_decoA_3", "UI/Atlas/p015_deco", true, 0, "");
-		add("p015_decoA_4", "UI/Atlas/p015_deco", true, 0, "");
+		add("p015_decoA_1", "UI/Atlas/p015_deco", true, 0, "", 0);
+		add("p015_decoA_2", "UI/Atlas/p015_deco", true, 0, "", 1);
+		add("p015_decoA_3", "UI/Atlas/p015_deco", true, 0, "", 2);
+		add("p015_decoA_4", "UI/Atlas/p015_deco", true, 0, "", 3);
 		add("p015_decoA_5", "UI/Atlas/p015_deco", true, 0, "");
 		add("p015_decoA_6", "UI/Atlas/p015_deco", true, 0, "");
 
-		add("p015_decoB_1", "UI/Atlas/p015_deco", true, 0, "");
-		add("p015_decoB_2", "UI/Atlas/p015_deco", true, 0, "");
-		add("p015_decoB_3", "UI/Atlas/p015_deco", true, 0, "");
-		add("p015_decoB_4", "UI/Atlas/p015_deco", true, 0, "");
+		add("p015_decoB_1", "UI/Atlas/p015_deco", true, 0, "", 0);
+		add("p015_decoB_2", "UI/Atlas/p015_deco", true, 0, "", 1);
+		add("p015_decoB_3", "UI/Atlas/p015_deco", true, 0, "", 2);
+		add("p015_decoB_4", "UI/Atlas/p015_deco", true, 0, "", 3);
 		add("p015_decoB_5", "UI/Atlas/p015_deco", true, 0, "");
 		add("p015_decoB_6", "UI/Atlas/p015_deco", true, 0, "");
 
@@ -419,5 +421,12 @@ public partial class ScrollItemsConfig
 		item.getType = getType;
 		item.getTypeValue = getTypeValue;
 		msData.Add(item.key, item);
+	}
+
+	private static void add(string key, string iconPath, bool isPutGuest, int getType, string getTypeValue, int unlockRecipePos)
+	{
+		add(key, iconPath, isPutGuest, getType, getTypeValue);
+		msData[key].isUnlockRecipe = true;
+		msData[key].unlockRecipePos = unlockRecipePos;
 	}
 }
