@@ -247,7 +247,7 @@ public class P004Scene : PBase
         GameObject.Destroy(m_libbyintro);
 
         int curLevel = m_commonUI.getCurLevel();
-        for (int i = 1; i <= curLevel; i++)
+        for (int i = 1; i <= curLevel && i <= m_lockList.Count; i++)
         {
             playLevelToIcon(i);
         }
