@@ -134,6 +134,14 @@ namespace UnityEngine
 			Wake(b);
 		}
 
+		internal static void WakeCarried(Component c)
+		{
+			Behaviour b = c as Behaviour;
+			if (b == null || b.m_Awoken || DeferLifecycle > 0) return;
+			b.m_Awoken = true;
+			Call(b, "Awake");
+		}
+
 		static void Wake(Behaviour b)
 		{
 			if (b.m_Destroyed) return;

@@ -136,7 +136,11 @@ namespace UnityEngine
 		{
 			Component c = FindComponent(type);
 			if (c == null && m_IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			{
 				c = AddComponent(type);
+				// the missing scene file carried it: it woke with the scene, though the game may have hidden its object since
+				EngineLoop.WakeCarried(c);
+			}
 			return c;
 		}
 
