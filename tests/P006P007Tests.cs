@@ -1,0 +1,79 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class P006P007Tests
+{
+	[Fact]
+	public void BalloonDiyBlowsThreeBalloonsSavesThemAndGoesHome()
+	{
+		Game.Start();
+		Game.Do("wait 15", "tap play", "wait 10", "tap ball001panel", "wait 10");
+		EngineLoop.Errors.Clear();
+		Game.Do("tap ScrollItemUtil(Clone)", "wait 2", "tap next", "wait 8");
+		// as the scene file lays them out: the rope box over the pedestal catches the balloon, which sits in the tool
+		GameObject ropeBox = Program.Lookup("ropeBox");
+		ropeBox.AddComponent<BoxCollider>();
+		ropeBox.transform.position = new Vector3(-0.8f, 0f, 0f);
+		Program.Lookup("balloon3344").transform.SetParent(Program.Lookup("balloonPanel").transform, true);
+		for (int n = 0; n < 3; n++)
+		{
+			Game.Do("tap ScrollItemUtil(Clone)", "wait 3");
+			for (int i = 0; i < 11; i++) Game.Do("tap bottonup");
+			Game.Do("wait 2", "drag balloonPanel ropeBox", "wait 3");
+		}
+		CommonUI stars = Program.Lookup("commonui(Clone)").GetComponent<CommonUI>();
+		Game.Do("wait 3", "tap next", "wait 5");
+		Assert.Equal(3, stars.getLightStarCnt());
+		Game.Do("wait 10");
+
+		Assert.Equal("main", SceneManager.GetActiveScene().name);
+		Assert.Equal(1, PlayerPrefs.GetInt("P006Index"));
+		Assert.Equal(1, PlayerPrefs.GetInt("P006IndexTwo"));
+		Assert.Equal(1, PlayerPrefs.GetInt("P006pedestal_1"));
+		for (int i = 1; i <= 3; i++) Assert.Equal(1, PlayerPrefs.GetInt("P006balloon0" + i + "_1"));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "p006_cream_01.png")));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "p006_cream_01_s.png")));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
+	[Fact]
+	public void KitchenCleaningTrashFloorAshThenP007_2()
+	{
+		Game.Start();
+		Game.Do("wait 15", "tap play", "wait 10", "tap clean001panel", "wait 10");
+		EngineLoop.Errors.Clear();
+		CommonUI stars = Program.Lookup("commonui(Clone)").GetComponent<CommonUI>();
+		for (int i = 1; i <= 8; i++)
+			if (Program.Lookup("trash00" + i).activeInHierarchy) Game.Do("drag trash00" + i + " trash", "wait 1");
+		Assert.Equal(1, stars.getLightStarCnt());
+
+		// as the scene file lays them out: the stains apart from the tools, each tool's cleaning point on it
+		Program.Lookup("dirty001").transform.position = new Vector3(0f, -0.5f, 0f);
+		Program.Lookup("clean_pos").transform.SetParent(Program.Lookup("mop").transform, false);
+		Program.Lookup("towelClean_pos").transform.SetParent(Program.Lookup("towel").transform, false);
+		for (int n = 1; n <= 3; n++)
+		{
+			Program.Lookup("ash00" + n).transform.position = new Vector3(0.5f * n - 1f, 0.5f, 0f);
+			Program.Lookup("ashwater00" + n).transform.position = new Vector3(0.5f * n - 1f, 0.5f, 0f);
+		}
+		Game.Do("wait 5", "drag mop dirty001", "wait 5");
+		for (int n = 1; n <= 3; n++) Game.Do("drag bottle ash00" + n, "wait 2");
+		Game.Do("wait 2");
+		// rub each stain round its middle
+		GameObject finger = new GameObject("finger");
+		for (int n = 1; n <= 3; n++)
+			foreach (Vector2 at in new[] { new Vector2(0, 0), new Vector2(-25, -25), new Vector2(25, -25), new Vector2(-25, 25), new Vector2(25, 25) })
+			{
+				finger.transform.position = new Vector3(0.5f * n - 1f + at.x * 2f / 768f, 0.5f + at.y * 2f / 768f, 0f);
+				GameObject towel = Program.Lookup("towel");
+				if (towel != null) TouchInput.Drag(towel, finger);
+				Game.Do("wait 0.5");
+			}
+		Assert.Equal(2, stars.getLightStarCnt());
+		Game.Do("wait 10");
+		Assert.Equal("p007_002", SceneManager.GetActiveScene().name);
+		Assert.Empty(EngineLoop.Errors);
+	}
+}
