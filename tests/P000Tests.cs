@@ -160,7 +160,7 @@ public class P000Tests
 		UISprite desk = Program.Lookup("UI Root/Container/paneldesk003/desk001").GetComponent<UISprite>();
 		Game.Do("tap paneldesk003", "wait 2");
 		Assert.True(Object.FindObjectOfType<GetFreeDialog>() != null || Object.FindObjectOfType<Store>() != null);
-		Game.Do("tap UI Root/getfree(Clone)/button", "wait 2");
+		Game.Do("tap button", "wait 2");
 		Assert.True(PBase.isGameLocked("desk3"));
 		Assert.NotEqual(Color.white, desk.color);
 		Assert.False(NPCManager.instance.getEatList()[2].isUnlock);
