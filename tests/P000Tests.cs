@@ -24,19 +24,22 @@ public class P000Tests
 			Program.Lookup("Scroll").GetComponent<ScrollPositionControl>().m_startedRollType = ScrollPositionControl.StartedRollType.LastPosOffet;
 	}
 
+	static UIScrollBar Bar() { return Program.Lookup("Scroll").GetComponent<ScrollPositionControl>().m_scrollBar; }
+
 	[Fact]
 	public void LibbyAndThePanelsLeadToTheirPagesAndTheScrollPositionIsKept()
 	{
 		SceneManager.sceneLoaded += RollFromLastPosition;
 		try
 		{
-			PlayerPrefs.SetInt("playerSurveyAge", 1);
 			ToRestaurant();
+			PlayerPrefs.SetInt("playerSurveyAge", 1);
 			int errors = EngineLoop.Errors.Count;
 			string[] taps = { "libbytouchevent", "album001panel", "clean001panel", "ball001panel", "menu001panel", "level001panel" };
 			string[] pages = { "p001", "p003", "p007", "p006", "p005", "p004" };
 			for (int i = 0; i < taps.Length; i++)
 			{
+				float left = Bar().value;
 				Game.Do("tap " + taps[i], "wait 8");
 				Assert.Equal(pages[i], Scene());
 				if (i == 0)
@@ -48,9 +51,8 @@ public class P000Tests
 				}
 				Game.Do("tap home", "wait 5");
 				Assert.Equal("main", Scene());
-				UIScrollBar bar = Program.Lookup("Scroll").GetComponent<ScrollPositionControl>().m_scrollBar;
-				Assert.Equal(0.04f, PlayerPrefs.GetFloat("P000_PosX"), 3);
-				Assert.Equal(PlayerPrefs.GetFloat("P000_PosX"), bar.value);
+				Assert.Equal(left, PlayerPrefs.GetFloat("P000_PosX"));
+				Assert.Equal(left, Bar().value);
 			}
 			Assert.Equal(errors, EngineLoop.Errors.Count);
 		}
