@@ -1,6 +1,6 @@
 // Stand-in for NGUI's buttons, event delegates, anchors and helpers (NGUI is not here): UIButton runs its
 // onClick list on a click (UIButton.current set meanwhile) and keeps its colours and normal sprite;
-// EventDelegate calls a callback or a method by name; UIAnchor places its object at a side of the
+// EventDelegate calls a callback or a method by name (a parameter left unset); UIAnchor places its object at a side of the
 // screen plus a pixel offset when it starts; NGUITools adds children, widgets and sprites, finds
 // components up the hierarchy and re-finds widgets' panels after a move.
 using System;
@@ -24,14 +24,16 @@ public class EventDelegate
 		mMethodName = methodName;
 	}
 
-	/// <summary>Calls the callback, or the target's parameterless method of that name; false if there is none to call.</summary>
+	/// <summary>Calls the callback, or the target's method of that name (a parameter gets its default value, as NGUI passes an unset one); false if there is none to call.</summary>
 	public bool Execute()
 	{
 		if (mCallback == null && mTarget != null)
 		{
 			MethodInfo m = EngineLoop.FindMethod(mTarget.GetType(), mMethodName, 0);
-			if (m == null || m.GetParameters().Length != 0 || m.ReturnType != typeof(void)) return false;
-			mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, m);
+			if (m == null || m.ReturnType != typeof(void)) return false;
+			MonoBehaviour target = mTarget;
+			if (m.GetParameters().Length == 0) mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), target, m);
+			else mCallback = () => m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, new object[1], null);
 		}
 		if (mCallback == null) return false;
 		mCallback();
