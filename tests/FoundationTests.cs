@@ -47,8 +47,8 @@ public class FoundationTests
 	{
 		Game.Start();
 		LBPlayerSurvey.ShowAge();
-		Game.Do("wait 1", "tap ok");
-		Assert.Contains("ShowMessageBox(Please enter your age)", Game.Output);
+		Game.Do("wait 1", "tap ok", "wait 1");
+		Assert.Equal("Please enter your age", WJUtils.FindComponent<UILabel>(Program.Lookup("MessageBox(Clone)"), "Description").text);
 		Assert.Equal(0, PlayerPrefs.GetInt("playerSurveyAge", 0));
 	}
 

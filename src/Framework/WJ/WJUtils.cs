@@ -1,7 +1,7 @@
 // The game's WJ helpers: objects and components found below a parent, prefabs from Resources, random
-// numbers, a guard against repeated clicks, today's date, screenshots written to real files, and the
-// platform services (ads, purchases, reward videos, share, e-mail, rating, events...), handed on to
-// the platform (PlatformServices).
+// numbers, a guard against repeated clicks, today's date, screenshots written to real files, the game's
+// message box (MessageBox, with an OK button), and the platform services (ads, purchases, reward
+// videos, share, e-mail, rating, events...), handed on to the platform (PlatformServices).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,5 +159,5 @@ public static class WJUtils
 	public static void SendEMail(string mail) { PlatformServices.Call("SendEMail", mail); }
 	public static void SharePhoto(string path, string text, string appId) { PlatformServices.Call("SharePhoto", path, text, appId); }
 	public static void UmengEvent(string eventId, string value = null) { PlatformServices.Call("UmengEvent", eventId, value); }
-	public static void ShowMessageBox(string text) { PlatformServices.Call("ShowMessageBox", text); }
+	public static void ShowMessageBox(string text) { MessageBox.Popup(text, (int)MessageBox.Result.OK); }
 }
