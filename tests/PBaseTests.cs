@@ -17,6 +17,9 @@ public class PBaseTests
 		Assert.Contains("Anime: the intro ends", Game.Output);
 		Assert.True(Program.Lookup("logospine").activeInHierarchy);
 		Assert.InRange(Program.Lookup("play").transform.localScale.x, 0.8f, 1.2f);
+		Assert.True(Program.Lookup("beginidle").GetComponent<ParticleSystem>().isPlaying);
+		Game.Do("tree logospine");
+		Assert.Contains("aniIdle loop", Game.Output);
 
 		Game.Do("tap play", "wait 0.5", "tap play");
 		Assert.Equal(1, Count(Game.Output, "Sound: Common/button1"));

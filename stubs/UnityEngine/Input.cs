@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Input, Random, the rest of UnityEngine.Application and Debug (Unity's
-// engine is not here): a device lying still (the gyroscope's attitude is the identity), Unity's
+// engine is not here): a device lying still (the gyroscope's attitude is the identity, until a test
+// turns the device by setting it; a new run lays it still again), Unity's
 // Random bounds, an Android platform whose links and quitting are only logged.
 namespace UnityEngine
 {
@@ -8,11 +9,13 @@ namespace UnityEngine
 		static readonly Gyroscope s_Gyro = new Gyroscope();
 
 		public static Gyroscope gyro { get { return s_Gyro; } }
+
+		static Input() { EngineLoop.OnReset += () => s_Gyro.attitude = Quaternion.identity; }
 	}
 
 	public partial class Gyroscope
 	{
-		public Quaternion attitude { get { return Quaternion.identity; } }
+		public Quaternion attitude { get; set; } = Quaternion.identity;
 	}
 
 	public static partial class Random

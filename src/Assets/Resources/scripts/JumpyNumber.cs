@@ -57,7 +57,7 @@ public class JumpyNumber : MonoBehaviour {
 				delta *= deltaValue/ Mathf.Abs (deltaValue);
 				mValue += delta;
 				mValueLab.text = PrefixStr + mValue.ToString () + SuffixStr;
-				if (Common.IsPlaySoundEffect ("Common:clock")) {
+				if (!Common.IsPlaySoundEffect ("Common:clock")) {
 					Common.PlaySoundEffect ("Common:clock");
 				}
 			}
