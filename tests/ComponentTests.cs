@@ -80,7 +80,7 @@ public class ComponentTests
 		Game.Do("wait 1");
 		Assert.True(yes);
 		Assert.True(dialog == null);
-		Assert.Equal("", string.Join("\n", EngineLoop.Errors));
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
@@ -99,7 +99,7 @@ public class ComponentTests
 		TipUtil.StopFingerMoveTip();
 		Assert.True(finger == null);
 		EngineLoop.Run(10f);
-		Assert.Equal("", string.Join("\n", EngineLoop.Errors));
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
