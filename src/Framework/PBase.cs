@@ -126,6 +126,8 @@ public abstract partial class PBase : MonoBehaviour
 	//第一个场景没有加载过程
 	private IEnumerator waitLoadingEnd()
 	{
+		// the first scene has no loading: the page finishes loading once every object of the scene has started
+		yield return null;
 		while (LoadingScene.IsLoading)
 		{
 			yield return null;
