@@ -65,7 +65,7 @@ namespace UnityEngine
 				if (e.Owner.m_Destroyed) { s_Invokes.Remove(e); continue; }
 				if (e.Rate > 0f) e.Due += e.Rate; else s_Invokes.Remove(e);
 				MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, 0);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
+				if (m == null || m.GetParameters().Length != 0) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
 				else Invoke(e.Owner, m, null);
 			}
 

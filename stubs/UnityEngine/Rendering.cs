@@ -45,7 +45,16 @@ namespace UnityEngine
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
 
-		public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; m_Instance = null; } }
+		// A placeholder's renderer stands for a scene's, which holds a material.
+		public Material sharedMaterial
+		{
+			get
+			{
+				if (m_SharedMaterial == null && gameObject.m_IsPlaceholder) m_SharedMaterial = new Material((Shader)null);
+				return m_SharedMaterial;
+			}
+			set { m_SharedMaterial = value; m_Instance = null; }
+		}
 
 		// As Unity: reading material gives this renderer its own copy of the shared one.
 		public Material material
