@@ -198,7 +198,7 @@ public class CookingGamesTests
 	}
 
 	// A seated guest's game, cooked from its Guestpop, ends at Commoneat: the guest eats the food picture of
-	// that game dragged to its mouth; the stars are due at P000 and the game's recipe is recorded.
+	// that game dragged to its mouth; back at P000 its table holds the stars as hearts, and the recipe is recorded.
 	[Fact]
 	public void GuestEatsTheFoodOfItsGameThenTheRestaurantReturns()
 	{
@@ -227,7 +227,9 @@ public class CookingGamesTests
 		Game.Do("wait 15");
 		Assert.Contains("PBase: Commoneat goes to P000", Game.Output);
 		Assert.Equal("main", Scene());
-		Assert.Contains("systemAddHeart......Commoneat_2", Game.Output);
+		EatNpc table = NPCManager.instance.getEatList().Find(e => e.m_npcIndex == npc);
+		Assert.True(table.m_isComplete);
+		Assert.Equal(2, table.m_nHeartCnt);
 		Assert.Equal(game, Manager.getLastGameIndex());
 		Assert.Equal("P" + game.ToString("D3") + ":0|", PlayerPrefs.GetString("SaveNewRecipeList"));
 		AssertRanClean();
