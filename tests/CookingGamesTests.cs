@@ -165,6 +165,7 @@ public class CookingGamesTests
 		AssertRanClean();
 	}
 
+	// P009's four steps, its first ball revealing the book's first P009 recipe.
 	[Fact]
 	public void P009FromTheRecipeBookEndsAtTheRestaurantWithItsPictureRecipeAndHearts()
 	{
