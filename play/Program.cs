@@ -1,6 +1,7 @@
 // The start: does the Unity player's part and no more. It registers the scenes (Scenes.cs), loads
 // the first scene, then reads typed commands from standard input, one a line:
 //   wait S | tap PATH | drag PATH TARGET | tree [PATH] | scene | prefs | quit
+// A name or path with spaces is written in double quotes (tap and tree take the rest of the line).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,8 +41,10 @@ public static class Program
 	/// <summary>Runs one typed command; false once the program should end.</summary>
 	public static bool Execute(string line)
 	{
-		string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = Words(line);
 		if (words.Length == 0) return true;
+		if (words.Length > 2 && (words[0] == "tap" || words[0] == "tree") && line.IndexOf('"') < 0)
+			words = new[] { words[0], line.Trim().Substring(words[0].Length).Trim() };
 		try
 		{
 			switch (words[0])
@@ -101,6 +104,28 @@ public static class Program
 		{
 			return Error(e.GetType().Name + ": " + e.Message);
 		}
+	}
+
+	/// <summary>The words of a command; a name with spaces is written in double quotes.</summary>
+	static string[] Words(string line)
+	{
+		List<string> words = new List<string>();
+		StringBuilder word = null;
+		bool quoted = false;
+		foreach (char c in line)
+		{
+			if (c == '"') { quoted = !quoted; if (word == null) word = new StringBuilder(); continue; }
+			if (!quoted && char.IsWhiteSpace(c))
+			{
+				if (word != null) words.Add(word.ToString());
+				word = null;
+				continue;
+			}
+			if (word == null) word = new StringBuilder();
+			word.Append(c);
+		}
+		if (word != null) words.Add(word.ToString());
+		return words.ToArray();
 	}
 
 	static void Say(string text) { Console.Out.WriteLine("> " + text); }
