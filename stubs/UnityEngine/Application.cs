@@ -10,8 +10,10 @@ namespace UnityEngine
 		static string s_RunFolder;
 		static int s_Runs;
 
+		/// <summary>A new run (EngineLoop.Reset) starts with empty folders; the last run's are removed.</summary>
 		internal static void NewRunFolder()
 		{
+			if (s_RunFolder != null && Directory.Exists(s_RunFolder)) Directory.Delete(s_RunFolder, true);
 			s_Runs++;
 			s_RunFolder = Path.Combine(Path.GetTempPath(), "libby-run-" + Environment.ProcessId + "-" + s_Runs);
 			Directory.CreateDirectory(Path.Combine(s_RunFolder, "persistent"));
