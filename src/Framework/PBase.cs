@@ -66,6 +66,7 @@ public abstract partial class PBase : MonoBehaviour
 		mBottomLeft = WJUtils.FindGameObjectByName(mUIRoot, "Screen_BottomLeft");
 		mGameMenu = WJUtils.FindGameObjectByNameInAllChildren(mUIRoot, "GameMenu");
 		m_deco = WJUtils.FindGameObjectByNameInAllChildren(mBottomLeft, "deco");
+		GameUtils.saveCurrentPropertys(m_deco);
 
 		m_commonUI = Common.InstantiateDump("prefab/commonui", mUIRoot, true).GetComponent<CommonUI>();
 		m_commonUI.setHomeClickBtn(goHome);
@@ -126,6 +127,8 @@ public abstract partial class PBase : MonoBehaviour
 	//第一个场景没有加载过程
 	private IEnumerator waitLoadingEnd()
 	{
+		// the first scene has no loading: the page finishes loading once every object of the scene has started
+		yield return null;
 		while (LoadingScene.IsLoading)
 		{
 			yield return null;

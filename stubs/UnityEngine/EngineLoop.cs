@@ -65,7 +65,7 @@ namespace UnityEngine
 				if (e.Owner.m_Destroyed) { s_Invokes.Remove(e); continue; }
 				if (e.Rate > 0f) e.Due += e.Rate; else s_Invokes.Remove(e);
 				MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, 0);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
+				if (m == null || m.GetParameters().Length != 0) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
 				else Invoke(e.Owner, m, null);
 			}
 
@@ -132,6 +132,14 @@ namespace UnityEngine
 			s_Behaviours.Add(b);
 			if (DeferLifecycle > 0 || !c.gameObject.activeInHierarchy) return;
 			Wake(b);
+		}
+
+		internal static void WakeCarried(Component c)
+		{
+			Behaviour b = c as Behaviour;
+			if (b == null || b.m_Awoken || DeferLifecycle > 0) return;
+			b.m_Awoken = true;
+			Call(b, "Awake");
 		}
 
 		static void Wake(Behaviour b)
