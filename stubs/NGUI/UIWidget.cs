@@ -241,7 +241,7 @@ public class UIAtlas : MonoBehaviour
 	Texture2D mTexture;
 	Dictionary<string, UISpriteData> mSprites = new Dictionary<string, UISpriteData>();
 
-	/// <summary>The atlas texture: blank here, as the atlas files are not; opaque, so that each sprite covers its rectangle.</summary>
+	/// <summary>The atlas texture: blank here, as the atlas files are not; opaque, as its sprites cover their rectangles.</summary>
 	public Texture texture
 	{
 		get
@@ -249,10 +249,9 @@ public class UIAtlas : MonoBehaviour
 			if (mTexture == null)
 			{
 				mTexture = new Texture2D(100, 100) { name = name };
-				Color[] opaque = new Color[100 * 100];
-				for (int i = 0; i < opaque.Length; i++) opaque[i] = Color.white;
-				mTexture.SetPixels(opaque);
-				mTexture.Apply();
+				Color32[] opaque = new Color32[100 * 100];
+				for (int i = 0; i < opaque.Length; i++) opaque[i] = new Color32(255, 255, 255, 255);
+				mTexture.SetPixels32(opaque);
 			}
 			return mTexture;
 		}
