@@ -99,7 +99,7 @@ public class SoldGamesTests
 		Assert.True(preview == null);
 	}
 
-	/// <summary>Next shows the food photo, then the ending goes home with the stars.</summary>
+	/// <summary>Next takes the food photo and shows it; Next again ends the game (its stars, the game done) and goes home.</summary>
 	static void Ending(int game, int errors)
 	{
 		Do("tap next", "wait 6");
@@ -108,6 +108,7 @@ public class SoldGamesTests
 		Assert.Equal(errors, EngineLoop.Errors.Count);
 		Do("tap next");
 		Until("main");
+		Assert.Equal(game, Singleton<GameManager>.Instance.getLastGameIndex());
 		Assert.Contains("PBase: P0" + game + "_" + (game == 15 ? 6 : 5) + " goes to P000 (scene \"main\")", Game.Output);
 	}
 
@@ -240,6 +241,7 @@ public class SoldGamesTests
 		GameObject bowl = Lay(Find("bowl"), 0.6f, 0f, 200f);
 		Drag(Find("butter"), bowl);
 		Do("wait 3");
+		// the event at the end of the butter's clip
 		Find("UI Root").GetComponent<P015Scene>().OnButterEnd();
 		Do("wait 2");
 		foreach (string m in new[] { "spine_egg", "flour", "spine_milk", "spine_sugar" })
