@@ -1,6 +1,6 @@
 // tap and drag: a touch delivered through NGUI's UICamera stand-in, a frame passing between its steps
 // so that the game's Update and coroutines see the touch held. A touch reaches an object that is active
-// in the hierarchy and whose collider, if it has one, is enabled.
+// in the hierarchy, whose collider, if it has one, is enabled, and that no cover drawn above takes.
 using UnityEngine;
 
 public static class TouchInput
@@ -10,7 +10,7 @@ public static class TouchInput
 	/// <summary>Presses and releases on the object, a frame between.</summary>
 	public static string Tap(GameObject target)
 	{
-		string why = Untouchable(target);
+		string why = UICamera.Untouchable(target);
 		if (why != null) return "tap " + Path(target) + ": nothing touched (" + why + ")";
 		UICamera.MouseOrTouch touch = NewTouch(target);
 		Send(touch, true, false);
@@ -23,7 +23,7 @@ public static class TouchInput
 	/// <summary>Presses on one object, moves the touch in steps (a frame each) to the other's screen position, releases there.</summary>
 	public static string Drag(GameObject from, GameObject to)
 	{
-		string why = Untouchable(from);
+		string why = UICamera.Untouchable(from);
 		if (why != null) return "drag " + Path(from) + ": nothing touched (" + why + ")";
 		UICamera.MouseOrTouch touch = NewTouch(from);
 		Vector2 start = touch.pos, end = UICamera.mainCamera.WorldToScreenPoint(to.transform.position);
@@ -38,23 +38,13 @@ public static class TouchInput
 			EngineLoop.Step();
 		}
 		touch.delta = Vector2.zero;
-		string over = Untouchable(to);
+		string over = UICamera.Untouchable(to);
 		touch.current = over == null ? to : null;
 		string moved = "pressed, moved " + Mathf.RoundToInt((end - start).magnitude) + " px, ";
 		if (touch.pressed == null) moved += "the game had ended the touch";
 		else moved += (touch.dragStarted ? "dragged" : "too short to drag") + ", released over " + (over == null ? Path(to) : "nothing (" + Path(to) + " " + over + ")");
 		Send(touch, false, true);
 		return "drag " + Path(from) + ": " + moved;
-	}
-
-	/// <summary>Why a touch cannot reach the object, or null if it can.</summary>
-	static string Untouchable(GameObject go)
-	{
-		if (!go.activeInHierarchy) return "inactive";
-		Collider col;
-		Collider2D col2D;
-		if ((go.TryGetComponent(out col) && !col.enabled) || (go.TryGetComponent(out col2D) && !col2D.enabled)) return "collider disabled";
-		return null;
 	}
 
 	static UICamera.MouseOrTouch NewTouch(GameObject target)

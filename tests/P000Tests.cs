@@ -142,11 +142,12 @@ public class P000Tests
 		Assert.NotNull(Object.FindObjectOfType<Nostar>());
 		Assert.Null(Object.FindObjectOfType<Usestar>());
 		GameManager.Instance.setHeartNum(20);
+		Game.Do("wait 1");
 		TouchInput.Tap(Item(4).gameObject);
 		Assert.NotNull(Object.FindObjectOfType<Usestar>());
 		Assert.Equal(1, PlayerPrefs.GetInt("P002_p002_clean"));
 
-		Game.Do("tap p002_ball", "wait 1");
+		Game.Do("wait 1", "tap p002_ball", "wait 1");
 		TouchInput.Tap(Item(0).gameObject);
 		Assert.NotNull(Object.FindObjectOfType<P006Tip>());
 		Assert.Equal(errors, EngineLoop.Errors.Count);

@@ -69,6 +69,7 @@ public class P011P012Tests
 		Game.Do("wait 10");
 		GameObject lockButton = Program.Lookup("UI Root/preview(Clone)/lock");
 		Assert.True(lockButton.activeInHierarchy);
+		Assert.Contains("nothing touched (under", TouchInput.Tap(Program.Lookup("flour")));
 		Assert.False(Program.Lookup("UI Root/preview(Clone)/getfree").activeSelf);
 		Assert.True(Program.Lookup("UI Root/ministore(Clone)/content/gamepack").activeSelf);
 

@@ -170,7 +170,7 @@ public abstract partial class PBase : MonoBehaviour
 		gotoScene(GetPageNum() == PageNumber.P000 ? PageNumber.P100 : PageNumber.P000);
 	}
 
-	//场景触摸开关: 一个盖住场景(不盖住弹框)的遮罩
+	//场景触摸开关: 一个盖住场景(不盖住弹框)的遮罩; 游戏锁显示时场景一直不能触摸
 	public void SetSceneTouchEnable(bool enable)
 	{
 		if (mTouchMask == null)
@@ -181,7 +181,7 @@ public abstract partial class PBase : MonoBehaviour
 			UIWidget mask = NGUITools.AddChild<UIWidget>(mTouchMask);
 			mask.gameObject.AddComponent<BoxCollider>().size = new Vector3(9999, 9999);
 		}
-		mTouchMask.SetActive(!enable);
+		mTouchMask.SetActive(!enable || m_preview != null);
 	}
 
 	protected virtual void onClickNextButton()
@@ -334,6 +334,7 @@ public abstract partial class PBase : MonoBehaviour
 		{
 			m_preview = Preview.create(mUIRoot.transform, this, getStartGameNumber());
 			m_preview.show();
+			SetSceneTouchEnable(false);
 		}
 	}
 
@@ -343,6 +344,7 @@ public abstract partial class PBase : MonoBehaviour
 		{
 			Destroy(m_preview.gameObject);
 			m_preview = null;
+			SetSceneTouchEnable(true);
 			Common.PlaySoundEffect("Common:016");
 		}
 	}

@@ -39,15 +39,39 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	/// <summary>Why a touch cannot reach the object (inactive, collider disabled), or null if it can.</summary>
-	internal static string Untouchable(GameObject go)
+	/// <summary>Why a touch cannot reach the object (inactive, collider disabled, under a cover), or null if it can (the start asks before a touch).</summary>
+	public static string Untouchable(GameObject go)
 	{
 		if (!go.activeInHierarchy) return "inactive";
 		Collider col = (Collider)go.FindComponent(typeof(Collider));
 		if (col != null && !col.enabled) return "collider disabled";
 		Collider2D col2D = (Collider2D)go.FindComponent(typeof(Collider2D));
 		if (col2D != null && !col2D.enabled) return "collider disabled";
+		GameObject cover = CoverAbove(go);
+		return cover == null ? null : "under " + cover.name;
+	}
+
+	// NGUI gives a touch to the topmost collider under it, panels drawn above first. Placeholders carry
+	// no size and their widgets no prefab depth, so only a collider that covers the whole screen in a
+	// panel drawn above the object's is known to take its touches.
+	static GameObject CoverAbove(GameObject go)
+	{
+		Camera cam = mainCamera;
+		Vector3 low = cam.ScreenToWorldPoint(Vector3.zero), high = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f));
+		int depth = PanelDepth(go);
+		foreach (BoxCollider c in FindObjectsOfType<BoxCollider>())
+		{
+			if (!c.enabled || PanelDepth(c.gameObject) <= depth) continue;
+			Bounds b = c.bounds;
+			if (b.min.x <= low.x && b.min.y <= low.y && b.max.x >= high.x && b.max.y >= high.y) return c.gameObject;
+		}
 		return null;
+	}
+
+	static int PanelDepth(GameObject go)
+	{
+		UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+		return panel == null ? 0 : panel.depth;
 	}
 
 	static void Notify(GameObject go, string message, object arg)
