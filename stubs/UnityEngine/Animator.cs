@@ -42,8 +42,6 @@ namespace UnityEngine
 			if (runtimeAnimatorController != null) runtimeAnimatorController.Know(stateName);
 		}
 
-		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
-
 		public void SetTrigger(string name) { if (!m_Triggers.Contains(name)) m_Triggers.Add(name); }
 
 		public void Update(float deltaTime) { }

@@ -28,12 +28,7 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 		public static string temporaryCachePath { get { return Folder("temporary"); } }
-		public static string dataPath { get { return Folder("data"); } }
-		public static string streamingAssetsPath { get { return Folder("streaming"); } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static string version { get { return "1.0"; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 	}
 }

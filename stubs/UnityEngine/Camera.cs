@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		const float PixelsPerUnit = 384f;
 
-		public bool orthographic { get; set; } = true;
-		public float orthographicSize { get; set; } = 1f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
 
@@ -34,14 +32,6 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			return new Vector3(position.x * PixelsPerUnit + Screen.width / 2f, position.y * PixelsPerUnit + Screen.height / 2f, position.z);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
 		}
 
 		/// <summary>Nothing is drawn here: rendering into targetTexture leaves it as it is.</summary>

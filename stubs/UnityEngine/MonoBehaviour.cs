@@ -10,7 +10,6 @@ namespace UnityEngine
 {
 	public partial class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -67,44 +66,12 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double m_Until;
-		public WaitForSecondsRealtime(float time) { m_Until = Time.s_UnscaledTime + time; }
-		public override bool keepWaiting { get { return Time.s_UnscaledTime < m_Until; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
 	public partial class AsyncOperation : YieldInstruction
 	{
 		internal bool m_IsDone;
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : 0f; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 
 		internal void Finish()
@@ -145,7 +112,6 @@ namespace UnityEngine
 				if (w is WaitForSeconds) return Time.s_Time >= WaitUntilTime;
 				if (w is Coroutine) return ((Coroutine)w).Done;
 				if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-				if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 				if (w is WaitForEndOfFrame) return false;
 				return Time.frameCount > WaitFrame;
 			}
@@ -173,11 +139,7 @@ namespace UnityEngine
 					continue;
 				}
 				object cur = top.Current;
-				if (cur is CustomYieldInstruction)
-				{
-					if (!((CustomYieldInstruction)cur).keepWaiting) continue;
-				}
-				else if (cur is IEnumerator)
+				if (cur is IEnumerator)
 				{
 					m_Stack.Push((IEnumerator)cur);
 					continue;

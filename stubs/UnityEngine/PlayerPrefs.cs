@@ -18,10 +18,8 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return s_Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
-		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
 
 		/// <summary>Every key and value, sorted by key (the start's `prefs` command prints them).</summary>
 		public static IEnumerable<KeyValuePair<string, object>> All() { return s_Values; }

@@ -58,8 +58,6 @@ namespace UnityEngine
 			return op;
 		}
 
-		public static void UnloadAsset(Object assetToUnload) { }
-
 		internal static void ClearCache() { s_Cache.Clear(); }
 	}
 }

@@ -27,7 +27,6 @@ namespace UnityEngine.SceneManagement
 		public int handle { get { return m_Data == null ? 0 : m_Data.handle; } }
 		public bool isLoaded { get { return m_Data != null && m_Data.isLoaded; } }
 		public int rootCount { get { return m_Data == null ? 0 : m_Data.roots.Count; } }
-		public int buildIndex { get { return m_Data == null ? -1 : m_Data.handle; } }
 		public bool IsValid() { return m_Data != null; }
 		public GameObject[] GetRootGameObjects() { return m_Data == null ? new GameObject[0] : m_Data.roots.ToArray(); }
 
@@ -54,12 +53,9 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static event Action<Scene> sceneUnloaded;
-		public static event Action<Scene, Scene> activeSceneChanged;
 
 		/// <summary>The start registers what each scene holds: the builder makes the scene's root objects and their components.</summary>
 		public static void RegisterScene(string name, Action build) { s_Builders[name] = build; }
-
-		public static bool IsRegistered(string name) { return s_Builders.ContainsKey(name); }
 
 		/// <summary>Where new objects go: the scene being built, else the active one.</summary>
 		internal static SceneData ActiveSceneData
@@ -98,23 +94,12 @@ namespace UnityEngine.SceneManagement
 			return s;
 		}
 
-		public static int sceneCount { get { return s_Loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(ActiveSceneData); }
-		public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index]); }
 
 		public static Scene GetSceneByName(string name)
 		{
 			foreach (SceneData s in s_Loaded) if (s.name == name) return new Scene(s);
 			return new Scene(null);
-		}
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (scene.m_Data == null || !s_Loaded.Contains(scene.m_Data)) return false;
-			Scene old = new Scene(s_Active);
-			s_Active = scene.m_Data;
-			if (activeSceneChanged != null) activeSceneChanged(old, scene);
-			return true;
 		}
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -174,11 +159,7 @@ namespace UnityEngine.SceneManagement
 				s_Active = null;
 			}
 			SceneData scene = NewScene(name);
-			if (mode == LoadSceneMode.Single)
-			{
-				s_Active = scene;
-				Time.s_LevelLoadTime = Time.s_Time;
-			}
+			if (mode == LoadSceneMode.Single) s_Active = scene;
 			s_Building = scene;
 			EngineLoop.DeferLifecycle++;
 			try { s_Builders[name](); }
