@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 		public static string temporaryCachePath { get { return Folder("temporary"); } }
-		public static bool isPlaying { get { return true; } }
 		public static string version { get { return "1.0"; } }
 	}
 }

@@ -30,7 +30,5 @@ namespace UnityEngine
 
 		public void Play() { m_StartedAt = Time.time; }
 		public void Stop() { m_StartedAt = -1f; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

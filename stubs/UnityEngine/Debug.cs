@@ -6,11 +6,8 @@ namespace UnityEngine
 {
 	public static partial class Debug
 	{
-
 		public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 
 		public static void LogError(object message)
 		{
@@ -19,8 +16,6 @@ namespace UnityEngine
 			Console.Out.WriteLine(line);
 		}
 
-		public static void LogError(object message, Object context) { LogError(message); }
-
 		public static void LogException(Exception exception)
 		{
 			string line = "Exception: " + exception.GetType().Name + ": " + exception.Message;
@@ -28,13 +23,6 @@ namespace UnityEngine
 			Console.Out.WriteLine(line);
 			Console.Out.WriteLine(exception.StackTrace);
 		}
-
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}

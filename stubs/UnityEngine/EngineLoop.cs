@@ -374,12 +374,7 @@ namespace UnityEngine
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
-			s_Invokes.RemoveAll(e => e.Owner == (object)owner && (method == null || e.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(e => e.Owner == (object)owner && (method == null || e.Method == method));
+			s_Invokes.RemoveAll(e => e.Owner == (object)owner && e.Method == method);
 		}
 	}
 }

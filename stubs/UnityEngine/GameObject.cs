@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (Unity's engine is not here): components, activation with
-// Unity's lifecycle, Find, SendMessage/BroadcastMessage, and blank placeholders for the objects that the
+// Unity's lifecycle, Find, SendMessage, and blank placeholders for the objects that the
 // missing scene and prefab files would hold (see EngineLoop).
 using System;
 using System.Collections.Generic;
@@ -19,11 +19,6 @@ namespace UnityEngine
 		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, SceneManager.ActiveSceneData) { }
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		internal GameObject(string name, SceneData scene)
 		{
@@ -55,8 +50,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public Scene scene { get { return new Scene(transform.root.gameObject.m_Scene); } }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -141,19 +134,6 @@ namespace UnityEngine
 				EngineLoop.WakeCarried(c);
 			}
 			return c;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (c.GetType().Name == type && !c.m_Destroyed) return c;
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = (T)(object)FindComponent(typeof(T));
-			return component != null;
 		}
 
 		public T[] GetComponents<T>()
@@ -275,28 +255,10 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!EngineLoop.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (Transform t in GetComponentsInChildren<Transform>())
-				any |= EngineLoop.SendMessageTo(t.gameObject, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 	}
 }

@@ -1,7 +1,6 @@
-// Stand-in for UnityEngine.Input, Random, the rest of UnityEngine.Application and Debug (Unity's
-// engine is not here): a device lying still (the gyroscope's attitude is the identity, until a test
-// turns the device by setting it; a new run lays it still again), Unity's
-// Random bounds, an Android platform whose links and quitting are only logged.
+// Stand-in for UnityEngine.Input, Random and the rest of UnityEngine.Application (Unity's engine is
+// not here): a device lying still (the gyroscope's attitude is the identity, until a test turns the
+// device by setting it; a new run lays it still again), Unity's Random bounds, links only logged.
 namespace UnityEngine
 {
 	public static partial class Input
@@ -39,19 +38,8 @@ namespace UnityEngine
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 	public static partial class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-
-		public static void Quit() { Debug.Log("Application.Quit"); }
-	}
-
-	public static partial class Debug
-	{
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 }

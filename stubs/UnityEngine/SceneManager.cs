@@ -25,7 +25,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return m_Data == null ? null : m_Data.name; } }
 		public int handle { get { return m_Data == null ? 0 : m_Data.handle; } }
-		public bool isLoaded { get { return m_Data != null && m_Data.isLoaded; } }
 		public int rootCount { get { return m_Data == null ? 0 : m_Data.roots.Count; } }
 		public bool IsValid() { return m_Data != null; }
 		public GameObject[] GetRootGameObjects() { return m_Data == null ? new GameObject[0] : m_Data.roots.ToArray(); }
@@ -125,16 +124,6 @@ namespace UnityEngine.SceneManagement
 			if (sceneName != null && s_Builders.ContainsKey(sceneName)) return true;
 			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 			return false;
-		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
-		{
-			AsyncOperation op = new AsyncOperation();
-			if (scene.m_Data != null) Unload(scene.m_Data);
-			op.Finish();
-			return op;
 		}
 
 		/// <summary>Loads now what was asked for since the last frame (called by EngineLoop at the start of a frame).</summary>
