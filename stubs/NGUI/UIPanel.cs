@@ -1,6 +1,6 @@
 // Stand-in for NGUI's panels and scrolling (NGUI is not here): UIPanel (alpha, depth, sorting, clip
 // region and offset), UIScrollView (moves its content and shifts the clip region back, as NGUI does:
-// MoveRelative, SetDragAmount, ResetPosition, UpdatePosition, dragging through UIDragScrollView, springing
+// MoveRelative, SetDragAmount, UpdatePosition, dragging through UIDragScrollView, springing
 // back within its bounds, onDragStarted/onDragFinished/onStoppedMoving), its scroll bars (UIProgressBar,
 // UIScrollBar: value in 0..1, onChange) and SpringPanel, which springs a panel to a position over time on
 // the engine's clock. There is no momentum after a drag.
@@ -92,7 +92,7 @@ public class UIScrollBar : UIProgressBar { }
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+	public enum Movement { Horizontal, Vertical, Unrestricted }
 
 	public delegate void OnDragNotification();
 
@@ -183,14 +183,6 @@ public class UIScrollView : MonoBehaviour
 		Vector4 cr = p.baseClipRegion;
 		p.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
 		if (updateScrollbars) UpdateScrollbars();
-	}
-
-	/// <summary>Scrolls back to the content's top-left end.</summary>
-	public void ResetPosition()
-	{
-		if (!gameObject.activeInHierarchy) return;
-		SetDragAmount(0f, 0f, false);
-		SetDragAmount(0f, 0f, true);
 	}
 
 	/// <summary>Moves the content to where the scroll bars say.</summary>
