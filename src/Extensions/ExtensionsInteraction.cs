@@ -23,11 +23,6 @@ namespace Extensions
 			Interaction.SetEnable(go, enable);
 		}
 
-		public static void SetEnable(this Component component, bool enable)
-		{
-			Interaction.SetEnable(component.gameObject, enable);
-		}
-
 		public static Tweener MoveIn(this GameObject go, Action action, float delay = 0, Ease ease = Ease.OutBack, bool playSound = true, bool singelPlay = true)
 		{
 			return Interaction.MoveIn(go, action, delay, ease, playSound, singelPlay);

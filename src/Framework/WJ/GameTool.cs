@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class GameTool
 {
-	public enum PointType { x, y, z }
+	public enum PointType { x }
 
 	public static T FindComponent<T>(GameObject go, bool inChildren) where T : Component
 	{
