@@ -49,9 +49,7 @@ public static class Common
 		GameObject go = WJUtils.InstantiatePrefab(path, parent);
 		if (go != null && resetTransform)
 		{
-			go.transform.localPosition = Vector3.zero;
-			go.transform.localRotation = Quaternion.identity;
-			go.transform.localScale = Vector3.one;
+			GameUtils.ResetTransform(go);
 		}
 		return go;
 	}
