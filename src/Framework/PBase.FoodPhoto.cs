@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 
 /*
@@ -23,12 +22,7 @@ public abstract partial class PBase
 			camera.targetTexture = target;
 		}
 		camera.Render();
-		RenderTexture.active = target;
-		Texture2D texture = new Texture2D(target.width, target.height, TextureFormat.ARGB32, false);
-		texture.ReadPixels(new Rect(0, 0, target.width, target.height), 0, 0);
-		texture.Apply();
-		RenderTexture.active = null;
-		File.WriteAllBytes(getFoodPicPath(), texture.EncodeToPNG());
+		WJUtils.SaveTextureToDisk(HfUtils.GetTexture2DFromRenderTexture(target), getFoodPicPath());
 	}
 
 	protected void showGameFoodPhoto()

@@ -243,9 +243,7 @@ public abstract partial class PBase : MonoBehaviour
 	{
 		OnNotifySnapshotBefore();
 		yield return new WaitForEndOfFrame();
-		Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-		texture.Apply();
+		Texture2D texture = WJUtils.ClipCaptureScreenTexture(0, 0, Screen.width, Screen.height);
 		WJUtils.CaptureScreenFromFile(GameUtils.saveTexture2dToDisk(texture));
 		OnNotifySnapshotAfter();
 		Common.PlaySoundEffect("Common:camera");
