@@ -97,12 +97,7 @@ public static class WJUtils
 		return s_LastScreenshot;
 	}
 
-	public static void CaptureScreenFromFile(string path)
-	{
-		Texture2D tex = new Texture2D(2, 2);
-		tex.LoadImage(File.ReadAllBytes(path));
-		s_LastScreenshot = tex;
-	}
+	public static void CaptureScreenFromFile(string path) { s_LastScreenshot = GameUtils.GetTexture(path); }
 
 	public static void ReleaseLastScreenshot() { s_LastScreenshot = null; }
 
