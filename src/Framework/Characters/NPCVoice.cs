@@ -5,10 +5,7 @@ public class NPCVoice
 {
 	static void playVoice(int npcIndex, string what, bool skipIfPlaying = false)
 	{
-		string key = "NPC:" + NPCManager.instance.getNpcNameByIndex(npcIndex) + "_" + what;
-		if (skipIfPlaying && Common.IsPlaySoundEffect(key))
-			return;
-		Common.PlaySoundEffect(key);
+		Common.PlaySoundEffect("NPC:" + NPCManager.instance.getNpcNameByIndex(npcIndex) + "_" + what, single: skipIfPlaying);
 	}
 
 	//客人想要的东西(Guestneed)
