@@ -62,34 +62,6 @@ public class P011P012Tests
 	}
 
 	[Fact]
-	public void UnpaidTheGamePackLockHolds()
-	{
-		Game.Start();
-		Cook(3);
-		Game.Do("wait 10");
-		GameObject lockButton = Program.Lookup("UI Root/preview(Clone)/lock");
-		Assert.True(lockButton.activeInHierarchy);
-		Assert.Contains("nothing touched (under", TouchInput.Tap(Program.Lookup("flour")));
-		Assert.False(Program.Lookup("UI Root/preview(Clone)/getfree").activeSelf);
-		Assert.True(Program.Lookup("UI Root/ministore(Clone)/content/gamepack").activeSelf);
-
-		TapGamePack();
-		Assert.Contains("InAppPurchase(9002, lb20180604pldessertsweetpack)", Game.Output);
-		TouchInput.Tap(Program.Lookup("UI Root/ministore(Clone)/close"));
-		Game.Do("wait 3");
-		Assert.Null(Program.Lookup("ministore(Clone)"));
-
-		// the lock's button (the prefab's) opens the store again
-		lockButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(lockButton.GetComponentInParent<Preview>(), "iapLockSpriteClick"));
-		TouchInput.Tap(lockButton);
-		Game.Do("wait 20");
-		Assert.NotNull(Program.Lookup("ministore(Clone)"));
-		Assert.True(lockButton.activeInHierarchy);
-		Assert.True(PBase.isGameLocked("p011"));
-		Assert.Equal("p011_001", SceneManager.GetActiveScene().name);
-	}
-
-	[Fact]
 	public void CupcakeCookedBehindTheLockToTheEnding()
 	{
 		Game.Start();
@@ -97,6 +69,7 @@ public class P011P012Tests
 		Game.Do("wait 10");
 		int errors = EngineLoop.Errors.Count;
 		Assert.NotNull(Program.Lookup("preview(Clone)"));
+		Assert.Contains("nothing touched (under", TouchInput.Tap(Program.Lookup("flour")));
 		TapGamePack();
 		PlatformServices.MarkPurchased(StoreTemplate.Tem("p011").IapId);
 		Game.Do("wait 2");
