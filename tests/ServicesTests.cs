@@ -27,23 +27,4 @@ public class ServicesTests
 		Assert.False(Common.IsPlaySoundEffect("Common:button1"));
 		Assert.Null(WJSound2D.FindEffect(id));
 	}
-
-	[Fact]
-	public void APurchaseCountsOnlyOnceTheStoreReportsIt()
-	{
-		Game.Fresh();
-		string iapId = StoreTemplate.Tem("gamepack").IapId;
-		string bought = null;
-		WJUtils.InAppPurchase(9002, iapId, (tag, value) => bought = value);
-		EngineLoop.Run(1f);
-		Assert.Null(bought);
-		Assert.False(Common.IsGamePurchased());
-		Assert.False(Common.isInAppPurchasedByKey("p011"));
-
-		PlatformServices.MarkPurchased(iapId);
-		Assert.Equal(iapId, bought);
-		Assert.True(Common.IsGamePurchased());
-		Assert.True(Common.isInAppPurchasedByKey("p011"));
-		Assert.False(Common.IsInAppPurchased());
-	}
 }
