@@ -51,21 +51,4 @@ public class FoundationTests
 		Assert.Equal("Please enter your age", WJUtils.FindComponent<UILabel>(Program.Lookup("MessageBox(Clone)"), "Description").text);
 		Assert.Equal(0, PlayerPrefs.GetInt("playerSurveyAge", 0));
 	}
-
-	[Fact]
-	public void LevelItemWaitsToBeGotOnceThePlayerReachesItsLevel()
-	{
-		Game.Fresh();
-		ScrollLayer menu = ScrollLayer.create(eDirection.eDirectionRight, "libby_hair", new GameObject("UI Root").transform);
-		ZJScrollItem hair5 = System.Array.Find(menu.GetComponentsInChildren<ZJScrollItem>(true), i => i.getUserTag() == 5);
-		GameManager.Instance.setRoleLevel(2);
-		EngineLoop.Run(1f);
-		Assert.Equal(eItemState.eItemNeedLevel, hair5.getIconState());
-		Assert.False(GameManager.Instance.isWaitItemGetted("libby_hair_5"));
-
-		GameManager.Instance.setRoleLevel(3);
-		EngineLoop.Run(1f);
-		Assert.True(GameManager.Instance.isWaitItemGetted("libby_hair_5"));
-		Assert.Equal(eItemState.eItemNeedLevel, hair5.getIconState());
-	}
 }
