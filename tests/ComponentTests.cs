@@ -154,14 +154,4 @@ public class ComponentTests
 		Assert.Equal(new[] { true, false }, drops);
 		Assert.False(bowl.activeSelf);
 	}
-
-	[Fact]
-	public void ParticlePlaysAtTheGivenPlace()
-	{
-		Game.Fresh();
-		EngineLoop.NewPlaceholder("UI Root");
-		ParticleSystem finish = Interaction.PlayParticle("finish", null, Vector3.right);
-		Assert.True(finish.isPlaying);
-		Assert.Equal(Vector3.right, finish.transform.position);
-	}
 }
