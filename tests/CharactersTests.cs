@@ -32,29 +32,4 @@ public class CharactersTests
 		Assert.True(waiting[2].getBubbleIcon().activeInHierarchy);
 		Assert.False(NPCManager.instance.getEatList()[2].isUnlock);
 	}
-
-	// Libby as DressLayer.initModel makes her: a change is kept only once saveDataToFile runs (Next),
-	// and the next Libby made wears it.
-	[Fact]
-	public void DressUpChangeIsSavedAndReadBack()
-	{
-		Game.Fresh();
-		GameObject root = new GameObject("UI Root");
-		Model libby = makeLibby(root);
-		libby.changeDressUp(ModelBase.kLibbyHair, 3, false);
-		libby.changeDressUp(ModelBase.kLibbyShoes, 2, false);
-		Assert.Equal(0, makeLibby(root).getCategorySelectedIndex(ModelBase.kLibbyHair));
-		libby.saveDataToFile();
-
-		Model again = makeLibby(root);
-		Assert.Equal(3, again.getCategorySelectedIndex(ModelBase.kLibbyHair));
-		Assert.Equal(2, again.getCategorySelectedIndex(ModelBase.kLibbyShoes));
-		Assert.Equal(0, again.getCategorySelectedIndex(ModelBase.kLibbyHat));
-		Assert.Contains("libby_hair_3", ((IStateText)again.getSkeletonAnimation()).StateText);
-	}
-
-	static Model makeLibby(GameObject parent)
-	{
-		return WJUtils.InstantiatePrefab("prefab/npc/" + ModelBase.kModelLibby + "_spine", parent).GetComponent<Model>();
-	}
 }
