@@ -15,10 +15,7 @@ public class CookingGamesTests
 	static void CookFromRecipeBook(int page)
 	{
 		Game.Start();
-		Game.Do("wait 15", "tap play", "wait 10", "tap menu001panel", "wait 10");
-		for (int i = 0; i < page; i++) Game.Do("tap jt001", "wait 2");
-		Game.Do("tap cook", "wait 1");
-		TapButton("cookcheck(Clone)", "yes", "OnButtonClick");
+		Steps.Cook(page);
 		Game.Do("wait 10");
 		EngineLoop.Errors.Clear(); // the welcome page's own
 	}
@@ -32,14 +29,6 @@ public class CookingGamesTests
 		TouchInput.Tap(button);
 	}
 
-	static GameObject Mark(string parent, float x, float y)
-	{
-		GameObject mark = new GameObject("mark");
-		mark.transform.SetParent(Program.Lookup(parent).transform, false);
-		mark.transform.localPosition = new Vector3(x, y, 0f);
-		return mark;
-	}
-
 	// The tool dragged from its place over the canvas to points round its edge, until the game takes it away.
 	static void Sweep(string tool, string canvas)
 	{
@@ -48,7 +37,7 @@ public class CookingGamesTests
 			GameObject from = Program.Lookup(tool);
 			if (from == null || !from.activeInHierarchy) return;
 			float a = i * Mathf.PI / 4f;
-			TouchInput.Drag(from, Mark(canvas, Mathf.Round(Mathf.Cos(a)) * 50f, Mathf.Round(Mathf.Sin(a)) * 50f));
+			TouchInput.Drag(from, Steps.Mark(Program.Lookup(canvas), Mathf.Round(Mathf.Cos(a)) * 50f, Mathf.Round(Mathf.Sin(a)) * 50f));
 			Game.Do("wait 1");
 		}
 	}
@@ -103,13 +92,13 @@ public class CookingGamesTests
 		Program.Lookup("bowl_panel").AddComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
 		foreach (string name in new[] { "sugar_panel", "flour_panel", "egg_spine" })
 		{
-			TouchInput.Drag(Program.Lookup(name), Mark("UI Root", 200f, 0f));
+			TouchInput.Drag(Program.Lookup(name), Steps.Mark(Program.Lookup("UI Root"), 200f, 0f));
 			Game.Do("wait 7");
 		}
 		Game.Do("tap tool_panel", "wait 10");
 		Assert.Equal("P009_002", Scene());
 		Program.Lookup("machine_panel").AddComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f); // the machine's drop box
-		TouchInput.Drag(Program.Lookup("huhu_spine"), Mark("UI Root", 200f, 0f));
+		TouchInput.Drag(Program.Lookup("huhu_spine"), Steps.Mark(Program.Lookup("UI Root"), 200f, 0f));
 		Game.Do("wait 8", "tap off001", "wait 12", "tap cuipiSpine", "wait 10");
 		Assert.Equal("P009_004", Scene());
 		TapItem("p009_ball_1");

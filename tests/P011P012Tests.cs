@@ -9,18 +9,6 @@ using Xunit;
 
 public class P011P012Tests
 {
-	/// <summary>From the start to the recipe book's page of the game (0 is P008), its cook and Cookcheck's yes.</summary>
-	static void Cook(int page)
-	{
-		Game.Do("wait 15", "tap play", "wait 10", "tap menu001panel", "wait 20");
-		for (int i = 0; i < page; i++) Game.Do("tap jt001", "wait 2");
-		Game.Do("tap cook", "wait 2");
-		Cookcheck dialog = Program.Lookup("cookcheck(Clone)").GetComponent<Cookcheck>();
-		// the prefab's yes button
-		dialog.transform.Find("yes").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "OnButtonClick"));
-		Game.Do("tap yes");
-	}
-
 	/// <summary>The game pack item of the store the lock opened (the prefab's StoreItem) tapped: a purchase asked.</summary>
 	static void TapGamePack()
 	{
@@ -65,7 +53,7 @@ public class P011P012Tests
 	public void CupcakeCookedBehindTheLockToTheEnding()
 	{
 		Game.Start();
-		Cook(3);
+		Steps.Cook(3);
 		Game.Do("wait 10");
 		int errors = EngineLoop.Errors.Count;
 		Assert.NotNull(Program.Lookup("preview(Clone)"));
@@ -116,7 +104,7 @@ public class P011P012Tests
 			page.P012_03_GameIndex = -1;
 			root.Find("panelBox").GetComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
 		});
-		Cook(4);
+		Steps.Cook(4);
 		Game.Do("wait 4");
 		int errors = EngineLoop.Errors.Count;
 		Assert.Null(Program.Lookup("preview(Clone)"));

@@ -32,15 +32,6 @@ public class SoldGamesTests
 		return go;
 	}
 
-	/// <summary>A point to drag to, at a position local to an object.</summary>
-	static GameObject Mark(GameObject parent, float x, float y)
-	{
-		GameObject mark = new GameObject("mark");
-		mark.transform.SetParent(parent.transform, false);
-		mark.transform.localPosition = new Vector3(x, y, 0f);
-		return mark;
-	}
-
 	static void Until(string scene)
 	{
 		for (int i = 0; i < 300 && SceneManager.GetActiveScene().name != scene; i++) Do("wait 0.1");
@@ -57,18 +48,12 @@ public class SoldGamesTests
 
 	static string Saved(string file) { return Path.Combine(Application.persistentDataPath, file); }
 
-	/// <summary>From the start: the recipe book (main's menu), its page of the game, Cook, then yes in the Cookcheck dialog.</summary>
+	/// <summary>From the start through the recipe book to the game; the errors logged by then.</summary>
 	static int Cook(int page)
 	{
 		Game.Start();
-		Do("wait 15", "tap play", "wait 10", "tap menu001panel", "wait 10");
-		for (int i = 0; i < page; i++) Do("tap jt001", "wait 1.5");
-		Do("tap cook", "wait 2");
-		GameObject dialog = Find("cookcheck(Clone)");
-		GameObject yes = new GameObject("yes");
-		yes.transform.SetParent(dialog.transform, false);
-		yes.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog.GetComponent<Cookcheck>(), "OnButtonClick"));
-		Do("tap yes", "wait 6");
+		Steps.Cook(page);
+		Do("wait 6");
 		return EngineLoop.Errors.Count;
 	}
 
@@ -149,7 +134,7 @@ public class SoldGamesTests
 		foreach (Vector2 p in new[] { new Vector2(50, 50), new Vector2(-50, 50), new Vector2(50, -50), new Vector2(-50, -50), new Vector2(50, 0), new Vector2(-50, 0) })
 		{
 			if (!Find("cream").GetComponent<BoxCollider>().enabled) break;
-			Drag(Find("cream"), Mark(canvas, p.x, p.y));
+			Drag(Find("cream"), Steps.Mark(canvas, p.x, p.y));
 			Do("wait 0.5");
 		}
 		Assert.True(canvas.GetComponent<CandyCanvas>().GetFillPercent() >= 0.9f);
@@ -284,7 +269,7 @@ public class SoldGamesTests
 		Do("wait 4");
 		Tap(Item(1));
 		Do("wait 1");
-		Drag(Find("bigcaketool001"), Mark(Find("bigcream"), 60f, 0f));
+		Drag(Find("bigcaketool001"), Steps.Mark(Find("bigcream"), 60f, 0f));
 		Assert.True(Find("bigcream").GetComponent<CandyCanvas3D>().GetFillPercent() > 0f);
 		Do("wait 1", "tap next", "wait 4");
 		Tap(Item(2));
