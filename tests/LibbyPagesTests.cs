@@ -97,7 +97,7 @@ public class LibbyPagesTests
 	}
 
 	[Fact]
-	public void LevelBoardOpensPapersUpToTheLevelAndALockAboveItTellsNolevel()
+	public void LevelBoardOpensPapersUpToTheLevelAndALockAboveItTellsNolevelAndAboveLevelTenAllTen()
 	{
 		Game.Start();
 		PlayerPrefs.SetInt("ROLE_LEVEL", 3);
@@ -123,18 +123,10 @@ public class LibbyPagesTests
 		Assert.Null(Program.Lookup("nolevel(Clone)"));
 		Game.Do("tap lock004", "wait 1");
 		Assert.NotNull(Program.Lookup("nolevel(Clone)"));
-		Assert.Empty(EngineLoop.Errors);
-	}
 
-	[Fact]
-	public void LevelBoardAboveLevelTenOpensAllTenPapers()
-	{
-		Game.Start();
 		PlayerPrefs.SetInt("ROLE_LEVEL", 12);
 		for (int i = 1; i <= 12; i++) PlayerPrefs.SetInt("LEVEL_LOCK_ANI" + i, 1);
-		Game.Do("wait 15", "tap play", "wait 10");
-		EngineLoop.Errors.Clear();
-		Game.Do("tap level001panel", "wait 20");
+		Game.Do("wait 1", "tap home", "wait 10", "tap level001panel", "wait 20");
 		Assert.False(Program.Lookup("lock010").activeSelf);
 		Assert.Equal(Vector3.one, Program.Lookup("paper010").transform.localScale);
 		Assert.Empty(EngineLoop.Errors);
