@@ -59,6 +59,9 @@ public class P011P012Tests
 		Assert.NotNull(Program.Lookup("preview(Clone)"));
 		Assert.Contains("nothing touched (under", TouchInput.Tap(Program.Lookup("flour")));
 		TapGamePack();
+		Game.Do("wait 20");
+		Assert.True(PBase.isGameLocked("p011") && Program.Lookup("preview(Clone)") != null);
+		Assert.Equal("p011_001", SceneManager.GetActiveScene().name);
 		PlatformServices.MarkPurchased(StoreTemplate.Tem("p011").IapId);
 		Game.Do("wait 2");
 		Assert.Null(Program.Lookup("preview(Clone)"));
