@@ -10,21 +10,21 @@ public static class TouchInput
 	/// <summary>Presses and releases on the object, a frame between.</summary>
 	public static string Tap(GameObject target)
 	{
-		string why = UICamera.Untouchable(target);
-		if (why != null) return "tap " + Path(target) + ": nothing touched (" + why + ")";
+		string path = Path(target), why = UICamera.Untouchable(target);
+		if (why != null) return "tap " + path + ": nothing touched (" + why + ")";
 		UICamera.MouseOrTouch touch = NewTouch(target);
 		Send(touch, true, false);
 		EngineLoop.Step();
 		string held = touch.pressed != null ? "released" : "the game had ended the touch";
 		Send(touch, false, true);
-		return "tap " + Path(target) + ": pressed, " + held;
+		return "tap " + path + ": pressed, " + held;
 	}
 
 	/// <summary>Presses on one object, moves the touch in steps (a frame each) to the other's screen position, releases there.</summary>
 	public static string Drag(GameObject from, GameObject to)
 	{
-		string why = UICamera.Untouchable(from);
-		if (why != null) return "drag " + Path(from) + ": nothing touched (" + why + ")";
+		string fromPath = Path(from), toPath = Path(to), why = UICamera.Untouchable(from);
+		if (why != null) return "drag " + fromPath + ": nothing touched (" + why + ")";
 		UICamera.MouseOrTouch touch = NewTouch(from);
 		Vector2 start = touch.pos, end = UICamera.mainCamera.WorldToScreenPoint(to.transform.position);
 		Send(touch, true, false);
@@ -42,9 +42,9 @@ public static class TouchInput
 		touch.current = over == null ? to : null;
 		string moved = "pressed, moved " + Mathf.RoundToInt((end - start).magnitude) + " px, ";
 		if (touch.pressed == null) moved += "the game had ended the touch";
-		else moved += (touch.dragStarted ? "dragged" : "too short to drag") + ", released over " + (over == null ? Path(to) : "nothing (" + Path(to) + " " + over + ")");
+		else moved += (touch.dragStarted ? "dragged" : "too short to drag") + ", released over " + (over == null ? toPath : "nothing (" + toPath + " " + over + ")");
 		Send(touch, false, true);
-		return "drag " + Path(from) + ": " + moved;
+		return "drag " + fromPath + ": " + moved;
 	}
 
 	static UICamera.MouseOrTouch NewTouch(GameObject target)
