@@ -1,7 +1,8 @@
 // The start: does the Unity player's part and no more. It registers the scenes (Scenes.cs), loads
 // the first scene, then reads typed commands from standard input, one a line:
 //   wait S | tap PATH | drag PATH TARGET | tree [PATH] | scene | prefs | quit
-// A name or path with spaces is written in double quotes (tap and tree take the rest of the line).
+// A name or path with spaces is written in double quotes (tap and tree take the rest of the line); NAME#N names
+// the N-th object of that name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -136,9 +137,14 @@ public static class Program
 		return true;
 	}
 
-	/// <summary>An object of the loaded scenes by a path from a root ("UI Root/Center/play") or by a name anywhere, active ones first. Nothing is made.</summary>
+	/// <summary>An object of the loaded scenes by a path from a root ("UI Root/Center/play") or by a name anywhere, active ones
+	/// first; "NAME#N" is the N-th object of that name (of a path's last step, the N-th child of that name). Nothing is made.</summary>
 	public static GameObject Lookup(string path)
 	{
+		int n = 1, hash = path.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n) && n > 0) path = path.Substring(0, hash);
+		else n = 1;
+		List<GameObject> found = new List<GameObject>();
 		if (path.Contains("/"))
 		{
 			string[] parts = path.Split('/');
@@ -147,26 +153,25 @@ public static class Program
 				{
 					if (root.name != parts[0]) continue;
 					Transform t = root.transform;
-					for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
-					if (t != null) return t.gameObject;
+					for (int i = 1; i < parts.Length - 1 && t != null; i++) t = Child(t, parts[i]);
+					if (t == null) continue;
+					for (int i = 0; i < t.childCount; i++)
+						if (t.GetChild(i).name == parts[parts.Length - 1]) found.Add(t.GetChild(i).gameObject);
 				}
-			return null;
+			return n <= found.Count ? found[n - 1] : null;
 		}
-		GameObject inactive = null;
+		List<GameObject> inactive = new List<GameObject>();
 		Queue<Transform> queue = new Queue<Transform>();
 		foreach (Scene s in EngineLoop.LoadedScenes())
 			foreach (GameObject root in s.GetRootGameObjects()) queue.Enqueue(root.transform);
 		while (queue.Count > 0)
 		{
 			Transform t = queue.Dequeue();
-			if (t.name == path)
-			{
-				if (t.gameObject.activeInHierarchy) return t.gameObject;
-				if (inactive == null) inactive = t.gameObject;
-			}
+			if (t.name == path) (t.gameObject.activeInHierarchy ? found : inactive).Add(t.gameObject);
 			for (int i = 0; i < t.childCount; i++) queue.Enqueue(t.GetChild(i));
 		}
-		return inactive;
+		found.AddRange(inactive);
+		return n <= found.Count ? found[n - 1] : null;
 	}
 
 	static Transform Child(Transform t, string name)

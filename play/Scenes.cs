@@ -1,7 +1,7 @@
 // The scene table: what each scene of GameManager's map (and the two loading scenes) carries. The scene
 // files are not here; each scene is a blank "UI Root" (or "Loading") placeholder carrying the page or
 // loading component that the scene would carry, scaled as NGUI's UIRoot scales it for the game's
-// 768-pixel height. A page class joins when its file joins the build; a
+// 768-pixel height, with what Wiring.cs says the scene holds. A page class joins when its file joins the build; a
 // scene whose class is not in src/ loads empty.
 using System;
 using System.Collections.Generic;
@@ -36,14 +36,15 @@ public static class Scenes
 	{
 		foreach (KeyValuePair<string, string> page in Pages)
 		{
-			string component = page.Value;
-			SceneManager.RegisterScene(page.Key, () => Build("UI Root", component));
+			string scene = page.Key, component = page.Value;
+			SceneManager.RegisterScene(scene, () => Wiring.Apply(scene, Build("UI Root", component)));
 		}
 		foreach (string loading in new[] { "loading1", "loading2" })
 			SceneManager.RegisterScene(loading, () => Build("Loading", LoadingComponents));
+		EngineLoop.Wiring = Wiring.Apply;
 	}
 
-	static void Build(string rootName, params string[] components)
+	static GameObject Build(string rootName, params string[] components)
 	{
 		GameObject root = EngineLoop.NewPlaceholder(rootName);
 		root.transform.localScale = Vector3.one * (2f / 768f);
@@ -52,6 +53,7 @@ public static class Scenes
 			Type type = GameType(name);
 			if (type != null) root.AddComponent(type);
 		}
+		return root;
 	}
 
 	/// <summary>A class of the game's build by name, or null while its file is left out.</summary>

@@ -20,15 +20,6 @@ public class CookingGamesTests
 		EngineLoop.Errors.Clear(); // the welcome page's own
 	}
 
-	// A button of a dialog's prefab: a UIButton whose onClick calls the dialog's handler, as the prefab wires it.
-	static void TapButton(string dialog, string name, string method)
-	{
-		GameObject go = Program.Lookup(dialog);
-		GameObject button = go.transform.Find("content/" + name).gameObject;
-		button.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<PopupBoxBase>(), method));
-		TouchInput.Tap(button);
-	}
-
 	// The tool dragged from its place over the canvas to points round its edge, until the game takes it away.
 	static void Sweep(string tool, string canvas)
 	{
@@ -54,8 +45,7 @@ public class CookingGamesTests
 	{
 		Game.Do("tap next", "wait 6");
 		Assert.NotNull(Program.Lookup("takepic(Clone)"));
-		TapButton("takepic(Clone)", "close", "OnButtonClick");
-		Game.Do("wait 1", "tap next", "wait 10");
+		Game.Do("tap UI Root/takepic(Clone)/content/close", "wait 1", "tap next", "wait 10");
 	}
 
 	static void PlayP008()
@@ -199,9 +189,7 @@ public class CookingGamesTests
 		Model guest = Bubble("guesticon");
 		int game = guest.getGameNo();
 		TouchInput.Tap(guest.getBubbleIcon());
-		Game.Do("wait 2");
-		TapButton("guestpop(Clone)", "cook", "OnCookButtonClick");
-		Game.Do("wait 10");
+		Game.Do("wait 2", "tap cook", "wait 10");
 		EngineLoop.Errors.Clear(); // the restaurant's own
 		if (game == 8) PlayP008();
 		else if (game == 9) PlayP009();

@@ -25,33 +25,7 @@ public class DialogsTests
 
 	static PBase Page() { return Find("UI Root").GetComponent<PBase>(); }
 
-	// The welcome page moves the toolbar out in its Start, before the toolbar's own Start saved the
-	// buttons' places: HomeToolbar.MoveOut fails even when wired; unwired, its Start and MoveIn fail too.
-	static void NoErrorsButTheToolbars()
-	{
-		Assert.All(EngineLoop.Errors, e => Assert.Contains("at HomeToolbar.", e));
-	}
-
-	// the prefab's wiring: the toolbar's four buttons
-	static HomeToolbar WireToolbar()
-	{
-		HomeToolbar bar = Find("HomeToolbar(Clone)").GetComponent<HomeToolbar>();
-		bar.mForParentBtn = bar.transform.Find("forParent").gameObject;
-		bar.mStoreBtn = bar.transform.Find("store").gameObject;
-		bar.mInfoBtn = bar.transform.Find("info").gameObject;
-		bar.mMusicBtn = bar.transform.Find("sound").gameObject;
-		return bar;
-	}
-
-	// the prefab's wiring: a button calling the dialog's click method
-	static void WireButtons(MonoBehaviour dialog, string method, params string[] buttons)
-	{
-		foreach (string b in buttons)
-			WJUtils.FindGameObjectByNameInAllChildren(dialog.gameObject, b).GetComponent<UIButton>().onClick.Add(new EventDelegate(dialog, method));
-	}
-
-	// the prefab's wiring: a store item on each pack
-	static void Item(string pack) { Find(pack).AddComponent<StoreItem>(); }
+	static HomeToolbar Toolbar() { return Find("HomeToolbar(Clone)").GetComponent<HomeToolbar>(); }
 
 	static void GoToLockedGame()
 	{
@@ -65,15 +39,13 @@ public class DialogsTests
 	public void HomeToolbarButtons()
 	{
 		Game.Start();
-		HomeToolbar bar = WireToolbar();
+		HomeToolbar bar = Toolbar();
 		Game.Do("wait 15", "tap forParent", "tap sound");
 		Assert.Contains("Platform (no service here): ShowForParentDialog(", Game.Output);
 		Assert.True(WJSound2D.Mute);
 		Assert.Equal("uiButton016", bar.mMusicBtn.GetComponent<UISprite>().spriteName);
 
-		Game.Do("tap info", "wait 1");
-		WireButtons(Find("InfoDialog(Clone)").GetComponent<InfoDialog>(), "OnButtonClick", "ButtonFacebook", "ButtonEmail", "ButtonRate", "ButtonClose");
-		Game.Do("tap ButtonFacebook", "tap ButtonEmail", "tap ButtonRate", "tap ButtonClose", "wait 1");
+		Game.Do("tap info", "wait 1", "tap ButtonFacebook", "tap ButtonEmail", "tap ButtonRate", "tap ButtonClose", "wait 1");
 		Assert.Contains("OpenURL(http://www.facebook.com/", Game.Output);
 		Assert.Contains("SendEMail(contact@gamestudio.example|Feedback", Game.Output);
 		Assert.Contains("PromptForRating(", Game.Output);
@@ -81,11 +53,10 @@ public class DialogsTests
 
 		Game.Do("tap store", "wait 1");
 		Assert.Equal("Full Version ", Find("fulllabel").GetComponent<UILabel>().text);
-		Item("full");
 		Game.Do("wait 0.5", "tap full");
 		PlatformServices.MarkPurchased(Full);
 		Assert.False(bar.mStoreBtn.activeSelf);
-		NoErrorsButTheToolbars();
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
@@ -95,9 +66,8 @@ public class DialogsTests
 		{
 			Game.Start();
 			PlatformServices.MarkPurchased(bought);
-			HomeToolbar bar = WireToolbar();
 			Game.Do("wait 1");
-			Assert.Equal(bought == GamePack, bar.mStoreBtn.activeSelf);
+			Assert.Equal(bought == GamePack, Toolbar().mStoreBtn.activeSelf);
 		}
 	}
 
@@ -107,8 +77,6 @@ public class DialogsTests
 		GoToLockedGame();
 		Assert.True(Find("ministore(Clone)/content/gamepack").activeSelf);
 		Assert.False(Find("ministore(Clone)/content/dress").activeSelf);
-		Item("full");
-		Item("gamepack");
 		bool fired = false;
 		Store.OnStorePurchasedCallback += () => fired = true;
 		Game.Do("wait 0.5", "tap gamepack", "wait 3");
@@ -126,11 +94,11 @@ public class DialogsTests
 		Assert.Null(Find("preview(Clone)"));
 		Game.Do("wait 1");
 		Assert.Null(Find("ministore(Clone)"));
-		NoErrorsButTheToolbars();
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
-	public void LockedGamePreviewOpensTheStoreCyclesPicturesAndOffersGetFree()
+	public void LockedGamePreviewOpensTheStoreAndCyclesPictures()
 	{
 		GoToLockedGame();
 		Assert.NotNull(Find("ministore(Clone)"));
@@ -142,10 +110,9 @@ public class DialogsTests
 		Game.Do("wait 3");
 		Assert.True(Find("pic002").activeSelf);
 
-		Find("preview(Clone)").GetComponent<Preview>().getfreeSpriteClick();
-		Game.Do("wait 1");
-		Assert.Equal("0/18", Find("getfree(Clone)/number").GetComponent<UILabel>().text);
-		NoErrorsButTheToolbars();
+		// no reward video service: the preview offers no get-free
+		Assert.Contains("inactive", TouchInput.Tap(Find("preview(Clone)/getfree")));
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
@@ -165,42 +132,12 @@ public class DialogsTests
 		Assert.Equal(0, PlayerPrefs.GetInt("getFreeCount"));
 		Assert.False(PBase.isGameLocked("desk3"));
 		Assert.Null(Find("getfree(Clone)"));
-		NoErrorsButTheToolbars();
-	}
-
-	// the scene's wiring: the menu and the snapshot panel of the welcome page
-	static void WelcomeWithMenu()
-	{
-		GameObject root = EngineLoop.NewPlaceholder("UI Root");
-		root.transform.localScale = Vector3.one * (2f / 768f);
-		GameObject menu = root.transform.Find("GameMenu").gameObject, snap = root.transform.Find("Snapshot").gameObject;
-		menu.SetActive(false);
-		snap.SetActive(false);
-		LBPopupMenu popup = menu.AddComponent<LBPopupMenu>();
-		popup.GetComponent<UIAnchor>().side = UIAnchor.Side.TopRight;
-		popup.ButtonAtlas = Resources.Load<UIAtlas>("UI/Atlas/Common");
-		popup.ButtonMain = "menu";
-		popup.ButtonVertical = new List<string> { "home", "camera", "store_popup", "moregame", "rate" };
-		popup.ButtonHorizontal = popup.ButtonHorizontalOutSide = popup.ButtonVerticalOutSide = new List<string>();
-		popup.ClickTarget = menu;
-		popup.ClickTargetMethod = "OnPopupMenuClick";
-		menu.AddComponent<PopupMenu>();
-		foreach (string b in new[] { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" }) snap.transform.Find("SnapshotBg/" + b);
-		LBSnapshot panel = snap.AddComponent<LBSnapshot>();
-		panel.ButtonClickTarget = snap;
-		panel.ButtonClickTargetMethod = "OnSnapshotButtonClick";
-		snap.AddComponent<Snapshot>();
-		menu.SetActive(true);
-		snap.SetActive(true);
-		root.AddComponent<P100Welcome>();
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	static void StartWithMenu()
 	{
-		Game.Fresh();
-		Scenes.Register();
-		SceneManager.RegisterScene(Scenes.First, WelcomeWithMenu);
-		SceneManager.LoadNow(Scenes.First, LoadSceneMode.Single);
+		Game.Start();
 		Game.Do("wait 15");
 	}
 
@@ -222,7 +159,7 @@ public class DialogsTests
 
 		Game.Do("tap menu", "wait 1", "tap home", "wait 10");
 		Assert.Equal("main", SceneManager.GetActiveScene().name);
-		NoErrorsButTheToolbars();
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
@@ -243,7 +180,7 @@ public class DialogsTests
 		Assert.Contains("SaveLastScreenshotToSystemAlbum(LibbyDessert, " + shot + ")", Game.Output);
 		Assert.True(File.Exists(shot));
 		Assert.False(Find("SnapshotBg").activeSelf);
-		NoErrorsButTheToolbars();
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]
@@ -257,7 +194,6 @@ public class DialogsTests
 		foreach (string end in new[] { "captureFoodPic", "showGameFoodPhoto" })
 			typeof(PBase).GetMethod(end, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Page(), null);
 		Assert.Equal(512, Find("takepic(Clone)/content/frame/photo").GetComponent<UITexture>().mainTexture.width);
-		WireButtons(Find("takepic(Clone)").GetComponent<Takepic>(), "OnButtonClick", "toalbum", "show");
 		Game.Do("wait 1", "tap toalbum", "wait 3");
 		Assert.True(File.Exists(WJUtils.GetTemporaryFolderPath() + "cache_P003_2.png"));
 		Assert.Equal(new List<int> { 2 }, Singleton<GameManager>.Instance.getNewImageListFromFile());
@@ -265,11 +201,10 @@ public class DialogsTests
 		Game.Do("tap Ok", "wait 1", "tap show", "wait 1");
 		Assert.Null(Find("MessageBox(Clone)"));
 
-		WireButtons(Find("showtip(Clone)").GetComponent<Showtip>(), "OnButtonClick", "showgo");
 		Game.Do("tap showgo", "wait 1");
 		Assert.Contains("SendEMail(" + TextConfig.Tem("contest_email").text, Game.Output);
 		Assert.Null(Find("showtip(Clone)"));
-		NoErrorsButTheToolbars();
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]

@@ -16,14 +16,6 @@ public class LibbyPagesTests
 
 	static string Scene() { return SceneManager.GetActiveScene().name; }
 
-	// A button of a dialog's prefab: a UIButton whose onClick calls the dialog's OnButtonClick, as the prefab wires it.
-	static GameObject Button(MonoBehaviour dialog, string name)
-	{
-		GameObject button = dialog.transform.Find("content/" + name).gameObject;
-		button.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "OnButtonClick"));
-		return button;
-	}
-
 	static ZJScrollItem Item(int tag)
 	{
 		return System.Array.Find(Program.Lookup("itemsScroll").GetComponentsInChildren<ZJScrollItem>(), i => i.getUserTag() == tag);
@@ -81,12 +73,10 @@ public class LibbyPagesTests
 		Assert.False(Program.Lookup("kuang004_s").activeSelf);
 
 		Game.Do("tap kuang003_s", "wait 1");
-		Albumpic photo = Program.Lookup("albumpic(Clone)").GetComponent<Albumpic>();
 		Assert.Equal(8, Program.Lookup("photo").GetComponent<UITexture>().mainTexture.width);
-		TouchInput.Tap(Button(photo, "share"));
+		Game.Do("tap share");
 		Assert.Contains("SharePhoto(", Game.Output);
-		TouchInput.Tap(Button(photo, "show"));
-		Game.Do("wait 1");
+		Game.Do("tap show", "wait 1");
 		Assert.NotNull(Program.Lookup("showtip(Clone)"));
 
 		Game.Do("tap arrow1", "wait 3");
@@ -143,9 +133,7 @@ public class LibbyPagesTests
 		Game.Do("tap jt002", "wait 1");
 		Assert.True(Program.Lookup("p008").activeSelf);
 
-		Game.Do("tap cook", "wait 1");
-		TouchInput.Tap(Button(Program.Lookup("cookcheck(Clone)").GetComponent<Cookcheck>(), "yes"));
-		Game.Do("wait 5");
+		Game.Do("tap cook", "wait 1", "tap yes", "wait 5");
 		Assert.Equal("p008_001", Scene());
 		Assert.Equal(-1, Singleton<GameManager>.Instance.getGameNpcDeskPosIndex());
 

@@ -5,8 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The restaurant (P000Main): its ways to the other pages, its guests, its decoration, table 3, the daily
-// bonus and the age survey, from the start. Buttons that only the dialogs' prefabs wire (UIButton.onClick)
-// are wired here as the prefab would.
+// bonus and the age survey, from the start.
 public class P000Tests
 {
 	static void ToRestaurant()
@@ -17,49 +16,34 @@ public class P000Tests
 
 	static string Scene() { return SceneManager.GetActiveScene().name; }
 
-	// The scene's Scroll rolls from the last position (its scroll control's setting in the scene file).
-	static void RollFromLastPosition(Scene scene, LoadSceneMode mode)
-	{
-		if (scene.name == "main")
-			Program.Lookup("Scroll").GetComponent<ScrollPositionControl>().m_startedRollType = ScrollPositionControl.StartedRollType.LastPosOffet;
-	}
-
 	static UIScrollBar Bar() { return Program.Lookup("Scroll").GetComponent<ScrollPositionControl>().m_scrollBar; }
 
 	[Fact]
 	public void LibbyAndThePanelsLeadToTheirPagesAndTheScrollPositionIsKept()
 	{
-		SceneManager.sceneLoaded += RollFromLastPosition;
-		try
+		ToRestaurant();
+		PlayerPrefs.SetInt("playerSurveyAge", 1);
+		int errors = EngineLoop.Errors.Count;
+		string[] taps = { "libbytouchevent", "album001panel", "clean001panel", "ball001panel", "menu001panel", "level001panel" };
+		string[] pages = { "p001", "p003", "p007", "p006", "p005", "p004" };
+		for (int i = 0; i < taps.Length; i++)
 		{
-			ToRestaurant();
-			PlayerPrefs.SetInt("playerSurveyAge", 1);
-			int errors = EngineLoop.Errors.Count;
-			string[] taps = { "libbytouchevent", "album001panel", "clean001panel", "ball001panel", "menu001panel", "level001panel" };
-			string[] pages = { "p001", "p003", "p007", "p006", "p005", "p004" };
-			for (int i = 0; i < taps.Length; i++)
+			float left = Bar().value;
+			Game.Do("tap " + taps[i], "wait 8");
+			Assert.Equal(pages[i], Scene());
+			if (i == 0)
 			{
-				float left = Bar().value;
-				Game.Do("tap " + taps[i], "wait 8");
-				Assert.Equal(pages[i], Scene());
-				if (i == 0)
-				{
-					// the restaurant's timers end when they next fire: no guest walks into Libby's page
-					Game.Do("wait 12");
-					Assert.All(Object.FindObjectsOfType<Model>(), m => Assert.Equal(0, m.getNpcIndex()));
-					Assert.False(DOTween.IsTweening(20180723001L) || DOTween.IsTweening(201807024001L));
-				}
-				Game.Do("tap home", "wait 5");
-				Assert.Equal("main", Scene());
-				Assert.Equal(left, PlayerPrefs.GetFloat("P000_PosX"));
-				Assert.Equal(left, Bar().value);
+				// the restaurant's timers end when they next fire: no guest walks into Libby's page
+				Game.Do("wait 12");
+				Assert.All(Object.FindObjectsOfType<Model>(), m => Assert.Equal(0, m.getNpcIndex()));
+				Assert.False(DOTween.IsTweening(20180723001L) || DOTween.IsTweening(201807024001L));
 			}
-			Assert.Equal(errors, EngineLoop.Errors.Count);
+			Game.Do("tap home", "wait 5");
+			Assert.Equal("main", Scene());
+			Assert.Equal(left, PlayerPrefs.GetFloat("P000_PosX"));
+			Assert.Equal(left, Bar().value);
 		}
-		finally
-		{
-			SceneManager.sceneLoaded -= RollFromLastPosition;
-		}
+		Assert.Equal(errors, EngineLoop.Errors.Count);
 	}
 
 	// A seated guest's order: out, then no, brings the order back; out, yes, the guest leaves. Another
@@ -78,24 +62,13 @@ public class P000Tests
 		EatNpc leaving = NPCManager.instance.getEatList()[0], eating = NPCManager.instance.getEatList()[1];
 		Model guest = Seated(leaving);
 		TouchInput.Tap(guest.getBubbleIcon());
-		Guestpop pop = Object.FindObjectOfType<Guestpop>();
-		TouchInput.Tap(Button(pop, "out", pop.OnOutButtonClick));
-		Leave leave = Object.FindObjectOfType<Leave>();
-		TouchInput.Tap(Button(leave, "no", leave.OnButtonClick));
-		Game.Do("wait 1");
-		pop = Object.FindObjectOfType<Guestpop>();
-		TouchInput.Tap(Button(pop, "out", pop.OnOutButtonClick));
-		leave = Object.FindObjectOfType<Leave>();
-		TouchInput.Tap(Button(leave, "yes", leave.OnButtonClick));
-		Game.Do("wait 5");
+		Game.Do("wait 1", "tap out", "wait 1", "tap no", "wait 1", "tap out", "wait 1", "tap yes", "wait 5");
 		Assert.True(leaving.isFree);
 		Assert.True(guest == null);
 
 		int game = eating.m_gameno;
 		TouchInput.Tap(Seated(eating).getBubbleIcon());
-		pop = Object.FindObjectOfType<Guestpop>();
-		TouchInput.Tap(Button(pop, "cook", pop.OnCookButtonClick));
-		Game.Do("wait 5");
+		Game.Do("wait 1", "tap cook", "wait 5");
 		Assert.Equal(GameManager.Instance.GetSceneName((PageNumber)game), Scene());
 		// the game's last step gives its stars and goes to the guest (the games' own steps are theirs to test)
 		Commoneat.setStarCnt(3);
@@ -112,10 +85,8 @@ public class P000Tests
 		Assert.Equal(hearts + 3, GameManager.Instance.getHeartNum());
 		Assert.Equal(2, GameManager.Instance.getRoleLevel());
 		Assert.True(eating.isFree);
-		Levelup up = Object.FindObjectOfType<Levelup>();
-		Game.Do("wait 5");
-		TouchInput.Tap(Button(up, "botton", up.OnGetButtonClick));
-		Game.Do("wait 2");
+		Assert.NotNull(Object.FindObjectOfType<Levelup>());
+		Game.Do("wait 5", "tap botton", "wait 2");
 		Assert.NotNull(Object.FindObjectOfType<Getnew>());
 		Assert.Equal(errors, EngineLoop.Errors.Count);
 	}
@@ -128,27 +99,22 @@ public class P000Tests
 	{
 		ToRestaurant();
 		int errors = EngineLoop.Errors.Count;
-		Game.Do("tap deco", "wait 2", "tap p002_desk", "wait 1");
-		TouchInput.Tap(Item(2).gameObject);
-		Game.Do("wait 2");
+		Game.Do("tap deco", "wait 2", "tap p002_desk", "wait 1", "tap ScrollItemUtil(Clone)#2", "wait 2");
 		Assert.Equal(2, PlayerPrefs.GetInt("P002_p002_desk"));
 		Assert.True(Program.Lookup("UI Root/Container/paneldesk001/style002").activeSelf);
 		Assert.False(Program.Lookup("UI Root/Container/paneldesk001/style001").activeSelf);
 
-		TouchInput.Tap(Item(4).gameObject);
+		Game.Do("tap ScrollItemUtil(Clone)#4");
 		Assert.NotNull(Object.FindObjectOfType<Nolevel>());
-		Game.Do("tap p002_clean", "wait 1");
-		TouchInput.Tap(Item(4).gameObject);
+		Game.Do("tap p002_clean", "wait 1", "tap ScrollItemUtil(Clone)#4");
 		Assert.NotNull(Object.FindObjectOfType<Nostar>());
 		Assert.Null(Object.FindObjectOfType<Usestar>());
 		GameManager.Instance.setHeartNum(20);
-		Game.Do("wait 1");
-		TouchInput.Tap(Item(4).gameObject);
+		Game.Do("wait 1", "tap ScrollItemUtil(Clone)#4");
 		Assert.NotNull(Object.FindObjectOfType<Usestar>());
 		Assert.Equal(1, PlayerPrefs.GetInt("P002_p002_clean"));
 
-		Game.Do("wait 1", "tap p002_ball", "wait 1");
-		TouchInput.Tap(Item(0).gameObject);
+		Game.Do("wait 1", "tap p002_ball", "wait 1", "tap ScrollItemUtil(Clone)");
 		Assert.NotNull(Object.FindObjectOfType<P006Tip>());
 		Assert.Equal(errors, EngineLoop.Errors.Count);
 	}
@@ -162,8 +128,9 @@ public class P000Tests
 		ToRestaurant();
 		UISprite desk = Program.Lookup("UI Root/Container/paneldesk003/desk001").GetComponent<UISprite>();
 		Game.Do("tap paneldesk003", "wait 2");
-		Assert.True(Object.FindObjectOfType<GetFreeDialog>() != null || Object.FindObjectOfType<Store>() != null);
-		Game.Do("tap button", "wait 2");
+		Assert.NotNull(Object.FindObjectOfType<GetFreeDialog>());
+		Game.Do("tap button", "wait 2", "tap close", "wait 2");
+		Assert.Null(Object.FindObjectOfType<GetFreeDialog>());
 		Assert.True(PBase.isGameLocked("desk3"));
 		Assert.NotEqual(Color.white, desk.color);
 		Assert.False(NPCManager.instance.getEatList()[2].isUnlock);
@@ -247,18 +214,6 @@ public class P000Tests
 	{
 		GameObject go = Program.Lookup(name);
 		return go != null && go.activeInHierarchy;
-	}
-
-	static GameObject Button(Component dialog, string name, EventDelegate.Callback click)
-	{
-		GameObject b = WJUtils.FindGameObjectByNameInAllChildren(dialog.gameObject, name);
-		b.AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
-		return b;
-	}
-
-	static ZJScrollItem Item(int tag)
-	{
-		return System.Array.Find(Object.FindObjectsOfType<ZJScrollItem>(), i => i.getUserTag() == tag);
 	}
 
 	static Model Seated(EatNpc table)

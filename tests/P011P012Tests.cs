@@ -9,12 +9,9 @@ using Xunit;
 
 public class P011P012Tests
 {
-	/// <summary>The game pack item of the store the lock opened (the prefab's StoreItem) tapped: a purchase asked.</summary>
+	/// <summary>The game pack item of the store the lock opened tapped: a purchase asked.</summary>
 	static void TapGamePack()
 	{
-		GameObject pack = Program.Lookup("UI Root/ministore(Clone)/content/gamepack");
-		pack.AddComponent<UIButton>();
-		pack.AddComponent<StoreItem>();
 		Game.Do("wait 0.1", "tap gamepack", "wait 2");
 	}
 

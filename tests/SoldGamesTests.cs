@@ -1,8 +1,8 @@
 // The sold cooking games P013 (popsicle), P014 (cookies) and P015 (cake), cooked from the recipe book: unpaid, the
 // first page shows the lock and the store and stays there; the game pack bought through the platform removes the
 // lock, and the steps run to the ending. What only the scene and prefab files would give is laid out here: the
-// positions and drop boxes of the things dragged onto, the Cookcheck yes button, the store's game pack item, the
-// lock's button, the bowls of P015 and their sprites, the screen anchors, and the butter clip's event of P015.
+// positions and drop boxes of the things dragged onto, the bowls of P015 and their sprites, the screen anchors,
+// and the butter clip's event of P015.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -71,12 +71,7 @@ public class SoldGamesTests
 		Assert.True(preview != null && PBase.isGameLocked(game));
 		Assert.Null(Find("ministore(Clone)"));
 
-		GameObject lockIcon = Find("UI Root/preview(Clone)/lock");
-		lockIcon.AddComponent<UIButton>().onClick.Add(new EventDelegate(preview, "iapLockSpriteClick"));
-		Tap(lockIcon);
-		Do("wait 2");
-		Find("gamepack").AddComponent<StoreItem>();
-		Do("wait 0.1", "tap gamepack", "wait 2");
+		Do("tap lock", "wait 2", "tap gamepack", "wait 2");
 		Assert.True(PBase.isGameLocked(game) && preview != null);
 		PlatformServices.MarkPurchased(StoreTemplate.Tem(game).IapId);
 		Do("wait 3");

@@ -5,16 +5,12 @@ using UnityEngine;
 public static class Steps
 {
 	/// <summary>From the welcome page: the recipe book (main's menu), its page of the game (0 is P008), cook, then
-	/// the Cookcheck dialog's yes (the prefab's button, wired here as the prefab wires it).</summary>
+	/// the Cookcheck dialog's yes.</summary>
 	public static void Cook(int page)
 	{
 		Game.Do("wait 15", "tap play", "wait 10", "tap menu001panel", "wait 10");
 		for (int i = 0; i < page; i++) Game.Do("tap jt001", "wait 2");
-		Game.Do("tap cook", "wait 2");
-		Cookcheck dialog = Program.Lookup("cookcheck(Clone)").GetComponent<Cookcheck>();
-		GameObject yes = dialog.transform.Find("content/yes").gameObject;
-		yes.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "OnButtonClick"));
-		TouchInput.Tap(yes);
+		Game.Do("tap cook", "wait 2", "tap yes");
 	}
 
 	/// <summary>A point to drag to, at a position local to an object.</summary>

@@ -25,6 +25,10 @@ namespace UnityEngine
 		/// <summary>Stand-ins with state of their own (tweens, sounds...) clear it here.</summary>
 		internal static event Action OnReset;
 
+		/// <summary>What the missing scene and prefab files hold (the start sets it): called with a placeholder's name and
+		/// its new copy when it is instantiated, before the copy wakes.</summary>
+		public static Action<string, GameObject> Wiring;
+
 		internal static int DeferLifecycle;
 
 		static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();

@@ -118,6 +118,7 @@ namespace UnityEngine
 				{
 					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 				}
+				if (srcGo.m_IsPlaceholder && EngineLoop.Wiring != null) EngineLoop.Wiring(srcGo.name, copy);
 			}
 			finally { EngineLoop.DeferLifecycle--; }
 			EngineLoop.RunPendingLifecycle(copy);

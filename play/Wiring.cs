@@ -1,0 +1,86 @@
+// What the missing scene and prefab files hold that the game's jobs need, in its plainest form (no Unity scene
+// or prefab file is written): one table, by scene name (applied when the start builds the scene, before it wakes)
+// and by prefab name (applied by the engine stand-in when the prefab's placeholder is instantiated, before the copy
+// wakes). It holds the buttons that a prefab links to its dialog's handler, the fields and components that a scene
+// or prefab sets, and the inspector values of a scene.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Wiring
+{
+	static readonly Dictionary<string, Action<GameObject>> Table = new Dictionary<string, Action<GameObject>>
+	{
+		// scenes
+		{ "welcome", WelcomeMenuAndSnapshot },
+		{ "main", root => At(root, "Screen_Center/Scroll").GetComponent<ScrollPositionControl>().m_startedRollType = ScrollPositionControl.StartedRollType.LastPosOffet },
+		// prefabs
+		{ "HomeToolbar", Toolbar },
+		{ "store", go => Packs(go, "full", "Scroll View/dress", "Scroll View/itempack", "Scroll View/gamepack") },
+		{ "ministore", go => Packs(go, "full", "dress", "itempack", "gamepack") },
+		{ "cookcheck", go => Buttons(go.GetComponent<Cookcheck>(), "OnButtonClick", "yes", "no") },
+		{ "guestpop", go => { Buttons(go.GetComponent<Guestpop>(), "OnOutButtonClick", "out"); Buttons(go.GetComponent<Guestpop>(), "OnCookButtonClick", "cook"); } },
+		{ "leave", go => Buttons(go.GetComponent<Leave>(), "OnButtonClick", "yes", "no") },
+		{ "levelup", go => Buttons(go.GetComponent<Levelup>(), "OnGetButtonClick", "popup/botton") },
+		{ "albumpic", go => Buttons(go.GetComponent<Albumpic>(), "OnButtonClick", "share", "show", "close") },
+		{ "InfoDialog", go => Buttons(go.GetComponent<InfoDialog>(), "OnButtonClick", "ButtonFacebook", "ButtonEmail", "ButtonRate", "ButtonClose") },
+		{ "takepic", go => Buttons(go.GetComponent<Takepic>(), "OnButtonClick", "share", "toalbum", "show", "close") },
+		{ "showtip", go => Buttons(go.GetComponent<Showtip>(), "OnButtonClick", "showgo", "close") },
+		{ "getfree", go => Buttons(go.GetComponent<GetFreeDialog>(), "OnCloseButtonClick", "close") },
+		{ "preview", go => { Link(go.GetComponent<Preview>(), "iapLockSpriteClick", "lock"); Link(go.GetComponent<Preview>(), "getfreeSpriteClick", "getfree"); } },
+	};
+
+	/// <summary>Applies what the scene or prefab of that name holds to its new object.</summary>
+	public static void Apply(string name, GameObject go)
+	{
+		Action<GameObject> wire;
+		if (Table.TryGetValue(name, out wire)) wire(go);
+	}
+
+	static GameObject At(GameObject go, string path) { return go.transform.Find(path).gameObject; }
+
+	// buttons of a dialog's content calling its handler
+	static void Buttons(MonoBehaviour dialog, string method, params string[] buttons)
+	{
+		foreach (string b in buttons) Link(dialog, method, "content/" + b);
+	}
+
+	static void Link(MonoBehaviour target, string method, string button)
+	{
+		At(target.gameObject, button).GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+	}
+
+	static void Packs(GameObject store, params string[] packs)
+	{
+		foreach (string p in packs) At(store, "content/" + p).GetComponent<StoreItem>();
+	}
+
+	static void Toolbar(GameObject go)
+	{
+		HomeToolbar bar = go.GetComponent<HomeToolbar>();
+		bar.mForParentBtn = At(go, "forParent");
+		bar.mStoreBtn = At(go, "store");
+		bar.mInfoBtn = At(go, "info");
+		bar.mMusicBtn = At(go, "sound");
+	}
+
+	// the welcome page's in-game menu and snapshot panel
+	static void WelcomeMenuAndSnapshot(GameObject root)
+	{
+		GameObject menu = At(root, "GameMenu"), snap = At(root, "Snapshot");
+		LBPopupMenu popup = menu.GetComponent<LBPopupMenu>();
+		popup.GetComponent<UIAnchor>().side = UIAnchor.Side.TopRight;
+		popup.ButtonAtlas = Resources.Load<UIAtlas>("UI/Atlas/Common");
+		popup.ButtonMain = "menu";
+		popup.ButtonVertical = new List<string> { "home", "camera", "store_popup", "moregame", "rate" };
+		popup.ButtonHorizontal = popup.ButtonHorizontalOutSide = popup.ButtonVerticalOutSide = new List<string>();
+		popup.ClickTarget = menu;
+		popup.ClickTargetMethod = "OnPopupMenuClick";
+		menu.GetComponent<PopupMenu>();
+		foreach (string b in new[] { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" }) At(snap, "SnapshotBg/" + b);
+		LBSnapshot panel = snap.GetComponent<LBSnapshot>();
+		panel.ButtonClickTarget = snap;
+		panel.ButtonClickTargetMethod = "OnSnapshotButtonClick";
+		snap.GetComponent<Snapshot>();
+	}
+}
