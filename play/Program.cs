@@ -1,6 +1,6 @@
 // The start: does the Unity player's part and no more. It registers the scenes (Scenes.cs), loads
 // the first scene, then reads typed commands from standard input, one a line:
-//   wait S | tap PATH | drag PATH TARGET | tree [PATH] | scene | prefs | quit
+//   wait S | tap PATH | drag PATH TARGET [X Y] | tree [PATH] | scene | prefs | quit
 // A name or path with spaces is written in double quotes (tap and tree take the rest of the line); NAME#N names
 // the N-th object of that name.
 using System;
@@ -91,14 +91,17 @@ public static class Program
 					Say(TouchInput.Tap(tapped));
 					return true;
 				case "drag":
-					if (words.Length != 3) return Error("usage: drag PATH TARGET");
+					Vector2 offset = Vector2.zero;
+					if (words.Length != 3 && words.Length != 5 || words.Length == 5 && !(float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out offset.x)
+						&& float.TryParse(words[4], NumberStyles.Float, CultureInfo.InvariantCulture, out offset.y)))
+						return Error("usage: drag PATH TARGET [X Y]");
 					GameObject from = Lookup(words[1]), to = Lookup(words[2]);
 					if (from == null) return Error("no object \"" + words[1] + "\" in the loaded scenes");
 					if (to == null) return Error("no object \"" + words[2] + "\" in the loaded scenes");
-					Say(TouchInput.Drag(from, to));
+					Say(TouchInput.Drag(from, to, offset));
 					return true;
 				default:
-					return Error("unknown command \"" + words[0] + "\" (wait S, tap PATH, drag PATH TARGET, tree [PATH], scene, prefs, quit)");
+					return Error("unknown command \"" + words[0] + "\" (wait S, tap PATH, drag PATH TARGET [X Y], tree [PATH], scene, prefs, quit)");
 			}
 		}
 		catch (Exception e)

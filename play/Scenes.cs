@@ -42,6 +42,7 @@ public static class Scenes
 		foreach (string loading in new[] { "loading1", "loading2" })
 			SceneManager.RegisterScene(loading, () => Build("Loading", LoadingComponents));
 		EngineLoop.Wiring = Wiring.Apply;
+		Animator.ClipEndMessage = Wiring.ClipEnd;
 	}
 
 	static GameObject Build(string rootName, params string[] components)

@@ -20,13 +20,14 @@ public static class TouchInput
 		return "tap " + path + ": pressed, " + held;
 	}
 
-	/// <summary>Presses on one object, moves the touch in steps (a frame each) to the other's screen position, releases there.</summary>
-	public static string Drag(GameObject from, GameObject to)
+	/// <summary>Presses on one object, moves the touch in steps (a frame each) to the other's screen position, or to
+	/// the point that many pixels right and up of it, releases there.</summary>
+	public static string Drag(GameObject from, GameObject to, Vector2 offset = default(Vector2))
 	{
 		string fromPath = Path(from), toPath = Path(to), why = UICamera.Untouchable(from);
 		if (why != null) return "drag " + fromPath + ": nothing touched (" + why + ")";
 		UICamera.MouseOrTouch touch = NewTouch(from);
-		Vector2 start = touch.pos, end = UICamera.mainCamera.WorldToScreenPoint(to.transform.position);
+		Vector2 start = touch.pos, end = (Vector2)UICamera.mainCamera.WorldToScreenPoint(to.transform.position) + offset;
 		Send(touch, true, false);
 		EngineLoop.Step();
 		for (int i = 1; i <= DragSteps; i++)

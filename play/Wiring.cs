@@ -2,7 +2,8 @@
 // or prefab file is written): one table, by scene name (applied when the start builds the scene, before it wakes)
 // and by prefab name (applied by the engine stand-in when the prefab's placeholder is instantiated, before the copy
 // wakes). It holds the buttons that a prefab links to its dialog's handler, the fields and components that a scene
-// or prefab sets, and the inspector values of a scene.
+// or prefab sets, the places and touch boxes that drags and strokes need, the inspector values of a scene, and the
+// events that an animation clip sends at its end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,6 +29,17 @@ public static class Wiring
 		{ "showtip", go => Buttons(go.GetComponent<Showtip>(), "OnButtonClick", "showgo", "close") },
 		{ "getfree", go => Buttons(go.GetComponent<GetFreeDialog>(), "OnCloseButtonClick", "close") },
 		{ "preview", go => { Link(go.GetComponent<Preview>(), "iapLockSpriteClick", "lock"); Link(go.GetComponent<Preview>(), "getfreeSpriteClick", "getfree"); } },
+		// Libby's pages, the balloon DIY and the kitchen cleaning
+		// P008, P009, P010
+		// P011, P012
+		// P013, P014, P015
+	};
+
+	// the message that a clip sends at its end, by "scene/object:state or trigger"
+	static readonly Dictionary<string, string> ClipEnds = new Dictionary<string, string>
+	{
+		// P008, P009, P010
+		// P013, P014, P015
 	};
 
 	/// <summary>Applies what the scene or prefab of that name holds to its new object.</summary>
@@ -37,7 +49,23 @@ public static class Wiring
 		if (Table.TryGetValue(name, out wire)) wire(go);
 	}
 
+	/// <summary>The message that the clip of an object's state or trigger sends at its end, or null.</summary>
+	public static string ClipEnd(GameObject go, string clip)
+	{
+		string message;
+		return ClipEnds.TryGetValue(go.scene.name + "/" + go.name + ":" + clip, out message) ? message : null;
+	}
+
 	static GameObject At(GameObject go, string path) { return go.transform.Find(path).gameObject; }
+
+	// an object where the scene or prefab has it, x and y pixels from its parent, with a touch box that many pixels wide (0: none)
+	static GameObject Place(GameObject go, string path, float x, float y, float box = 0f)
+	{
+		GameObject at = At(go, path);
+		at.transform.localPosition = new Vector3(x, y, 0f);
+		if (box > 0f) at.GetComponent<BoxCollider>().size = new Vector3(box, box, 1f);
+		return at;
+	}
 
 	// buttons of a dialog's content calling its handler
 	static void Buttons(MonoBehaviour dialog, string method, params string[] buttons)
@@ -83,4 +111,12 @@ public static class Wiring
 		panel.ButtonClickTargetMethod = "OnSnapshotButtonClick";
 		snap.GetComponent<Snapshot>();
 	}
+
+	// Libby's pages, the balloon DIY and the kitchen cleaning
+
+	// P008, P009, P010
+
+	// P011, P012
+
+	// P013, P014, P015
 }

@@ -2,7 +2,9 @@
 // animation system is not here): nothing moves; an animator keeps the state it was asked to play and
 // the triggers it was given, and its controller holds a clip of placeholder length (one second) for
 // each state asked for, since the controller assets are not here. A legacy Animation keeps the
-// clip it plays.
+// clip it plays. The events that a clip sends at its end (the start's table names them) go, when
+// the clip ends, to the animator's object and those above it.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,6 +34,9 @@ namespace UnityEngine
 		string m_State;
 		readonly List<string> m_Triggers = new List<string>();
 
+		/// <summary>The message that the clip of an object's state or trigger sends at its end, or null (the start sets it).</summary>
+		public static Func<GameObject, string, string> ClipEndMessage;
+
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
@@ -40,9 +45,24 @@ namespace UnityEngine
 		{
 			m_State = stateName;
 			if (runtimeAnimatorController != null) runtimeAnimatorController.Know(stateName);
+			ClipStarted(stateName);
 		}
 
-		public void SetTrigger(string name) { if (!m_Triggers.Contains(name)) m_Triggers.Add(name); }
+		public void SetTrigger(string name)
+		{
+			if (!m_Triggers.Contains(name)) m_Triggers.Add(name);
+			ClipStarted(name);
+		}
+
+		void ClipStarted(string name)
+		{
+			string message = ClipEndMessage == null ? null : ClipEndMessage(gameObject, name);
+			if (message == null) return;
+			EngineLoop.After(this, AnimationClip.PlaceholderLength, () =>
+			{
+				for (Transform t = transform; t != null; t = t.parent) EngineLoop.SendMessageTo(t.gameObject, message, null);
+			});
+		}
 
 		public void Update(float deltaTime) { }
 

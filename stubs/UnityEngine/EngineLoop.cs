@@ -39,8 +39,9 @@ namespace UnityEngine
 
 		class InvokeEntry
 		{
-			public MonoBehaviour Owner;
+			public Behaviour Owner;
 			public string Method;
+			public Action Action;
 			public double Due;
 			public float Rate;
 		}
@@ -68,6 +69,7 @@ namespace UnityEngine
 				if (!s_Invokes.Contains(e) || e.Due > Time.s_Time) continue;
 				if (e.Owner.m_Destroyed) { s_Invokes.Remove(e); continue; }
 				if (e.Rate > 0f) e.Due += e.Rate; else s_Invokes.Remove(e);
+				if (e.Action != null) { e.Action(); continue; }
 				MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, 0);
 				if (m == null || m.GetParameters().Length != 0) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
 				else Invoke(e.Owner, m, null);
@@ -374,6 +376,12 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
 		{
 			s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.s_Time + time, Rate = rate });
+		}
+
+		/// <summary>An engine event of a component (a clip's end) after the given seconds, unless the component is gone by then.</summary>
+		internal static void After(Behaviour owner, float seconds, Action action)
+		{
+			s_Invokes.Add(new InvokeEntry { Owner = owner, Due = Time.s_Time + seconds, Action = action });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
