@@ -68,9 +68,11 @@ public class UIPanel : MonoBehaviour, IStateText
 	}
 }
 
-public class UIProgressBar : MonoBehaviour
+public class UIProgressBar : MonoBehaviour, IStateText
 {
 	float mValue = 1f;
+
+	public string StateText { get { return "value " + mValue.ToString("0.###", CultureInfo.InvariantCulture); } }
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
