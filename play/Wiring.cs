@@ -32,6 +32,9 @@ public static class Wiring
 		// Libby's pages, the balloon DIY and the kitchen cleaning
 		// P008, P009, P010
 		// P011, P012
+		{ "p011_001", root => { At(root, "bowl_panel/huhu_spine"); At(root, "bowl_panel/mixing_p011"); } },
+		{ "P012_001", P012MaterialsAndBowl },
+		{ "P012_003", root => { root.GetComponent<P012Materials_03>().P012_03_GameIndex = -1; Place(root, "panelBox", 0f, 0f, 300f); } },
 		// P013, P014, P015
 	};
 
@@ -117,6 +120,14 @@ public static class Wiring
 	// P008, P009, P010
 
 	// P011, P012
+
+	// the waffle's material panels, found by their tags, and the bowl's drop box
+	static void P012MaterialsAndBowl(GameObject root)
+	{
+		string[] panels = { "flour_panel", "milk_panel", "butter_panel" };
+		for (int i = 0; i < panels.Length; i++) At(root, panels[i]).tag = "materials_" + (i + 1);
+		Place(root, "bowl_panel", 0f, 0f, 300f);
+	}
 
 	// P013, P014, P015
 }

@@ -15,27 +15,6 @@ public class P011P012Tests
 		Game.Do("wait 0.1", "tap gamepack", "wait 2");
 	}
 
-	/// <summary>A scene of the game whose page needs wiring of the scene file before it wakes.</summary>
-	static void Scene<T>(string name, Action<Transform, T> wire) where T : Component
-	{
-		SceneManager.RegisterScene(name, () =>
-		{
-			GameObject root = EngineLoop.NewPlaceholder("UI Root");
-			root.transform.localScale = Vector3.one * (2f / 768f);
-			root.SetActive(false);
-			wire(root.transform, root.AddComponent<T>());
-			root.SetActive(true);
-		});
-	}
-
-	/// <summary>A point of the screen to drag to.</summary>
-	static void Marker(string name, float x)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(x, 0f, 0f);
-		UnityEngine.Object.DontDestroyOnLoad(go);
-	}
-
 	static void AssertInOrder(params string[] lines)
 	{
 		int at = 0;
@@ -54,7 +33,8 @@ public class P011P012Tests
 		Game.Do("wait 10");
 		int errors = EngineLoop.Errors.Count;
 		Assert.NotNull(Program.Lookup("preview(Clone)"));
-		Assert.Contains("nothing touched (under", TouchInput.Tap(Program.Lookup("flour")));
+		Game.Do("tap flour");
+		Assert.Contains("flour: nothing touched (under", Game.Output);
 		TapGamePack();
 		Game.Do("wait 20");
 		Assert.True(PBase.isGameLocked("p011") && Program.Lookup("preview(Clone)") != null);
@@ -62,21 +42,12 @@ public class P011P012Tests
 		PlatformServices.MarkPurchased(StoreTemplate.Tem("p011").IapId);
 		Game.Do("wait 2");
 		Assert.Null(Program.Lookup("preview(Clone)"));
-
-		// the scene keeps the batter's spine and the mixing particles in the bowl's panel
-		Transform bowl = Program.Lookup("bowl_panel").transform;
-		Program.Lookup("huhu_spine").transform.parent = bowl;
-		bowl.Find("mixing_p011");
 		Game.Do("drag butter bowl", "wait 5", "drag egg bowl", "wait 5", "drag milk bowl", "wait 5", "drag flour bowl", "wait 8", "tap tool", "wait 15",
 			"tap ScrollItemUtil(Clone)", "wait 1", "tap next", "wait 4", "drag huhu_spine cupdish", "wait 20",
 			"tap cupdish", "wait 3", "tap off", "wait 16");
 		// cream strokes across the cake, the first dish, the first decoration
-		Marker("right", 0.3f);
-		Marker("left", -0.3f);
-		Game.Do("drag creamtool001 right", "wait 1", "drag creamtool001 left", "wait 3", "tap ScrollItemUtil(Clone)", "wait 1", "tap next", "wait 2");
-		Transform decoMenu = Program.Lookup("UI Root/Screen_Right/UI_Panel").transform.GetChild(1);
-		TouchInput.Tap(decoMenu.GetComponentsInChildren<ZJScrollItem>()[1].gameObject);
-		Game.Do("wait 1", "tap next", "wait 5");
+		Game.Do("drag creamtool001 cream001 115 0", "wait 1", "drag creamtool001 cream001 -115 0", "wait 3", "tap ScrollItemUtil(Clone)", "wait 1", "tap next", "wait 2",
+			"tap ScrollItemUtil(Clone)#8", "wait 1", "tap next", "wait 5");
 		Assert.Contains("p011_deco_1", GameManager.Instance.getRecipeKeyList());
 		Game.Do("tap next", "wait 10");
 
@@ -91,19 +62,6 @@ public class P011P012Tests
 	public void WaffleCookedBehindTheLockToTheEnding()
 	{
 		Game.Start();
-		// the scene files: the material panels by tag and the bowl's drop box; the machine page's
-		// inspector value (no mould preset: the one chosen) and its drop box
-		Scene<P012Materials>("P012_001", (root, page) =>
-		{
-			string[] panels = { "flour_panel", "milk_panel", "butter_panel" };
-			for (int i = 0; i < 3; i++) root.Find(panels[i]).gameObject.tag = "materials_" + (i + 1);
-			root.Find("bowl_panel").GetComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
-		});
-		Scene<P012Materials_03>("P012_003", (root, page) =>
-		{
-			page.P012_03_GameIndex = -1;
-			root.Find("panelBox").GetComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
-		});
 		Steps.Cook(4);
 		Game.Do("wait 4");
 		int errors = EngineLoop.Errors.Count;
@@ -114,11 +72,9 @@ public class P011P012Tests
 		PlatformServices.MarkPurchased(StoreTemplate.Tem("p012").IapId);
 		Game.Do("wait 2");
 
-		Marker("near", 0.2f);
-		Game.Do("drag flour_panel near", "wait 5", "drag milk_panel near", "wait 5", "drag eggAnimation near", "wait 5", "drag butter near", "wait 9",
-			"tap toolpanel", "wait 12", "tap 004", "wait 6", "drag huhuAnimation near", "wait 8", "tap machine", "wait 20",
-			"tap 2", "wait 2", "tap next", "wait 8", "tap ScrollItemUtil(Clone)", "wait 1", "tap p012_deco", "wait 2");
-		TouchInput.Tap(Program.Lookup("itemsScroll").GetComponentsInChildren<ZJScrollItem>()[1].gameObject);
+		Game.Do("drag flour_panel bowl_panel 77 0", "wait 5", "drag milk_panel bowl_panel 77 0", "wait 5", "drag eggAnimation bowl_panel 77 0", "wait 5",
+			"drag butter bowl_panel 77 0", "wait 9", "tap toolpanel", "wait 12", "tap 004", "wait 6", "drag huhuAnimation panelBox 77 0", "wait 8", "tap machine", "wait 20",
+			"tap 2", "wait 2", "tap next", "wait 8", "tap ScrollItemUtil(Clone)", "wait 1", "tap p012_deco", "wait 2", "tap ScrollItemUtil(Clone)#2");
 		Assert.Equal("cake04", Program.Lookup("cake").GetComponent<UISprite>().spriteName);
 		Assert.True(Program.Lookup("circle").activeSelf);
 		Assert.Contains("p012_waffle_4", GameManager.Instance.getRecipeKeyList());
