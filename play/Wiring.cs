@@ -30,6 +30,11 @@ public static class Wiring
 		{ "getfree", go => Buttons(go.GetComponent<GetFreeDialog>(), "OnCloseButtonClick", "close") },
 		{ "preview", go => { Link(go.GetComponent<Preview>(), "iapLockSpriteClick", "lock"); Link(go.GetComponent<Preview>(), "getfreeSpriteClick", "getfree"); } },
 		// Libby's pages, the balloon DIY and the kitchen cleaning
+		{ "p001", root => Place(root, "Spine GameObject (libby)", -250f, 0f) }, // Libby left of the dress menu
+		{ "ScrollLayer", ScrollColumns },
+		{ "p004", PinsOnPapers },
+		{ "p006", RopeBoxAndBalloon },
+		{ "p007", StainsAndTools },
 		// P008, P009, P010
 		// P011, P012
 		// P013, P014, P015
@@ -113,6 +118,45 @@ public static class Wiring
 	}
 
 	// Libby's pages, the balloon DIY and the kitchen cleaning
+
+	// the scroll menu's bars (left or right, one or two columns): the category and item columns scroll up and down within their clip
+	static void ScrollColumns(GameObject layer)
+	{
+		foreach (string bar in new[] { "Screen_Left/left01", "Screen_Left/left02", "Screen_Right/right01", "Screen_Right/right02" })
+			foreach (string column in new[] { "a001/categoryScroll", "c001/itemsScroll" })
+			{
+				GameObject scroll = At(layer, bar + "/" + column);
+				scroll.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+				scroll.GetComponent<UIPanel>().baseClipRegion = new Vector4(0f, 0f, 130f, 600f);
+			}
+	}
+
+	// the level board: each pin on its paper
+	static void PinsOnPapers(GameObject root)
+	{
+		for (int i = 1; i <= 10; i++) At(root, "Screen_Center/paper" + i.ToString("D3") + "/pin" + i.ToString("D3"));
+	}
+
+	// the rope box over the pedestal (which stands at the middle while the balloons are tied); the balloon in its tool, beside it
+	static void RopeBoxAndBalloon(GameObject root)
+	{
+		Place(root, "Screen_Center/ropeBox", 0f, 0f, 100f);
+		Place(root, "Screen_Center/balloonPanel", 300f, 0f);
+		At(root, "Screen_Center/balloonPanel/balloon3344");
+	}
+
+	// the floor's stain below the tools and the three ash stains above them; the mop's and the towel's cleaning points on them
+	static void StainsAndTools(GameObject root)
+	{
+		Place(root, "dirty001", 0f, -200f);
+		At(root, "mop/clean_pos");
+		At(root, "towel/towelClean_pos");
+		for (int n = 1; n <= 3; n++)
+		{
+			Place(root, "ash00" + n, 200f * n - 400f, 200f);
+			Place(root, "ashwater00" + n, 200f * n - 400f, 200f);
+		}
+	}
 
 	// P008, P009, P010
 

@@ -16,24 +16,15 @@ public class LibbyPagesTests
 
 	static string Scene() { return SceneManager.GetActiveScene().name; }
 
-	static ZJScrollItem Item(int tag)
-	{
-		return System.Array.Find(Program.Lookup("itemsScroll").GetComponentsInChildren<ZJScrollItem>(), i => i.getUserTag() == tag);
-	}
-
 	[Fact]
 	public void DressUpClickAndDragChangeLibbyStarsFollowAndNextSavesHerDressForP000AndTheNextVisit()
 	{
 		ToMain();
 		Game.Do("tap libbytouchevent", "wait 15");
 		Assert.Equal("p001", Scene());
-		Game.Do("tap ScrollItemUtil(Clone)", "wait 1", "tap libby_shoes", "wait 2", "tap ScrollItemUtil(Clone)", "wait 1", "tap libby_dress", "wait 2");
-		// the scene has Libby left of the menu
-		GameObject libby = Program.Lookup("libby_spine(Clone)");
-		libby.transform.position = Item(2).transform.position + Vector3.left;
-		TouchInput.Drag(Item(2).gameObject, libby);
-		Game.Do("wait 1");
-		Assert.Equal(2, libby.GetComponent<Model>().getCategorySelectedIndex(ModelBase.kLibbyDress));
+		Game.Do("tap ScrollItemUtil(Clone)", "wait 1", "tap libby_shoes", "wait 2", "tap ScrollItemUtil(Clone)", "wait 1", "tap libby_dress", "wait 2",
+			"drag ScrollItemUtil(Clone)#2 libby_spine(Clone)", "wait 1");
+		Assert.Equal(2, Program.Lookup("libby_spine(Clone)").GetComponent<Model>().getCategorySelectedIndex(ModelBase.kLibbyDress));
 		Assert.Equal(2, Program.Lookup("commonui(Clone)").GetComponent<CommonUI>().getLightStarCnt());
 
 		Game.Do("tap next", "wait 15");
@@ -93,14 +84,6 @@ public class LibbyPagesTests
 		PlayerPrefs.SetInt("ROLE_LEVEL", 3);
 		Game.Do("wait 15", "tap play", "wait 10");
 		EngineLoop.Errors.Clear();
-		// the scene holds each pin on its paper
-		void PinsOnPapers(Scene scene, LoadSceneMode mode)
-		{
-			if (scene.name != "p004") return;
-			SceneManager.sceneLoaded -= PinsOnPapers;
-			for (int i = 1; i <= 3; i++) Program.Lookup("pin00" + i).transform.SetParent(Program.Lookup("paper00" + i).transform, false);
-		}
-		SceneManager.sceneLoaded += PinsOnPapers;
 		Game.Do("tap level001panel", "wait 20");
 		Assert.False(Program.Lookup("lock003").activeSelf);
 		Assert.True(Program.Lookup("lock004").activeSelf);

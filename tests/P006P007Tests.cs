@@ -12,11 +12,6 @@ public class P006P007Tests
 		Game.Do("wait 15", "tap play", "wait 10", "tap ball001panel", "wait 10");
 		EngineLoop.Errors.Clear();
 		Game.Do("tap ScrollItemUtil(Clone)", "wait 2", "tap next", "wait 8");
-		// as the scene file lays them out: the rope box over the pedestal catches the balloon, which sits in the tool
-		GameObject ropeBox = Program.Lookup("ropeBox");
-		ropeBox.AddComponent<BoxCollider>();
-		ropeBox.transform.position = new Vector3(-0.8f, 0f, 0f);
-		Program.Lookup("balloon3344").transform.SetParent(Program.Lookup("balloonPanel").transform, true);
 		for (int n = 0; n < 3; n++)
 		{
 			Game.Do("tap ScrollItemUtil(Clone)", "wait 3");
@@ -49,28 +44,12 @@ public class P006P007Tests
 			if (Program.Lookup("trash00" + i).activeInHierarchy) Game.Do("drag trash00" + i + " trash", "wait 1");
 		Assert.Equal(1, stars.getLightStarCnt());
 
-		// as the scene file lays them out: the stains apart from the tools, each tool's cleaning point on it
-		Program.Lookup("dirty001").transform.position = new Vector3(0f, -0.5f, 0f);
-		Program.Lookup("clean_pos").transform.SetParent(Program.Lookup("mop").transform, false);
-		Program.Lookup("towelClean_pos").transform.SetParent(Program.Lookup("towel").transform, false);
-		for (int n = 1; n <= 3; n++)
-		{
-			Program.Lookup("ash00" + n).transform.position = new Vector3(0.5f * n - 1f, 0.5f, 0f);
-			Program.Lookup("ashwater00" + n).transform.position = new Vector3(0.5f * n - 1f, 0.5f, 0f);
-		}
 		Game.Do("wait 5", "drag mop dirty001", "wait 5");
 		for (int n = 1; n <= 3; n++) Game.Do("drag bottle ash00" + n, "wait 2");
 		Game.Do("wait 2");
 		// rub each stain round its middle
-		GameObject finger = new GameObject("finger");
 		for (int n = 1; n <= 3; n++)
-			foreach (Vector2 at in new[] { new Vector2(0, 0), new Vector2(-25, -25), new Vector2(25, -25), new Vector2(-25, 25), new Vector2(25, 25) })
-			{
-				finger.transform.position = new Vector3(0.5f * n - 1f + at.x * 2f / 768f, 0.5f + at.y * 2f / 768f, 0f);
-				GameObject towel = Program.Lookup("towel");
-				if (towel != null) TouchInput.Drag(towel, finger);
-				Game.Do("wait 0.5");
-			}
+			foreach (string at in new[] { "0 0", "-25 -25", "25 -25", "-25 25" }) Game.Do("drag towel ashwater00" + n + " " + at, "wait 0.5");
 		Assert.Equal(2, stars.getLightStarCnt());
 		Game.Do("wait 10");
 		Assert.Equal("p007_002", SceneManager.GetActiveScene().name);
