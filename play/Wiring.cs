@@ -33,6 +33,16 @@ public static class Wiring
 		// P008, P009, P010
 		// P011, P012
 		// P013, P014, P015
+		{ "P013_002", P013MixAndPot },
+		{ "P013_003", root => Place(root, "Click", -200, 0, 200) },
+		{ "P013_005", P013PartPlaces },
+		{ "P014_001", P014Bowl },
+		{ "P014_002", root => Place(root, "Screen_Center/dish", -200, 0, 200) },
+		{ "P014_004", root => Place(root, "cookieT003", 200, 0) },
+		{ "P014_005", P014CookiePlaces },
+		{ "p015_001", root => Place(root, "bowl_panel/bowl", -200, 0, 200) },
+		{ "p015_002", P015Moulds },
+		{ "p015_003", P015MouldsToFill },
 	};
 
 	// the message that a clip sends at its end, by "scene/object:state or trigger"
@@ -40,6 +50,7 @@ public static class Wiring
 	{
 		// P008, P009, P010
 		// P013, P014, P015
+		{ "p015_001/butter:play", "OnButterEnd" },
 	};
 
 	/// <summary>Applies what the scene or prefab of that name holds to its new object.</summary>
@@ -119,4 +130,55 @@ public static class Wiring
 	// P011, P012
 
 	// P013, P014, P015
+
+	// the bowl on the left that the ingredients are dragged into, the mix left in its place (it meets the pot as it is dragged
+	// over it), the pot in the middle
+	static void P013MixAndPot(GameObject root)
+	{
+		Place(root, "Screen_Center/bowl_panel", -200, 0, 200);
+		Place(root, "Screen_Center/huhu_spine", -200, 0, 100).GetComponent<OnClickBool>();
+		Place(root, "Screen_Center/pot", 0, 0, 200);
+	}
+
+	// the places of the popsicle's parts in a row above the mould (five or six, by the style)
+	static void P013PartPlaces(GameObject root)
+	{
+		for (int i = 0; i < 6; i++) Place(root, "tip_panel/part_00" + (i + 1) + "_s", -300 + 120 * i, 200, 100);
+	}
+
+	// the bowl on the left, which tells when an ingredient dragged over it meets it; the ingredients' touch boxes
+	static void P014Bowl(GameObject root)
+	{
+		Place(root, "Screen_Center/bowl_panel", -200, 0, 200).GetComponent<OnClickBool>();
+		foreach (string thing in new[] { "butter_panel/butter", "egg_panel/egg_spine", "flour_panel", "baking_panel" })
+			Place(root, "Screen_Center/" + thing, 0, 0, 100);
+	}
+
+	// the jar's places of the five cookies in a row above the dish
+	static void P014CookiePlaces(GameObject root)
+	{
+		for (int i = 0; i < 5; i++) Place(root, "Screen_Center/tip_container/tip00" + (i + 1), -240 + 120 * i, 200, 100);
+	}
+
+	// the screen's edges that the page measures by (the moulds slide in from the right, the dish from the bottom, a mould
+	// that shakes as a hint is one inside the corners), and the six big and six small moulds with their sprites
+	static void P015Moulds(GameObject root)
+	{
+		foreach (string side in new[] { "Right", "Bottom", "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
+			Place(root, "Screen_" + side, side.EndsWith("Left") ? -512 : side.EndsWith("Right") ? 512 : 0, side.StartsWith("Top") ? 384 : side.StartsWith("Bottom") ? -384 : 0);
+		for (int i = 1; i <= 6; i++)
+		{
+			At(root, "mujuBig_panel/big00" + i).GetComponent<UISprite>().spriteName = "big00" + i;
+			At(root, "mujuSmall_panel/small00" + i).GetComponent<UISprite>().spriteName = "small00" + i;
+		}
+	}
+
+	// the chosen big and small moulds on the left, to pour into
+	static void P015MouldsToFill(GameObject root)
+	{
+		Place(root, "big_panel", -200, 0);
+		Place(root, "big_panel/big001", 0, 0, 200);
+		Place(root, "small_panel", -200, 0);
+		Place(root, "small_panel/small001", 0, 0, 200);
+	}
 }

@@ -1,8 +1,6 @@
 // The sold cooking games P013 (popsicle), P014 (cookies) and P015 (cake), cooked from the recipe book: unpaid, the
 // first page shows the lock and the store and stays there; the game pack bought through the platform removes the
-// lock, and the steps run to the ending. What only the scene and prefab files would give is laid out here: the
-// positions and drop boxes of the things dragged onto, the bowls of P015 and their sprites, the screen anchors,
-// and the butter clip's event of P015.
+// lock, and the steps, typed as a player types them, run to the ending.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -15,22 +13,16 @@ public class SoldGamesTests
 
 	static GameObject Find(string name) { return Program.Lookup(name); }
 
-	static void Tap(GameObject go) { TouchInput.Tap(go); }
-
-	static string Drag(GameObject from, GameObject to) { return TouchInput.Drag(from, to); }
-
-	static string Drag(string from, string to) { return Drag(Find(from), Find(to)); }
-
-	/// <summary>The i-th item of the scroll menu that is open.</summary>
-	static GameObject Item(int i) { return Find("itemsScroll").transform.GetChild(i).gameObject; }
-
-	/// <summary>Puts a scene object where the scene has it, with the drop box the scene gives it (size in pixels, 0 for none).</summary>
-	static GameObject Lay(GameObject go, float x, float y, float box = 0f)
+	/// <summary>What a typed drag printed.</summary>
+	static string Drag(string from, string to)
 	{
-		go.transform.position = new Vector3(x, y, 0f);
-		if (box > 0f) go.AddComponent<BoxCollider>().size = Vector3.one * box;
-		return go;
+		int printed = Game.Output.Length;
+		Do("drag " + from + " " + to);
+		return Game.Output.Substring(printed);
 	}
+
+	/// <summary>Taps the n-th item of the scroll menu that is open.</summary>
+	static void Item(int n) { Do("tap ScrollItemUtil(Clone)#" + n); }
 
 	static void Until(string scene)
 	{
@@ -103,48 +95,32 @@ public class SoldGamesTests
 		Assert.Equal(1, PlayerPrefs.GetInt("P013"));
 
 		Do("wait 4");
-		Lay(Find("bowl_panel"), 0.5f, 0f, 200f);
 		foreach (string m in new[] { "milk_panel", "sugar_panel", "cream_spine", "egg_spine" })
 		{
 			Assert.Contains("the game had ended the touch", Drag(m, "bowl_panel"));
 			Do("wait 8");
 		}
 		Do("tap tool_panel", "wait 8");
-		Find("pot").AddComponent<BoxCollider>().size = Vector3.one * 200f;
-		Lay(Find("huhu_spine"), -0.5f, 0f, 1f).AddComponent<OnClickBool>();
 		Assert.Contains("the game had ended the touch", Drag("huhu_spine", "pot"));
 		Do("wait 10", "tap off");
 		Until("P013_003");
 
-		Do("wait 2");
-		Lay(Find("Click"), 0.5f, 0f, 200f);
-		Drag("whitehuhu02", "Click");
+		Do("wait 2", "drag whitehuhu02 Click");
 		Until("P013_004");
 		Do("wait 3", "tap M001", "wait 4", "tap off");
 		Until("P013_005");
 
 		// the cream spread over the pattern, the parts onto their places, decorations from the menu
 		Do("wait 3");
-		GameObject canvas = Find("Texture");
-		foreach (Vector2 p in new[] { new Vector2(50, 50), new Vector2(-50, 50), new Vector2(50, -50), new Vector2(-50, -50), new Vector2(50, 0), new Vector2(-50, 0) })
-		{
-			if (!Find("cream").GetComponent<BoxCollider>().enabled) break;
-			Drag(Find("cream"), Steps.Mark(canvas, p.x, p.y));
-			Do("wait 0.5");
-		}
-		Assert.True(canvas.GetComponent<CandyCanvas>().GetFillPercent() >= 0.9f);
+		Do("drag cream Texture 50 50", "wait 0.5");
+		Assert.True(Find("Texture").GetComponent<CandyCanvas>().GetFillPercent() >= 0.9f);
 		Do("wait 4");
-		Transform places = Find("tip_panel").transform, parts = Find("part_panel").transform;
-		for (int i = 0; i < 5; i++)
-		{
-			Lay(places.GetChild(i).gameObject, -0.6f + 0.3f * i, 0.5f, 1f);
-			Drag(parts.GetChild(i).gameObject, places.GetChild(i).gameObject);
-		}
-		Assert.Equal("part_1_005", parts.GetChild(4).GetComponent<UISprite>().spriteName);
+		for (int i = 0; i < 5; i++) Do("drag \"UI Root/pattern001/part_panel/" + i + "\" \"UI Root/tip_panel/" + i + "\"");
+		Assert.Equal("part_1_005", Find("part_panel").transform.GetChild(4).GetComponent<UISprite>().spriteName);
 		Do("wait 4");
-		Tap(Item(1));
+		Item(2);
 		Do("wait 1");
-		Tap(Item(2));
+		Item(3);
 		Do("wait 1");
 		Assert.Equal(new[] { "p013_deco_1", "p013_deco_2" }, DecoSprites(Find("decolayer")));
 		Ending(13, errors);
@@ -156,10 +132,8 @@ public class SoldGamesTests
 		int errors = Cook(6);
 		StaysLockedThenBuy("P014_001", "p014");
 
-		Lay(Find("bowl_panel"), 0.6f, 0f, 200f).AddComponent<OnClickBool>();
 		foreach (string m in new[] { "butter", "egg_spine", "flour_panel", "baking_panel" })
 		{
-			Find(m).AddComponent<BoxCollider>();
 			Assert.Contains("the game had ended the touch", Drag(m, "bowl_panel"));
 			Do("wait 6");
 		}
@@ -167,14 +141,11 @@ public class SoldGamesTests
 		Until("P014_002");
 
 		// the dough onto the dish, then five moulds from the menu
-		Do("wait 3");
-		Lay(Find("dish"), 0.6f, 0f, 200f);
-		Drag("huhu_spine", "dish");
-		Do("wait 8");
+		Do("wait 3", "drag huhu_spine dish", "wait 8");
 		int[] moulds = new int[5];
 		for (int i = 0; i < 5; i++)
 		{
-			Tap(Item(1 + i % 3));
+			Item(2 + i % 3);
 			Do("wait 0.5");
 			moulds[i] = PlayerPrefs.GetInt("P014" + i);
 		}
@@ -186,27 +157,20 @@ public class SoldGamesTests
 
 		// a pattern, the dauber over a cookie; Next carries the cookies under the GameManager object
 		Do("wait 4");
-		Tap(Item(1));
-		Do("wait 1");
-		Drag(Find("dauber"), Lay(Find("cookieT003"), 0.4f, 0f));
+		Item(2);
+		Do("wait 1", "drag dauber cookieT003");
 		Assert.True(File.Exists(Saved("P0141.png")) && File.Exists(Saved("P0145.png")));
 		Do("wait 1", "tap next", "wait 1");
 		Assert.Equal("(singleton) GameManager", Find("cookieT001").transform.parent.name);
 		Until("P014_005");
 		Assert.Equal(new List<string> { "cookieT001", "cookieT002", "cookieT003", "cookieT004", "cookieT005" }, myUtils._P014_04);
 
-		// the cookies into their places (the scene's, as the page saved them), then a jar from the menu
-		Transform places = Find("tip_container").transform, dish = Find("dish001").transform;
-		for (int i = 0; i < 5; i++)
-		{
-			GameObject place = Lay(places.GetChild(i).gameObject, -0.6f + 0.3f * i, 0.5f, 100f);
-			DataManager.GetInstance().SaveUserData(place.GetHashCode() + "[SavedPosition]", place.transform.position);
-		}
+		// the cookies into the first free place of the jar, then a jar from the menu
 		Do("wait 5");
-		for (int i = 0; i < 5; i++) Drag(dish.GetChild(0).gameObject, places.GetChild(i).gameObject);
-		Assert.Equal("cookieT001", places.GetChild(0).GetChild(0).GetChild(0).name);
+		for (int i = 0; i < 5; i++) Do("drag \"UI Root/Screen_Center/dish001/" + i + "\" \"UI Root/Screen_Center/tip_container/-1\"");
+		Assert.Equal("cookieT001", Find("tip_container").transform.GetChild(0).GetChild(0).GetChild(0).name);
 		Do("wait 1", "tap next", "wait 5");
-		Tap(Item(2));
+		Item(3);
 		Assert.True(Find("pot_003").activeSelf && !Find("pot_001").activeSelf);
 		Do("wait 3");
 		Ending(14, errors);
@@ -218,62 +182,35 @@ public class SoldGamesTests
 		int errors = Cook(7);
 		StaysLockedThenBuy("p015_001", "p015");
 
-		GameObject bowl = Lay(Find("bowl"), 0.6f, 0f, 200f);
-		Drag(Find("butter"), bowl);
-		Do("wait 3");
-		// the event at the end of the butter's clip
-		Find("UI Root").GetComponent<P015Scene>().OnButterEnd();
-		Do("wait 2");
-		foreach (string m in new[] { "spine_egg", "flour", "spine_milk", "spine_sugar" })
-		{
-			Drag(Find(m), bowl);
-			Do("wait 6");
-		}
+		// the butter's clip ends with the butter done
+		Do("drag butter bowl", "wait 5");
+		foreach (string m in new[] { "spine_egg", "flour", "spine_milk", "spine_sugar" }) Do("drag " + m + " bowl", "wait 6");
 		Do("wait 2", "tap tool");
 		Until("p015_002");
 
-		// the moulds: a big one, then a small one (the scene's bowls with their sprites, the screen's anchors)
-		Vector3 lo = UICamera.mainCamera.ScreenToWorldPoint(Vector3.zero), hi = UICamera.mainCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f));
-		foreach (Transform t in Find("UI Root").GetComponentsInChildren<Transform>(true))
-		{
-			if (!t.name.StartsWith("Screen_") || t.name == "Screen_Center") continue;
-			string side = t.name.Substring(7);
-			t.position = new Vector3(side.EndsWith("Left") ? lo.x : side.EndsWith("Right") ? hi.x : 0f, side.StartsWith("Bottom") ? lo.y : side.StartsWith("Top") ? hi.y : 0f, 0f);
-		}
-		GameObject small = Find("mujuSmall_panel").transform.Find("small002").gameObject;
-		small.GetComponent<UISprite>().spriteName = "small002";
-		Do("wait 5");
-		Find("big006").GetComponent<UISprite>().spriteName = "big006";
-		Tap(Find("big006"));
-		Do("wait 4");
-		Tap(small);
+		// the moulds: a big one, then a small one
+		Do("wait 5", "tap big006", "wait 4", "tap small002");
 		Until("p015_003");
 
 		// pour into the big mould, then into the small one
-		GameObject big = Find("big_panel").transform.Find("big001").gameObject;
-		Lay(Find("big_panel"), -0.5f, 0f);
-		Do("wait 4");
-		Drag(Find("spine_huhu"), big);
-		Do("wait 8");
-		Drag(Find("spine_huhu"), Lay(Find("UI Root/small001"), -0.5f, 0f));
+		Do("wait 4", "drag spine_huhu big001", "wait 8", "drag spine_huhu small001");
 		Until("p015_004");
 		Do("wait 3", "tap dish_panel", "wait 3", "tap oven_off");
 		Until("p015_005");
 
 		// cream on the big cake with the knife, then on the small one
 		Do("wait 4");
-		Tap(Item(1));
-		Do("wait 1");
-		Drag(Find("bigcaketool001"), Steps.Mark(Find("bigcream"), 60f, 0f));
+		Item(2);
+		Do("wait 1", "drag bigcaketool001 bigcream 60 0");
 		Assert.True(Find("bigcream").GetComponent<CandyCanvas3D>().GetFillPercent() > 0f);
 		Do("wait 1", "tap next", "wait 4");
-		Tap(Item(2));
+		Item(3);
 		Do("wait 1", "tap next");
 		Until("p015_006");
 		Assert.True(File.Exists(Saved("p015bigcake.png")) && File.Exists(Saved("p015smallcake.png")));
 
 		Do("wait 3");
-		Tap(Item(1));
+		Item(2);
 		Do("wait 2");
 		Ending(15, errors);
 	}
