@@ -31,6 +31,10 @@ public static class Wiring
 		{ "preview", go => { Link(go.GetComponent<Preview>(), "iapLockSpriteClick", "lock"); Link(go.GetComponent<Preview>(), "getfreeSpriteClick", "getfree"); } },
 		// Libby's pages, the balloon DIY and the kitchen cleaning
 		// P008, P009, P010
+		{ "p008_001", P008BowlAndMaterials },
+		{ "p008_004", P008CreamToolAndDolls },
+		{ "P009_001", root => Place(root, "bowl_panel", -250f, 0f, 300f) }, // the bowl's drop box, beside the materials
+		{ "P009_002", root => Place(root, "Screen_Center/machine_panel", 250f, 0f, 300f) }, // the machine's, beside huhu
 		// P011, P012
 		// P013, P014, P015
 	};
@@ -39,6 +43,7 @@ public static class Wiring
 	static readonly Dictionary<string, string> ClipEnds = new Dictionary<string, string>
 	{
 		// P008, P009, P010
+		{ "p008_001/p008_butter:play", "OnButterAnimComplete" },
 		// P013, P014, P015
 	};
 
@@ -115,6 +120,28 @@ public static class Wiring
 	// Libby's pages, the balloon DIY and the kitchen cleaning
 
 	// P008, P009, P010
+
+	// the cake's bowl and its drop box, the butter's clip in it; on each of the three shelves the six materials with their
+	// boxes in an arc round the bowl, so that each is dragged straight into it over no other box
+	static void P008BowlAndMaterials(GameObject root)
+	{
+		Place(root, "bowl", 0f, 0f, 300f);
+		At(root, "bowl/p008_butter");
+		string[] materials = { "milk", "butter", "egg", "sugar", "flour", "baking" };
+		for (int board = 1; board <= 3; board++)
+			for (int i = 0; i < materials.Length; i++)
+			{
+				float a = i * Mathf.PI / 5f;
+				Place(root, "za" + board + "/" + materials[i], Mathf.Round(300f * Mathf.Cos(a)), Mathf.Round(300f * Mathf.Sin(a)), 100f);
+			}
+	}
+
+	// the pen at the tip of the cream tool; the dolls' pictures
+	static void P008CreamToolAndDolls(GameObject root)
+	{
+		At(root, "creamtool/Pen");
+		for (int i = 1; i <= 6; i++) At(root, "doll00" + i).GetComponent<UISprite>().spriteName = "doll00" + i;
+	}
 
 	// P011, P012
 

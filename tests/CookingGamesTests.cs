@@ -20,24 +20,11 @@ public class CookingGamesTests
 		EngineLoop.Errors.Clear(); // the welcome page's own
 	}
 
-	// The tool dragged from its place over the canvas to points round its edge, until the game takes it away.
+	// The tool dragged from its place to points round the canvas's centre, until the game takes it away.
 	static void Sweep(string tool, string canvas)
 	{
-		for (int i = 0; i < 8; i++)
-		{
-			GameObject from = Program.Lookup(tool);
-			if (from == null || !from.activeInHierarchy) return;
-			float a = i * Mathf.PI / 4f;
-			TouchInput.Drag(from, Steps.Mark(Program.Lookup(canvas), Mathf.Round(Mathf.Cos(a)) * 50f, Mathf.Round(Mathf.Sin(a)) * 50f));
-			Game.Do("wait 1");
-		}
-	}
-
-	static void TapItem(string key)
-	{
-		foreach (ZJScrollItem item in Object.FindObjectsOfType<ZJScrollItem>())
-			if (item.gameObject.activeInHierarchy && item.getItemKey() == key) TouchInput.Tap(item.gameObject);
-		Game.Do("wait 2");
+		foreach (string point in new[] { "50 0", "50 50", "0 50", "-50 50", "-50 0", "-50 -50", "0 -50", "50 -50" })
+			Game.Do("drag " + tool + " " + canvas + " " + point, "wait 1");
 	}
 
 	// Next: the food picture and its photo; the photo closed, Next again ends the game.
@@ -50,50 +37,32 @@ public class CookingGamesTests
 
 	static void PlayP008()
 	{
-		// the scene's touch boxes of the materials and the bowl's
-		foreach (string name in new[] { "bowl", "milk", "butter", "egg", "sugar", "flour", "baking" })
-			Program.Lookup(name).AddComponent<BoxCollider>();
+		// each material that the board asks for, dragged into the bowl
 		for (int i = 0; i < 6; i++)
 		{
 			string wanted = Program.Lookup("UI Root/circle/icon").GetComponent<UISprite>().spriteName.Replace("powder", "").Replace("icon", "");
-			Game.Do("drag " + wanted + " bowl", "wait 1");
-			if (wanted == "butter") Object.FindObjectOfType<P008Scene>().OnButterAnimComplete(); // the event at the end of the butter's clip
-			Game.Do("wait 7");
+			Game.Do("drag " + wanted + " bowl", "wait 8");
 		}
-		TouchInput.Tap(Program.Lookup("UI Root/desk_panel/tool/tool"));
-		Game.Do("wait 15");
+		Game.Do("tap UI Root/desk_panel/tool/tool", "wait 15");
 		Assert.Equal("p008_002", Scene());
 		Sweep("butter01", "Texture");
-		Game.Do("wait 5");
-		TouchInput.Drag(Program.Lookup("Spine GameObject (huhu)"), Program.Lookup("muzi"));
-		Game.Do("wait 10", "tap muzipanel", "wait 3", "tap off", "wait 12");
+		Game.Do("wait 5", "drag \"Spine GameObject (huhu)\" muzi", "wait 10", "tap muzipanel", "wait 3", "tap off", "wait 12");
 		Assert.Equal("p008_004", Scene());
-		Program.Lookup("Pen").transform.SetParent(Program.Lookup("creamtool").transform, false); // the pen is the tip of the cream tool
 		Sweep("creamtool", "Texture");
-		Game.Do("wait 6");
-		TapItem("p008_modal_1");
-		for (int i = 1; i <= 6; i++) Program.Lookup("doll00" + i).GetComponent<UISprite>().spriteName = "doll00" + i; // the dolls' pictures
+		Game.Do("wait 6", "tap ScrollItemUtil(Clone)", "wait 2"); // the first doll
 		Finish();
 	}
 
 	static void PlayP009()
 	{
-		// the scene's drop box of the bowl, as big as its picture
-		Program.Lookup("bowl_panel").AddComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f);
 		foreach (string name in new[] { "sugar_panel", "flour_panel", "egg_spine" })
-		{
-			TouchInput.Drag(Program.Lookup(name), Steps.Mark(Program.Lookup("UI Root"), 200f, 0f));
-			Game.Do("wait 7");
-		}
+			Game.Do("drag " + name + " bowl_panel", "wait 7");
 		Game.Do("tap tool_panel", "wait 10");
 		Assert.Equal("P009_002", Scene());
-		Program.Lookup("machine_panel").AddComponent<BoxCollider>().size = new Vector3(300f, 300f, 1f); // the machine's drop box
-		TouchInput.Drag(Program.Lookup("huhu_spine"), Steps.Mark(Program.Lookup("UI Root"), 200f, 0f));
-		Game.Do("wait 8", "tap off001", "wait 12", "tap cuipiSpine", "wait 10");
+		Game.Do("drag huhu_spine machine_panel", "wait 8", "tap off001", "wait 12", "tap cuipiSpine", "wait 10");
 		Assert.Equal("P009_004", Scene());
-		TapItem("p009_ball_1");
-		Game.Do("tap next", "wait 3");
-		TapItem("p009_deco_1");
+		// the first ball (after the DIY item), next, the first decoration
+		Game.Do("tap ScrollItemUtil(Clone)#2", "wait 2", "tap next", "wait 3", "tap ScrollItemUtil(Clone)#2", "wait 2");
 		Finish();
 	}
 
@@ -105,8 +74,7 @@ public class CookingGamesTests
 		Assert.Equal("p010_002", Scene());
 		Game.Do("drag pink_cup cup", "wait 8", "drag purple_cup cup", "wait 8");
 		Sweep("knife", "sauce");
-		Game.Do("wait 6", "drag suisui01 cup", "wait 10");
-		TapItem("p010_mermaid_1");
+		Game.Do("wait 6", "drag suisui01 cup", "wait 10", "tap ScrollItemUtil(Clone)", "wait 2"); // the first mermaid
 		Finish();
 	}
 
@@ -115,9 +83,15 @@ public class CookingGamesTests
 		return Application.persistentDataPath + "/p" + game.ToString("D3") + "_foodpic.png";
 	}
 
-	static Model Bubble(string icon)
+	// a guest's bubble showing that icon, as a player names it
+	static string Bubble(string icon)
 	{
-		return System.Array.Find(Object.FindObjectsOfType<Model>(), m => m.getBubbleIcon().activeInHierarchy && m.getBubbleIcon().GetComponent<UISprite>().spriteName.StartsWith(icon));
+		for (int n = 1; Program.Lookup("bubbleicon#" + n) != null; n++)
+		{
+			GameObject bubble = Program.Lookup("bubbleicon#" + n);
+			if (bubble.activeInHierarchy && bubble.GetComponent<UISprite>().spriteName.StartsWith(icon)) return "bubbleicon#" + n;
+		}
+		return null;
 	}
 
 	static void AssertRanClean()
@@ -184,12 +158,10 @@ public class CookingGamesTests
 	{
 		Game.Start();
 		Game.Do("wait 15", "tap play", "wait 10", "tap gift01", "wait 20");
-		TouchInput.Tap(Bubble("chairicon").getBubbleIcon());
-		Game.Do("wait 10");
-		Model guest = Bubble("guesticon");
-		int game = guest.getGameNo();
-		TouchInput.Tap(guest.getBubbleIcon());
-		Game.Do("wait 2", "tap cook", "wait 10");
+		Game.Do("tap " + Bubble("chairicon"), "wait 10");
+		string guest = Bubble("guesticon");
+		int game = Program.Lookup(guest).GetComponentInParent<Model>().getGameNo();
+		Game.Do("tap " + guest, "wait 2", "tap cook", "wait 10");
 		EngineLoop.Errors.Clear(); // the restaurant's own
 		if (game == 8) PlayP008();
 		else if (game == 9) PlayP009();
@@ -199,8 +171,7 @@ public class CookingGamesTests
 		GameObject food = Program.Lookup("UI Root/p" + game.ToString("D3") + "/food");
 		Assert.Equal(512, food.GetComponent<UITexture>().mainTexture.width); // the game's food picture
 		int npc = Manager.getGameNpcNo();
-		TouchInput.Drag(food, Program.Lookup(npc >= 8 && npc <= 13 ? "petguesteatlayer" : "guesteatlayer"));
-		Game.Do("wait 2");
+		Game.Do("drag \"UI Root/p" + game.ToString("D3") + "/food\" " + (npc >= 8 && npc <= 13 ? "petguesteatlayer" : "guesteatlayer"), "wait 2");
 		Assert.StartsWith("aniEat", ((IStateText)Object.FindObjectOfType<Model>().getSkeletonAnimation()).StateText);
 		Game.Do("wait 15");
 		Assert.Contains("PBase: Commoneat goes to P000", Game.Output);
