@@ -46,13 +46,13 @@ public static class Wiring
 		{ "P012_003", root => { root.GetComponent<P012Materials_03>().P012_03_GameIndex = -1; Place(root, "panelBox", 0f, 0f, 300f); } },
 		// P013, P014, P015
 		{ "P013_002", P013MixAndPot },
-		{ "P013_003", root => Place(root, "Click", -200, 0, 200) },
+		{ "P013_003", root => Place(root, "Click", -200f, 0f, 200f) },
 		{ "P013_005", P013PartPlaces },
 		{ "P014_001", P014Bowl },
-		{ "P014_002", root => Place(root, "Screen_Center/dish", -200, 0, 200) },
-		{ "P014_004", root => Place(root, "cookieT003", 200, 0) },
+		{ "P014_002", root => Place(root, "Screen_Center/dish", -200f, 0f, 200f) },
+		{ "P014_004", root => Place(root, "cookieT003", 200f, 0f) },
 		{ "P014_005", P014CookiePlaces },
-		{ "p015_001", root => Place(root, "bowl_panel/bowl", -200, 0, 200) },
+		{ "p015_001", root => Place(root, "bowl_panel/bowl", -200f, 0f, 200f) },
 		{ "p015_002", P015Moulds },
 		{ "p015_003", P015MouldsToFill },
 	};
@@ -217,29 +217,29 @@ public static class Wiring
 	// over it), the pot in the middle
 	static void P013MixAndPot(GameObject root)
 	{
-		Place(root, "Screen_Center/bowl_panel", -200, 0, 200);
-		Place(root, "Screen_Center/huhu_spine", -200, 0, 100).GetComponent<OnClickBool>();
-		Place(root, "Screen_Center/pot", 0, 0, 200);
+		Place(root, "Screen_Center/bowl_panel", -200f, 0f, 200f);
+		Place(root, "Screen_Center/huhu_spine", -200f, 0f, 100f).GetComponent<OnClickBool>();
+		Place(root, "Screen_Center/pot", 0f, 0f, 200f);
 	}
 
 	// the places of the popsicle's parts in a row above the mould (five or six, by the style)
 	static void P013PartPlaces(GameObject root)
 	{
-		for (int i = 0; i < 6; i++) Place(root, "tip_panel/part_00" + (i + 1) + "_s", -300 + 120 * i, 200, 100);
+		for (int i = 0; i < 6; i++) Place(root, "tip_panel/part_00" + (i + 1) + "_s", -300f + 120f * i, 200f, 100f);
 	}
 
 	// the bowl on the left, which tells when an ingredient dragged over it meets it; the ingredients' touch boxes
 	static void P014Bowl(GameObject root)
 	{
-		Place(root, "Screen_Center/bowl_panel", -200, 0, 200).GetComponent<OnClickBool>();
+		Place(root, "Screen_Center/bowl_panel", -200f, 0f, 200f).GetComponent<OnClickBool>();
 		foreach (string thing in new[] { "butter_panel/butter", "egg_panel/egg_spine", "flour_panel", "baking_panel" })
-			Place(root, "Screen_Center/" + thing, 0, 0, 100);
+			Place(root, "Screen_Center/" + thing, 0f, 0f, 100f);
 	}
 
 	// the jar's places of the five cookies in a row above the dish
 	static void P014CookiePlaces(GameObject root)
 	{
-		for (int i = 0; i < 5; i++) Place(root, "Screen_Center/tip_container/tip00" + (i + 1), -240 + 120 * i, 200, 100);
+		for (int i = 0; i < 5; i++) Place(root, "Screen_Center/tip_container/tip00" + (i + 1), -240f + 120f * i, 200f, 100f);
 	}
 
 	// the screen's edges that the page measures by (the moulds slide in from the right, the dish from the bottom, a mould
@@ -247,7 +247,7 @@ public static class Wiring
 	static void P015Moulds(GameObject root)
 	{
 		foreach (string side in new[] { "Right", "Bottom", "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
-			Place(root, "Screen_" + side, side.EndsWith("Left") ? -512 : side.EndsWith("Right") ? 512 : 0, side.StartsWith("Top") ? 384 : side.StartsWith("Bottom") ? -384 : 0);
+			Place(root, "Screen_" + side, side.EndsWith("Left") ? -512f : side.EndsWith("Right") ? 512f : 0f, side.StartsWith("Top") ? 384f : side.StartsWith("Bottom") ? -384f : 0f);
 		for (int i = 1; i <= 6; i++)
 		{
 			At(root, "mujuBig_panel/big00" + i).GetComponent<UISprite>().spriteName = "big00" + i;
@@ -258,9 +258,9 @@ public static class Wiring
 	// the chosen big and small moulds on the left, to pour into
 	static void P015MouldsToFill(GameObject root)
 	{
-		Place(root, "big_panel", -200, 0);
-		Place(root, "big_panel/big001", 0, 0, 200);
-		Place(root, "small_panel", -200, 0);
-		Place(root, "small_panel/small001", 0, 0, 200);
+		Place(root, "big_panel", -200f, 0f);
+		Place(root, "big_panel/big001", 0f, 0f, 200f);
+		Place(root, "small_panel", -200f, 0f);
+		Place(root, "small_panel/small001", 0f, 0f, 200f);
 	}
 }
