@@ -9,12 +9,6 @@ using Xunit;
 
 public class P011P012Tests
 {
-	/// <summary>The game pack item of the store the lock opened tapped: a purchase asked.</summary>
-	static void TapGamePack()
-	{
-		Game.Do("wait 0.1", "tap gamepack", "wait 2");
-	}
-
 	static void AssertInOrder(params string[] lines)
 	{
 		int at = 0;
@@ -35,7 +29,7 @@ public class P011P012Tests
 		Assert.NotNull(Program.Lookup("preview(Clone)"));
 		Game.Do("tap flour");
 		Assert.Contains("flour: nothing touched (under", Game.Output);
-		TapGamePack();
+		Game.Do("wait 0.1", "tap gamepack", "wait 2"); // the store the lock opened: a purchase asked
 		Game.Do("wait 20");
 		Assert.True(PBase.isGameLocked("p011") && Program.Lookup("preview(Clone)") != null);
 		Assert.Equal("p011_001", SceneManager.GetActiveScene().name);
@@ -68,7 +62,7 @@ public class P011P012Tests
 		Assert.Null(Program.Lookup("preview(Clone)"));
 		Game.Do("wait 6");
 		Assert.NotNull(Program.Lookup("preview(Clone)"));
-		TapGamePack();
+		Game.Do("wait 0.1", "tap gamepack", "wait 2"); // the store the lock opened: a purchase asked
 		PlatformServices.MarkPurchased(StoreTemplate.Tem("p012").IapId);
 		Game.Do("wait 2");
 
