@@ -40,6 +40,7 @@ public static class Wiring
 		{ "p008_004", P008CreamToolAndDolls },
 		{ "P009_001", root => Place(root, "bowl_panel", -250f, 0f, 300f) }, // the bowl's drop box, beside the materials
 		{ "P009_002", root => Place(root, "Screen_Center/machine_panel", 250f, 0f, 300f) }, // the machine's, beside huhu
+		{ "p010_002", root => Pictures(root, "cup_panel/cup", "creamMask") }, // the decoration layer's mask nodes
 		// P011, P012
 		{ "p011_001", root => { At(root, "bowl_panel/huhu_spine"); At(root, "bowl_panel/mixing_p011"); } },
 		{ "P012_001", P012MaterialsAndBowl },
@@ -89,6 +90,12 @@ public static class Wiring
 		at.transform.localPosition = new Vector3(x, y, 0f);
 		if (box > 0f) at.GetComponent<BoxCollider>().size = new Vector3(box, box, 1f);
 		return at;
+	}
+
+	// sprites named as their objects (the masks of a decoration layer, on whose pictures the decorations go)
+	static void Pictures(GameObject root, params string[] paths)
+	{
+		foreach (string path in paths) At(root, path).GetComponent<UISprite>().spriteName = path.Substring(path.LastIndexOf('/') + 1);
 	}
 
 	// buttons of a dialog's content calling its handler
@@ -194,11 +201,12 @@ public static class Wiring
 			}
 	}
 
-	// the pen at the tip of the cream tool; the dolls' pictures
+	// the pen at the tip of the cream tool; the dolls' pictures; the decoration layer's mask nodes
 	static void P008CreamToolAndDolls(GameObject root)
 	{
 		At(root, "creamtool/Pen");
 		for (int i = 1; i <= 6; i++) At(root, "doll00" + i).GetComponent<UISprite>().spriteName = "doll00" + i;
+		Pictures(root, "doll", "cream", "dish");
 	}
 
 	// P011, P012

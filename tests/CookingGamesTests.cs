@@ -50,6 +50,8 @@ public class CookingGamesTests
 		Assert.Equal("p008_004", Scene());
 		Sweep("creamtool", "Texture");
 		Game.Do("wait 6", "tap ScrollItemUtil(Clone)", "wait 2"); // the first doll
+		Game.Do("tap p008_deco", "wait 2", "tap ScrollItemUtil(Clone)#3", "wait 2"); // a decoration, on the cake with its box
+		Assert.Equal(Program.Lookup("decolayer").transform, Object.FindObjectOfType<RotateScaleBox>().targetGo.transform.parent);
 		Finish();
 	}
 
