@@ -45,6 +45,7 @@ public static class Wiring
 		{ "p011_001", root => { At(root, "bowl_panel/huhu_spine"); At(root, "bowl_panel/mixing_p011"); } },
 		{ "P012_001", P012MaterialsAndBowl },
 		{ "P012_003", root => { root.GetComponent<P012Materials_03>().P012_03_GameIndex = -1; Place(root, "panelBox", 0f, 0f, 300f); } },
+		{ "P012_005", root => Pictures(root, "plate") }, // the decoration layer's mask node beside the cake
 		// P013, P014, P015
 		{ "P013_002", P013MixAndPot },
 		{ "P013_003", root => Place(root, "Click", -200f, 0f, 200f) },
@@ -56,6 +57,7 @@ public static class Wiring
 		{ "p015_001", root => Place(root, "bowl_panel/bowl", -200f, 0f, 200f) },
 		{ "p015_002", P015Moulds },
 		{ "p015_003", P015MouldsToFill },
+		{ "p015_006", root => Pictures(root, "SmallMaskSprite", "BigMaskSprite", "dish") }, // the decoration layer's mask nodes
 	};
 
 	// the message that a clip sends at its end, by "scene/object:state or trigger"

@@ -41,7 +41,9 @@ public class P011P012Tests
 			"tap cupdish", "wait 3", "tap off", "wait 16");
 		// cream strokes across the cake, the first dish, the first decoration
 		Game.Do("drag creamtool001 cream001 115 0", "wait 1", "drag creamtool001 cream001 -115 0", "wait 3", "tap ScrollItemUtil(Clone)", "wait 1", "tap next", "wait 2",
-			"tap ScrollItemUtil(Clone)#8", "wait 1", "tap next", "wait 5");
+			"tap ScrollItemUtil(Clone)#8", "wait 1");
+		Assert.Equal(Program.Lookup("decolayer").transform, UnityEngine.Object.FindObjectOfType<RotateScaleBox>().targetGo.transform.parent);
+		Game.Do("tap next", "wait 5");
 		Assert.Contains("p011_deco_1", GameManager.Instance.getRecipeKeyList());
 		Game.Do("tap next", "wait 10");
 
@@ -71,6 +73,7 @@ public class P011P012Tests
 			"tap 2", "wait 2", "tap next", "wait 8", "tap ScrollItemUtil(Clone)", "wait 1", "tap p012_deco", "wait 2", "tap ScrollItemUtil(Clone)#2");
 		Assert.Equal("cake04", Program.Lookup("cake").GetComponent<UISprite>().spriteName);
 		Assert.True(Program.Lookup("circle").activeSelf);
+		Assert.Equal(Program.Lookup("decolayer").transform, UnityEngine.Object.FindObjectOfType<RotateScaleBox>().targetGo.transform.parent);
 		Assert.Contains("p012_waffle_4", GameManager.Instance.getRecipeKeyList());
 		Game.Do("wait 1", "tap next", "wait 6", "tap next", "wait 10");
 

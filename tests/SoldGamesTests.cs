@@ -123,6 +123,7 @@ public class SoldGamesTests
 		Item(3);
 		Do("wait 1");
 		Assert.Equal(new[] { "p013_deco_1", "p013_deco_2" }, DecoSprites(Find("decolayer")));
+		Assert.Equal(Find("decolayer").transform, Object.FindObjectOfType<RotateScaleBox>().targetGo.transform.parent);
 		Ending(13, errors);
 	}
 
@@ -209,9 +210,14 @@ public class SoldGamesTests
 		Until("p015_006");
 		Assert.True(File.Exists(Saved("p015bigcake.png")) && File.Exists(Saved("p015smallcake.png")));
 
+		// a necklace, then a decoration on the cakes
 		Do("wait 3");
 		Item(2);
-		Do("wait 2");
+		Do("wait 2", "tap p015_decoC", "wait 2");
+		Item(3);
+		Do("wait 1");
+		Assert.Equal(new[] { "p015_decoC_2" }, DecoSprites(Find("decolayer")));
+		Assert.Equal(Find("decolayer").transform, Object.FindObjectOfType<RotateScaleBox>().targetGo.transform.parent);
 		Ending(15, errors);
 	}
 }
