@@ -13,8 +13,8 @@ public static class Wiring
 	static readonly Dictionary<string, Action<GameObject>> Table = new Dictionary<string, Action<GameObject>>
 	{
 		// scenes
-		{ "welcome", WelcomeMenuAndSnapshot },
-		{ "main", root => At(root, "Screen_Center/Scroll").GetComponent<ScrollPositionControl>().m_startedRollType = ScrollPositionControl.StartedRollType.LastPosOffet },
+		{ "welcome", GameMenu },
+		{ "main", root => { At(root, "Screen_Center/Scroll").GetComponent<ScrollPositionControl>().m_startedRollType = ScrollPositionControl.StartedRollType.LastPosOffet; GameMenu(root); } },
 		// prefabs
 		{ "HomeToolbar", Toolbar },
 		{ "store", go => Packs(go, "full", "Scroll View/dress", "Scroll View/itempack", "Scroll View/gamepack") },
@@ -69,6 +69,9 @@ public static class Wiring
 	/// <summary>Applies what the scene or prefab of that name holds to its new object.</summary>
 	public static void Apply(string name, GameObject go)
 	{
+		string page;
+		// every page's scene holds the snapshot panel (a prefab's copy is named "...(Clone)")
+		if (Scenes.Pages.TryGetValue(name, out page) && page != null && go.name == "UI Root") SnapshotPanel(go);
 		Action<GameObject> wire;
 		if (Table.TryGetValue(name, out wire)) wire(go);
 	}
@@ -116,10 +119,10 @@ public static class Wiring
 		bar.mMusicBtn = At(go, "sound");
 	}
 
-	// the welcome page's in-game menu and snapshot panel
-	static void WelcomeMenuAndSnapshot(GameObject root)
+	// the in-game menu of the welcome page and the restaurant
+	static void GameMenu(GameObject root)
 	{
-		GameObject menu = At(root, "GameMenu"), snap = At(root, "Snapshot");
+		GameObject menu = At(root, "GameMenu");
 		LBPopupMenu popup = menu.GetComponent<LBPopupMenu>();
 		popup.GetComponent<UIAnchor>().side = UIAnchor.Side.TopRight;
 		popup.ButtonAtlas = Resources.Load<UIAtlas>("UI/Atlas/Common");
@@ -129,6 +132,12 @@ public static class Wiring
 		popup.ClickTarget = menu;
 		popup.ClickTargetMethod = "OnPopupMenuClick";
 		menu.GetComponent<PopupMenu>();
+	}
+
+	// the snapshot panel of every page
+	static void SnapshotPanel(GameObject root)
+	{
+		GameObject snap = At(root, "Snapshot");
 		foreach (string b in new[] { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" }) At(snap, "SnapshotBg/" + b);
 		LBSnapshot panel = snap.GetComponent<LBSnapshot>();
 		panel.ButtonClickTarget = snap;
