@@ -118,6 +118,27 @@ public class CookingGamesTests
 		AssertRanClean();
 	}
 
+	// A game step's camera: the screenshot shown to save, then closed, and the step goes on with its buttons back.
+	[Fact]
+	public void GameStepCameraShowsTheScreenshotToSaveThenTheStepGoesOn()
+	{
+		CookFromRecipeBook(0);
+		Game.Do("tap camera", "wait 2");
+		Assert.True(Program.Lookup("SnapshotBg").activeSelf);
+		Assert.False(Program.Lookup("UI Root/commonui(Clone)/camera").activeSelf);
+		Game.Do("tap ButtonPhotos", "tap ButtonClose", "wait 2");
+		string shot = WJUtils.GetTemporaryFolderPath() + "screenshot.png";
+		Assert.Contains("SaveLastScreenshotToSystemAlbum(LibbyDessert, " + shot + ")", Game.Output);
+		Assert.True(File.Exists(shot));
+		Assert.False(Program.Lookup("SnapshotBg").activeSelf);
+		Assert.True(Program.Lookup("UI Root/commonui(Clone)/camera").activeSelf);
+		UISprite asked = Program.Lookup("UI Root/circle/icon").GetComponent<UISprite>();
+		Assert.Equal("flouricon", asked.spriteName);
+		Game.Do("drag flour bowl", "wait 8");
+		Assert.NotEqual("flouricon", asked.spriteName);
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	// P009's four steps, its first ball revealing the book's first P009 recipe.
 	[Fact]
 	public void P009FromTheRecipeBookEndsAtTheRestaurantWithItsPictureRecipeAndHearts()
