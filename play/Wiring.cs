@@ -20,7 +20,7 @@ public static class Wiring
 		{ "store", go => Packs(go, "full", "Scroll View/dress", "Scroll View/itempack", "Scroll View/gamepack") },
 		{ "ministore", go => Packs(go, "full", "dress", "itempack", "gamepack") },
 		{ "cookcheck", go => Buttons(go.GetComponent<Cookcheck>(), "OnButtonClick", "yes", "no") },
-		{ "guestpop", go => { Buttons(go.GetComponent<Guestpop>(), "OnOutButtonClick", "out"); Buttons(go.GetComponent<Guestpop>(), "OnCookButtonClick", "cook"); } },
+		{ "guestpop", go => { Buttons(go.GetComponent<Guestpop>(), "OnOutButtonClick", "out"); Buttons(go.GetComponent<Guestpop>(), "OnCookButtonClick", "cook"); Buttons(go.GetComponent<Guestpop>(), "OnCloseButtonClick", "close"); } },
 		{ "leave", go => Buttons(go.GetComponent<Leave>(), "OnButtonClick", "yes", "no") },
 		{ "levelup", go => Buttons(go.GetComponent<Levelup>(), "OnGetButtonClick", "popup/botton") },
 		{ "albumpic", go => Buttons(go.GetComponent<Albumpic>(), "OnButtonClick", "share", "show", "close") },
@@ -28,6 +28,14 @@ public static class Wiring
 		{ "takepic", go => Buttons(go.GetComponent<Takepic>(), "OnButtonClick", "share", "toalbum", "show", "close") },
 		{ "showtip", go => Buttons(go.GetComponent<Showtip>(), "OnButtonClick", "showgo", "close") },
 		{ "getfree", go => Buttons(go.GetComponent<GetFreeDialog>(), "OnCloseButtonClick", "close") },
+		{ "usestar", go => Buttons(go.GetComponent<Usestar>(), "OnButtonClick", "ButtonYes", "ButtonClose") },
+		{ "p006_tip", go => Buttons(go.GetComponent<P006Tip>(), "OnButtonClick", "yes", "no") },
+		// the one-button dialogs: their code never reads the button's name
+		{ "nochair", go => Buttons(go.GetComponent<Nochair>(), "OnButtonClick", "ok") },
+		{ "nolevel", go => Buttons(go.GetComponent<Nolevel>(), "OnButtonClick", "ok") },
+		{ "nostar", go => Buttons(go.GetComponent<Nostar>(), "OnButtonClick", "ok") },
+		{ "dailytip", go => Buttons(go.GetComponent<Dailytip>(), "OnButtonClick", "ok") },
+		{ "p003_tip", go => Buttons(go.GetComponent<P003Tip>(), "OnButtonClick", "ok") },
 		{ "preview", go => { Link(go.GetComponent<Preview>(), "iapLockSpriteClick", "lock"); Link(go.GetComponent<Preview>(), "getfreeSpriteClick", "getfree"); } },
 		// Libby's pages, the balloon DIY and the kitchen cleaning
 		{ "p001", root => Place(root, "Spine GameObject (libby)", -250f, 0f) }, // Libby left of the dress menu

@@ -5,7 +5,7 @@ using Xunit;
 public class CharactersTests
 {
 	// In the restaurant, guests come to the waiting spots; a guest's chair bubble seats it at a free
-	// table (tables 1 and 2; table 3 is locked), and the third guest gets Nochair.
+	// table (tables 1 and 2; table 3 is locked), and the third guest gets Nochair, which its button closes.
 	[Fact]
 	public void GuestIsSeatedAtAFreeTableThenRefusedWhenNoneIsFree()
 	{
@@ -30,6 +30,8 @@ public class CharactersTests
 		Game.Do("wait 1");
 		Assert.NotNull(Object.FindObjectOfType<Nochair>());
 		Assert.True(waiting[2].getBubbleIcon().activeInHierarchy);
+		Game.Do("tap ok", "wait 2");
+		Assert.Null(Object.FindObjectOfType<Nochair>());
 		Assert.False(NPCManager.instance.getEatList()[2].isUnlock);
 	}
 }

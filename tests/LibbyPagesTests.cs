@@ -26,6 +26,10 @@ public class LibbyPagesTests
 			"drag ScrollItemUtil(Clone)#2 libby_spine(Clone)", "wait 1");
 		Assert.Equal(2, Program.Lookup("libby_spine(Clone)").GetComponent<Model>().getCategorySelectedIndex(ModelBase.kLibbyDress));
 		Assert.Equal(2, Program.Lookup("commonui(Clone)").GetComponent<CommonUI>().getLightStarCnt());
+		Game.Do("tap libby_hair", "wait 1", "tap ScrollItemUtil(Clone)#14", "wait 1"); // a daily-bonus item
+		Assert.NotNull(Program.Lookup("dailytip(Clone)"));
+		Game.Do("tap ok", "wait 2");
+		Assert.Null(Program.Lookup("dailytip(Clone)"));
 
 		Game.Do("tap next", "wait 15");
 		Assert.Equal("main", Scene());
@@ -74,6 +78,8 @@ public class LibbyPagesTests
 		Assert.False(Program.Lookup("kuang001_s").activeSelf);
 		Game.Do("tap kuang001", "wait 1");
 		Assert.NotNull(Program.Lookup("p003_tip(Clone)"));
+		Game.Do("tap ok", "wait 2");
+		Assert.Null(Program.Lookup("p003_tip(Clone)"));
 		Assert.Empty(EngineLoop.Errors);
 	}
 
@@ -96,6 +102,8 @@ public class LibbyPagesTests
 		Assert.Null(Program.Lookup("nolevel(Clone)"));
 		Game.Do("tap lock004", "wait 1");
 		Assert.NotNull(Program.Lookup("nolevel(Clone)"));
+		Game.Do("tap ok", "wait 2");
+		Assert.Null(Program.Lookup("nolevel(Clone)"));
 
 		PlayerPrefs.SetInt("ROLE_LEVEL", 12);
 		for (int i = 1; i <= 12; i++) PlayerPrefs.SetInt("LEVEL_LOCK_ANI" + i, 1);

@@ -46,7 +46,7 @@ public class P000Tests
 		Assert.Equal(errors, EngineLoop.Errors.Count);
 	}
 
-	// A seated guest's order: out, then no, brings the order back; out, yes, the guest leaves. Another
+	// A seated guest's order: close, or out then no, brings the order back; out, yes, the guest leaves. Another
 	// guest's cook goes to its game; after the game the guest eats (Commoneat) and, back in the restaurant,
 	// gives its hearts and experience: the third experience point levels up (Levelup, then Getnew).
 	[Fact]
@@ -61,6 +61,9 @@ public class P000Tests
 		Game.Do("wait 2");
 		EatNpc leaving = NPCManager.instance.getEatList()[0], eating = NPCManager.instance.getEatList()[1];
 		Model guest = Seated(leaving);
+		TouchInput.Tap(guest.getBubbleIcon());
+		Game.Do("wait 1", "tap UI Root/guestpop(Clone)/content/close", "wait 2");
+		Assert.True(guest.getBubbleIcon().activeInHierarchy);
 		TouchInput.Tap(guest.getBubbleIcon());
 		Game.Do("wait 1", "tap out", "wait 1", "tap no", "wait 1", "tap out", "wait 1", "tap yes", "wait 5");
 		Assert.True(leaving.isFree);
@@ -92,8 +95,8 @@ public class P000Tests
 	}
 
 	// The deco menu: a free desk changes the tables and is kept; a desk of level 8 answers Nolevel; a
-	// cleaning corner of 15 hearts answers Nostar, then Usestar once there are hearts enough; the balloon
-	// category's first item asks whether to go and make one (P006Tip).
+	// cleaning corner of 15 hearts answers Nostar, then Usestar once there are hearts enough, whose yes spends
+	// them on it; the balloon category's first item asks whether to go and make one (P006Tip).
 	[Fact]
 	public void DecorationChangesTheRestaurantAndLockedItemsSayWhy()
 	{
@@ -104,18 +107,30 @@ public class P000Tests
 		Assert.True(Program.Lookup("UI Root/Container/paneldesk001/style002").activeSelf);
 		Assert.False(Program.Lookup("UI Root/Container/paneldesk001/style001").activeSelf);
 
-		Game.Do("tap ScrollItemUtil(Clone)#4");
+		Game.Do("tap ScrollItemUtil(Clone)#4", "wait 1");
 		Assert.NotNull(Object.FindObjectOfType<Nolevel>());
-		Game.Do("tap p002_clean", "wait 1", "tap ScrollItemUtil(Clone)#4");
+		Game.Do("tap ok", "wait 2", "tap p002_clean", "wait 1", "tap ScrollItemUtil(Clone)#4", "wait 1");
+		Assert.Null(Object.FindObjectOfType<Nolevel>());
 		Assert.NotNull(Object.FindObjectOfType<Nostar>());
 		Assert.Null(Object.FindObjectOfType<Usestar>());
 		GameManager.Instance.setHeartNum(20);
-		Game.Do("wait 1", "tap ScrollItemUtil(Clone)#4");
-		Assert.NotNull(Object.FindObjectOfType<Usestar>());
+		Game.Do("tap ok", "wait 2", "tap ScrollItemUtil(Clone)#4", "wait 1", "tap ButtonClose", "wait 2");
+		Assert.Null(Object.FindObjectOfType<Nostar>());
+		GameObject corner = Program.Lookup("ScrollItemUtil(Clone)#4");
+		Assert.True(corner.transform.Find("lock").gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("P002_p002_clean"));
+		Game.Do("tap ScrollItemUtil(Clone)#4", "wait 1", "tap ButtonYes", "wait 2");
+		Assert.Null(Object.FindObjectOfType<Usestar>());
+		Assert.Equal(5, GameManager.Instance.getHeartNum());
+		Assert.True(GameManager.Instance.isItemGetted("p002_clean_4"));
+		Assert.False(corner.transform.Find("lock").gameObject.activeSelf);
+		Assert.Equal(4, PlayerPrefs.GetInt("P002_p002_clean"));
 
-		Game.Do("wait 1", "tap p002_ball", "wait 1", "tap ScrollItemUtil(Clone)");
-		Assert.NotNull(Object.FindObjectOfType<P006Tip>());
+		Game.Do("tap p002_ball", "wait 1", "tap ScrollItemUtil(Clone)", "wait 1", "tap no", "wait 2");
+		Assert.Null(Object.FindObjectOfType<P006Tip>());
+		Assert.Equal("main", Scene());
+		Game.Do("tap ScrollItemUtil(Clone)", "wait 1", "tap yes", "wait 10");
+		Assert.Equal("p006", Scene());
 		Assert.Equal(errors, EngineLoop.Errors.Count);
 	}
 
