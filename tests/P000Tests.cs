@@ -116,6 +116,8 @@ public class P000Tests
 		GameManager.Instance.setHeartNum(20);
 		Game.Do("tap ok", "wait 2", "tap ScrollItemUtil(Clone)#4", "wait 1", "tap ButtonClose", "wait 2");
 		Assert.Null(Object.FindObjectOfType<Nostar>());
+		Assert.Null(Object.FindObjectOfType<Usestar>());
+		Assert.Equal(20, GameManager.Instance.getHeartNum());
 		GameObject corner = Program.Lookup("ScrollItemUtil(Clone)#4");
 		Assert.True(corner.transform.Find("lock").gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("P002_p002_clean"));
