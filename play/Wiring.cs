@@ -105,7 +105,7 @@ public static class Wiring
 		return at;
 	}
 
-	// sprites named as their objects (the masks of a decoration layer, on whose pictures the decorations go)
+	// sprites named as their objects (the dolls, the moulds, the masks of a decoration layer on whose pictures the decorations go)
 	static void Pictures(GameObject root, params string[] paths)
 	{
 		foreach (string path in paths) At(root, path).GetComponent<UISprite>().spriteName = path.Substring(path.LastIndexOf('/') + 1);
@@ -224,7 +224,7 @@ public static class Wiring
 	static void P008CreamToolAndDolls(GameObject root)
 	{
 		At(root, "creamtool/Pen");
-		for (int i = 1; i <= 6; i++) At(root, "doll00" + i).GetComponent<UISprite>().spriteName = "doll00" + i;
+		for (int i = 1; i <= 6; i++) Pictures(root, "doll00" + i);
 		Pictures(root, "doll", "cream", "dish");
 	}
 
@@ -275,11 +275,7 @@ public static class Wiring
 	{
 		foreach (string side in new[] { "Right", "Bottom", "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
 			Place(root, "Screen_" + side, side.EndsWith("Left") ? -512f : side.EndsWith("Right") ? 512f : 0f, side.StartsWith("Top") ? 384f : side.StartsWith("Bottom") ? -384f : 0f);
-		for (int i = 1; i <= 6; i++)
-		{
-			At(root, "mujuBig_panel/big00" + i).GetComponent<UISprite>().spriteName = "big00" + i;
-			At(root, "mujuSmall_panel/small00" + i).GetComponent<UISprite>().spriteName = "small00" + i;
-		}
+		for (int i = 1; i <= 6; i++) Pictures(root, "mujuBig_panel/big00" + i, "mujuSmall_panel/small00" + i);
 	}
 
 	// the chosen big and small moulds on the left, to pour into
