@@ -365,7 +365,6 @@ public class P013ChooseStyle05 : PBase
             }
             string key = name + "_" + tag.ToString();
             IsRightItem(deco, key);
-            PlayParticles(deco);
         }
         showNextBtn();
 
