@@ -70,6 +70,8 @@ public class JumpyNumber : MonoBehaviour {
 	/// <param name="v">V.</param>
 	public void SetCurValue(int v){
 		mValue = v;
+		if (mValueLab == null)
+			mValueLab = GetComponent<UILabel> ();
 		mValueLab.text = PrefixStr + mValue.ToString () + SuffixStr;
 	}
 }
