@@ -136,6 +136,18 @@ public class P000Tests
 		Assert.Equal(errors, EngineLoop.Errors.Count);
 	}
 
+	// The deco menu closed, its button shows again and opens it again.
+	[Fact]
+	public void DecoButtonComesBackWhenTheMenuCloses()
+	{
+		ToRestaurant();
+		Game.Do("tap deco", "wait 2", "tap close", "wait 3");
+		GameObject deco = Program.Lookup("deco");
+		Assert.Equal(1f, deco.GetComponent<UISprite>().alpha);
+		Game.Do("tap deco", "wait 2");
+		Assert.False(deco.activeSelf);
+	}
+
 	// Table 3: its lock opens a dialog and the table stays locked while nothing is bought; once the item
 	// pack is bought it unlocks for good. (The lock's "tryfree" marker is a placeholder made on lookup here,
 	// so the get-free dialog opens where a build without reward videos would open the item-pack store.)

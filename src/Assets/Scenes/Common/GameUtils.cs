@@ -485,16 +485,17 @@ public class GameUtils : MonoBehaviour {
 		Sequence repeatSequence = DOTween.Sequence();
 		
 		
-		repeatSequence.Append(obj.transform.DORotate(new Vector3(0,0,oriRotation-16),0.11f,RotateMode.LocalAxisAdd));
-		repeatSequence.Append(obj.transform.DORotate(new Vector3(0,0,oriRotation+16),0.11f,RotateMode.LocalAxisAdd));
+		repeatSequence.Append(obj.transform.DORotate(new Vector3(0,0,-16),0.11f,RotateMode.LocalAxisAdd));
+		repeatSequence.Append(obj.transform.DORotate(new Vector3(0,0,16),0.11f,RotateMode.LocalAxisAdd));
 		repeatSequence.SetLoops(4);//总共摆动2个摆
 		repeatSequence.SetEase(Ease.Linear);
 		
 		Sequence repeatSequence1 = DOTween.Sequence();
+		repeatSequence1.SetId(obj);
 		
-		repeatSequence1.Append(obj.transform.DORotate(new Vector3(0,0,oriRotation+8),0.11f,RotateMode.LocalAxisAdd));
+		repeatSequence1.Append(obj.transform.DORotate(new Vector3(0,0,8),0.11f,RotateMode.LocalAxisAdd));
 		repeatSequence1.Append(repeatSequence);
-		repeatSequence1.Append(obj.transform.DORotate(new Vector3(0,0,oriRotation-8),0.11f,RotateMode.LocalAxisAdd));
+		repeatSequence1.Append(obj.transform.DORotate(new Vector3(0,0,-8),0.11f,RotateMode.LocalAxisAdd));
 		repeatSequence1.SetEase(Ease.Linear);
 		
 		if(repeat)
@@ -879,7 +880,7 @@ public class GameUtils : MonoBehaviour {
 		UIWidget uiWidget = widget.GetComponent<UIWidget>();
 		UIPanel uiPanel = panel.GetComponent<UIPanel>();
 		
-		return ChangeUIPanel( uiWidget, uiPanel, true );
+		return ChangeUIPanel( widget, uiPanel, child );
 	}
 	
 	public static UIWidget ChangeUIPanel( UIWidget widget, UIPanel panel, bool child = true )
@@ -911,7 +912,16 @@ public class GameUtils : MonoBehaviour {
 		
 		UIWidget uiWidget = widget.GetComponent<UIWidget>();
 		
-		return ChangeUIPanel( uiWidget, panel, true );
+		if ( !uiWidget && child )
+		{
+			for ( int i = 0; i < widget.transform.childCount; ++i )
+			{
+				ChangeUIPanel( widget.transform.GetChild(i).gameObject, panel, child );
+			}
+			return null;
+		}
+		
+		return ChangeUIPanel( uiWidget, panel, child );
 	}
 
 	//演出通用按钮 --- 出
@@ -953,10 +963,17 @@ public class GameUtils : MonoBehaviour {
 		
 		btn.transform.DOKill(false);
 		
+		UISprite btnSprite = btn.GetComponent<UISprite>();
+		float oriAlpha = btnSprite != null ? btnSprite.alpha : 1f;
+		
 		Sequence showSequence = DOTween.Sequence();
 		showSequence.AppendInterval(delay);
 		showSequence.Append(DOTween.ToAlpha(()=>btn.GetComponent<UISprite>().color, x=>btn.GetComponent<UISprite>().color = x, 0f, 0.2f));
 		showSequence.AppendCallback(()=>{
+			if(btnSprite != null)
+				btnSprite.alpha = oriAlpha;
+			if(bc != null)
+				bc.enabled = true;
 			btn.SetActive(false);
 		});
 	}
@@ -1174,8 +1191,8 @@ public class GameUtils : MonoBehaviour {
 	    if (spriteData == null)
 	        return true;
 	    Vector3 localPosition = sprite.transform.InverseTransformPoint(worldPosition);
-		int widthRatio = sprite.width / spriteData.width;
-		int heightRatio = sprite.height / spriteData.height;
+		float widthRatio = (float)sprite.width / spriteData.width;
+		float heightRatio = (float)sprite.height / spriteData.height;
 	    // 是否在box范围内
 		if(localPosition.x >= sides[0].x + spriteData.paddingLeft * widthRatio && localPosition.x <= sides[2].x - spriteData.paddingRight * widthRatio && localPosition.y >= sides[3].y + spriteData.paddingBottom * heightRatio && localPosition.y <= sides[1].y - spriteData.paddingTop * heightRatio)
 		{
