@@ -302,7 +302,7 @@ public class HfUtils {
         int total = tex.width * tex.height;
         int transparent = 0;
         for (int i = 0; i < pixels.Length; i++) {
-            if (!pixels[i].a.Equals(0)) {
+            if (pixels[i].a.Equals(0)) {
                 transparent++;
             }
         }
