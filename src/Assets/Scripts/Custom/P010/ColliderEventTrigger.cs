@@ -5,16 +5,23 @@ public class ColliderEventTrigger : MonoBehaviour {
 
 	public string triggerName = "";
 	public bool IsInCollider { get; private set; }
+	int contactCount;
 
 	bool Matches (Collider other) {
 		return triggerName == "" || other.gameObject.name == triggerName;
 	}
 
 	void OnTriggerEnter (Collider other) {
-		if (Matches (other)) IsInCollider = true;
+		if (Matches (other)) {
+			contactCount++;
+			IsInCollider = true;
+		}
 	}
 
 	void OnTriggerExit (Collider other) {
-		if (Matches (other)) IsInCollider = false;
+		if (Matches (other)) {
+			contactCount--;
+			IsInCollider = contactCount > 0;
+		}
 	}
 }
