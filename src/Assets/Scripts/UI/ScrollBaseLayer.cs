@@ -675,7 +675,7 @@ public class ScrollBaseLayer : MonoBehaviour {
 					state = (eItemState)ik.getType;
 				}
 			}
-				refreshItem (key, m_allItems [i], state, ik.getTypeValue);
+				refreshItem (m_allItems [i].getUserString () + "_" + m_allItems [i].getUserTag (), m_allItems [i], state, ik.getTypeValue);
         }
     }
 
@@ -1000,7 +1000,8 @@ public class ScrollBaseLayer : MonoBehaviour {
 		}
 		int itemsCount = m_allItems.Count - m_oriIconCount;
 		if (itemsCount >= m_maxIconCount && m_maxIconCount > 0) {
-			int offset = m_allItems.Count - m_oriIconCount - 1;
+			int offset = m_allItems.Count - m_oriIconCount - 1 + tagOffset;
+			GameObject.Destroy (m_allItems [offset].gameObject);
 			m_allItems.RemoveAt (offset);
 			addItemByAtlas (subcategory, atlasName, spriteName,key);
 			return;
@@ -1053,6 +1054,7 @@ public class ScrollBaseLayer : MonoBehaviour {
 			int offset = list.Count - m_oriIconCount;
 			string key2 = list [offset].getItemKey ();
 			m_itemsState.Remove (key2);
+			GameObject.Destroy (list [offset].gameObject);
 			list.RemoveAt (offset);
 			addItemByPath2 (subcategory, spritePath2D, key2, ref list);
 			return;
@@ -1101,6 +1103,7 @@ public class ScrollBaseLayer : MonoBehaviour {
 			int offset = m_allItems.Count - m_oriIconCount;
 			string key2 = m_allItems [offset].getItemKey ();
 			m_itemsState.Remove (key2);
+			GameObject.Destroy (m_allItems [offset].gameObject);
 			m_allItems.RemoveAt (offset);
 			addItemByPath (subcategory,spritePath2D,key2);
 			return;
