@@ -287,7 +287,7 @@ public class Guestneed : PopupBoxBase
 			}
 		}
 
-		int selectIndex = realIndex;
+		int selectIndex = realIndex == -1 ? 0 : realIndex;
 		string category = ScrollCategoryConfig.Tem(iconkey).itemsIconDirectory;//icon目录
 		m_iconKey = iconkey+"_"+showIconWithState[selectIndex].index;
 
