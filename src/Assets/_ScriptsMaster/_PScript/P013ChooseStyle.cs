@@ -144,9 +144,9 @@ public class P013ChooseStyle : PBase
         {
             return;
         }
-        string key = "p013_final_" + _dic[int.Parse(saveGameObj.name) - 1].name;
+        string key = "p013_final_" + saveGameObj.name;
         Singleton<GameManager>.Instance.addKeyToRecipeList(key);
-        IsRightItem(_dic[int.Parse(saveGameObj.name) - 1],_dic[int.Parse(saveGameObj.name) - 1].name);
+        IsRightItem(_dic[int.Parse(saveGameObj.name) - 1],key);
         _choose02.transform.position = saveGameObj.transform.position;
         _choose02.GetComponent<ParticleSystem>().Play();
         myUtils.MySaveData("P013", int.Parse(saveGameObj.name));
