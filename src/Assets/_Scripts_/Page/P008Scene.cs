@@ -816,7 +816,7 @@ public class P008Scene : PBase
             var go = _currentBoard.FindGameObjectByNameInAllChildren(name);
             if (go)
             {
-                go.GetComponentInChildren<BoxCollider>().enabled = false;
+                go.GetComponentInChildren<BoxCollider>(true).enabled = false;
             }
         }
     }
@@ -828,7 +828,7 @@ public class P008Scene : PBase
             var go = _currentBoard.FindGameObjectByNameInAllChildren(name);
             if (go)
             {
-				go.GetComponentInChildren<BoxCollider>().enabled = true;
+				go.GetComponentInChildren<BoxCollider>(true).enabled = true;
             }
         }
     }
