@@ -70,7 +70,7 @@ public class P012Materials_02 : PBase
 			return;
 		}
 		item.GetComponent<BoxCollider>().enabled = false;
-		string key = "p012_waffle_" + saveGameObj.name;
+		string key = "p012_waffle_" + int.Parse(saveGameObj.name);
 		Singleton<GameManager>.Instance.addKeyToRecipeList(key);
 		_choose.transform.position = saveGameObj.transform.position;
 		_choose.GetComponent<ParticleSystem>().Play();
