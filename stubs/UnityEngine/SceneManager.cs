@@ -52,6 +52,7 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static event Action<Scene> sceneUnloaded;
+		public static event Action<Scene, Scene> activeSceneChanged;
 
 		/// <summary>The start registers what each scene holds: the builder makes the scene's root objects and their components.</summary>
 		public static void RegisterScene(string name, Action build) { s_Builders[name] = build; }
@@ -142,6 +143,7 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Loads a scene at once (the start loads the first scene this way, as the player does).</summary>
 		public static void LoadNow(string name, LoadSceneMode mode)
 		{
+			SceneData previous = s_Active;
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (SceneData s in s_Loaded.ToArray()) Unload(s);
@@ -159,6 +161,7 @@ namespace UnityEngine.SceneManagement
 				s_Building = null;
 			}
 			foreach (GameObject root in scene.roots.ToArray()) EngineLoop.RunPendingLifecycle(root);
+			if (mode == LoadSceneMode.Single && activeSceneChanged != null) activeSceneChanged(new Scene(previous), new Scene(scene));
 			if (sceneLoaded != null) sceneLoaded(new Scene(scene), mode);
 		}
 

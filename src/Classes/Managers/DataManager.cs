@@ -33,6 +33,7 @@ public class DataManager
 	{
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		SceneManager.sceneUnloaded += OnSceneUnloaded;
+		SceneManager.activeSceneChanged += OnActiveSceneChanged;
 		m_GlobleData = new Hashtable();
 		m_SceneDataDictionary = new Dictionary<object, Hashtable>();
 		m_UserDataDictionary = new Dictionary<object, Hashtable>();
@@ -54,6 +55,11 @@ public class DataManager
 				m_UserDataDictionary[scene.name] = new Hashtable();
 			}
 		}
+	}
+
+	private void OnActiveSceneChanged(Scene previous, Scene next)
+	{
+		OnSceneLoaded(next, LoadSceneMode.Single);
 	}
 
 	private void OnSceneUnloaded(Scene scene)
