@@ -75,6 +75,7 @@ public class LBPopupMenu : MonoBehaviour {
     GameObject AddButton(string spriteName, int depth, GameObject parent = null) {
 
         parent = parent == null ? gameObject : parent;
+        string buttonName = spriteName;
 
         if (spriteName == "moregame") {
             string _languageType = SettingReader.ScriptableObject.Language.ToString().ToLower();
@@ -84,6 +85,7 @@ public class LBPopupMenu : MonoBehaviour {
         }
 
 		GameObject buttonGo = WJNGUITools.AddButton(parent, ButtonAtlas, spriteName, depth, this,"OnButtonClick");
+        buttonGo.name = buttonName;
         if (ClickAnimation) {
 			Animation anim = buttonGo.AddComponent<Animation>();
 			anim.AddClip(ClickAnimation,"ClickAni");
