@@ -197,7 +197,7 @@ public class PopupBoxBase : MonoBehaviour
         }
 
         DG.Tweening.DOTween.Kill(mContent.transform);
-        mContent.transform.DOLocalMove(-Vector3.up * 220, 0.6f).SetRelative(true).SetEase(DG.Tweening.Ease.InOutSine);
+        mContent.transform.DOLocalMove(-Vector3.up * 220, 0.6f).SetRelative(true).SetEase(DG.Tweening.Ease.InOutSine).OnComplete(delegate() { mContent.transform.localPosition += Vector3.up * 220; });
         mContent.transform.DOLocalRotate(new Vector3(0, 0, -5), 0.3f).SetDelay(0.3f).SetEase(DG.Tweening.Ease.InOutSine).OnComplete(delegate() { if (callback != null) callback(); });
 
         DG.Tweening.DOTween.Kill(mContentWidget);
@@ -235,6 +235,9 @@ public class PopupBoxBase : MonoBehaviour
         }
 
         OnBeginShow();
+        GameUtils.setAllBoxcollidderEnable(this.gameObject, true);
+        if (mMask != null)
+            mMask.gameObject.SetActive(true);
         showcallback(delegate() { OnShowedOver(); if (onshowed != null) onshowed(); });
     }
 
