@@ -33,6 +33,18 @@ public class P006P007Tests
 		Assert.Empty(EngineLoop.Errors);
 	}
 
+	// Waiting after a balloon style is picked, the cheer sounds once every ten seconds, not ever more often.
+	[Fact]
+	public void CheerSoundRepeatsEveryTenSecondsWhileTheMachineWaits()
+	{
+		Game.Start();
+		Game.Do("wait 15", "tap play", "wait 10", "tap ball001panel", "wait 10");
+		Game.Do("tap ScrollItemUtil(Clone)", "wait 2", "tap next", "wait 8");
+		int before = Game.Output.Length;
+		Game.Do("tap ScrollItemUtil(Clone)", "wait 45");
+		Assert.Equal(5, Game.Output.Substring(before).Split("Sound: P006/001").Length - 1);
+	}
+
 	[Fact]
 	public void KitchenCleaningTrashFloorAshThenP007_2()
 	{

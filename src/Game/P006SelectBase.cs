@@ -498,7 +498,8 @@ public class P006SelectBase : PBase {
 		if (myUtils.P006CheerSound == 0 )
 		{
 			Common.PlaySoundEffect("P006:001");
-			InvokeRepeating("JudgeCheerSound",10f,10f);
+			if (!IsInvoking("JudgeCheerSound"))
+				InvokeRepeating("JudgeCheerSound",10f,10f);
 		}
 	}
 	protected bool StyleClicked(ZJScrollItem item, DragObject sender) {
@@ -656,6 +657,7 @@ public class P006SelectBase : PBase {
 		balloon_s.transform.position = sender.transform.position;
 		if (haveCollision)
 		{
+			haveCollision = false;
 			showCommonUIRating (3);			
 			Common.PlaySoundEffect ("P006:007");
 			_mabotton.GetComponent<BoxCollider>().enabled = false;

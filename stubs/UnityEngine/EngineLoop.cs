@@ -388,5 +388,10 @@ namespace UnityEngine
 		{
 			s_Invokes.RemoveAll(e => e.Owner == (object)owner && e.Method == method);
 		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			return s_Invokes.Exists(e => e.Owner == (object)owner && e.Method == method);
+		}
 	}
 }
