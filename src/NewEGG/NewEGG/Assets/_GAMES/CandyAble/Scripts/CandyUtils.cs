@@ -38,9 +38,16 @@ public class CandyUtils : MonoBehaviour
     {
         ParticleSystem prefEffect;
 
-        if (parent == null)
+        prefEffect = WJUtils.InstantiatePrefab(name).GetComponent<ParticleSystem>();
+
+        if (parent != null)
         {
-            prefEffect = WJUtils.InstantiatePrefab(name).GetComponent<ParticleSystem>();
+            prefEffect.transform.SetParent(parent.transform, false);
+        }
+
+        if (destroyDelay >= 0)
+        {
+            Destroy(prefEffect.gameObject, destroyDelay);
         }
 
         if (isSoundEffect)
@@ -49,7 +56,7 @@ public class CandyUtils : MonoBehaviour
             Common.PlaySoundEffect("Effect:" + sfxName);
         }
 
-        return null;
+        return prefEffect;
     }
 
      
