@@ -8,11 +8,11 @@ public class FingerMoveTip : TipActionBase
 
     private UISprite sp;
 
-    public bool useFixedTime;
+    public bool useFixedTime = false;
     [Tooltip("useFixedTime必须为false才能生效")]
-    public float moveSpeed;
+    public float moveSpeed = 0.9f;
 
-    public float alphaTime;
+    public float alphaTime = 0.2f;
 
     // Use this for initialization
     void Awake()
@@ -20,10 +20,6 @@ public class FingerMoveTip : TipActionBase
         sp = gameObject.GetComponent<UISprite>();
         sp.alpha = 0;
         gameObject.transform.position = startPos;
-
-        useFixedTime = false;
-        moveSpeed = 0.9f;
-        alphaTime = 0.2f;
     }
 
     protected override void MainAction()
