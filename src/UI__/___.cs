@@ -509,19 +509,19 @@ public class ScrollPositionControl : MonoBehaviour
             if (m_movement == UIScrollView.Movement.Horizontal)
             {
                 float moveHOri = m_scrollView.transform.localPosition.x;
-                if (m_scrollStartedPos < m_scrollPosMin)
-                    m_scrollStartedPos = m_scrollPosMin;
-                if (m_scrollStartedPos > m_scrollPosMax)
-                    m_scrollStartedPos = m_scrollPosMax;
+                if (m_scrollStartedPos < 0f)
+                    m_scrollStartedPos = 0f;
+                if (m_scrollStartedPos > 1f)
+                    m_scrollStartedPos = 1f;
 
                 if (m_firstLoad)
                 {
                     GameTool.SpringPanelBegin(m_scrollView.gameObject, GameTool.OnlySetVectorOne(0, m_scrollView.transform.localPosition, GameTool.PointType.x), m_scrollStartRollStrength, true);
                     return true;
                 }
-                if (moveHOri != m_scrollStartedPos)
+                if (m_scrollBar.value != m_scrollStartedPos)
                 {
-                    GameTool.SpringPanelBegin(m_scrollView.gameObject, GameTool.OnlySetVectorOne(m_scrollStartedPos, m_scrollView.transform.localPosition, GameTool.PointType.x), 1f, true);
+                    DOTween.To(() => m_scrollBar.value, x => m_scrollBar.value = x, m_scrollStartedPos, m_firstShowTime).SetId(m_scrollBar);
                     return true;
                 }
             }
