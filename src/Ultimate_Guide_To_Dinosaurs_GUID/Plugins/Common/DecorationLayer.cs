@@ -147,8 +147,10 @@ public class DecorationLayer  : MonoBehaviour
 				
 				if(m_addCallBack != null)
 				{
-					m_addCallBack(decoPosition, iconPath, iconName);
-					break;
+					if(m_addCallBack(pos, iconPath, iconName))
+					{
+						break;
+					}
 				}else if(m_MaskNode != null && GameUtils.IsUISpriteTransparentAtPoint(m_MaskNode.GetComponent<UISprite>(), pos) == false)
 				{
 					break;
@@ -261,16 +263,16 @@ public class DecorationLayer  : MonoBehaviour
 			return;
 		}
 
-		Vector3 tempPos = m_curDecoration.transform.position;
+		Vector3 tempPos = sender.gameObject.transform.position;
 
-		UISprite sprite = m_curDecoration.GetComponent<UISprite>();
+		UISprite sprite = sender.gameObject.GetComponent<UISprite>();
 		
 		bool remain = (m_addCallBack != null) ?
 							m_addCallBack(tempPos, sprite.atlas.name, sprite.spriteName) :
 							isAddDecorationEnable(tempPos);
 		if(remain)
 		{
-			if(Vector3.Distance(m_touchBeginPos, m_curDecoration.transform.localPosition) <= 30)
+			if(Vector3.Distance(m_touchBeginPos, sender.gameObject.transform.localPosition) <= 30)
 			{
 				AddRotateScaleBox(sprite.gameObject);
 			}
