@@ -112,6 +112,7 @@ namespace WelneVan
             int yy = (int)LocalPoint.y;
             yy = (int)(sprite.height - LocalPoint.y);
             Color pickedColor = tex.GetPixel((int)LocalPoint.x, yy);
+            UnityEngine.Object.Destroy(tex);
             Debug.Log("Point: " + LocalPoint + " color: " + pickedColor.ToString());
 
             if (pickedColor.a < 0.1)
