@@ -125,7 +125,7 @@ namespace WelneVan
             NGUITools.MarkParentAsChanged(sender.gameObject);
 
             sender.gameObject.SaveCurrentPosition();
-            sender.DOKill();
+            sender.transform.DOKill();
             sender.transform.DOMove(UICamera.mainCamera.ScreenToWorldPoint(UICamera.currentTouch.pos), 0.1f);
         }
 
