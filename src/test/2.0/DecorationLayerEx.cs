@@ -224,15 +224,17 @@ public class DecorationLayerEx:MonoBehaviour
                 bool isEnable;
                 if (m_addCallBack != null)
                 {
-                    m_addCallBack(decoPosition, iconPath, iconName);
-                    break;
+                    isEnable = m_addCallBack(newWorldPos, iconPath, iconName);
                 }
                 else
                 {
                     isEnable = isAddDecorationEnable(newWorldPos);
                 }
                 if (isEnable)
+                {
+                    decoPosition = GameTool.World2Location(_decolayer.gameObject, newWorldPos, false);
                     break;
+                }
             }
         }
         else
