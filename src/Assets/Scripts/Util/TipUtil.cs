@@ -59,7 +59,7 @@ namespace WelneVan {
 
             var fingerMoveTip = fingerMoveTipGameObject.GetComponent<FingerMoveTip>();
             fingerMoveTip.startDelay = delay;
-            fingerMoveTip.tipCount = (int)2;
+            fingerMoveTip.tipCount = 2;
             fingerMoveTip.restartDelay = interval;
             fingerMoveTip.repeatForver = true;
 
