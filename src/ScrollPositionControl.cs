@@ -508,7 +508,6 @@ public class ScrollPositionControl : MonoBehaviour
         {
             if (m_movement == UIScrollView.Movement.Horizontal)
             {
-                float moveHOri = m_scrollView.transform.localPosition.x;
                 if (m_scrollStartedPos < 0f)
                     m_scrollStartedPos = 0f;
                 if (m_scrollStartedPos > 1f)

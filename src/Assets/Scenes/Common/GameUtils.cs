@@ -480,8 +480,6 @@ public class GameUtils : MonoBehaviour {
 		DOTween.Kill(obj);
 		DataManagerShortcuts.SaveCurrentRotation(obj);
 		
-		float oriRotation = DataManagerShortcuts.GetSavedRotation(obj).z;
-		
 		Sequence repeatSequence = DOTween.Sequence();
 		
 		
@@ -877,7 +875,6 @@ public class GameUtils : MonoBehaviour {
 		if ( !widget || !panel )
 			return null;
 		
-		UIWidget uiWidget = widget.GetComponent<UIWidget>();
 		UIPanel uiPanel = panel.GetComponent<UIPanel>();
 		
 		return ChangeUIPanel( widget, uiPanel, child );
