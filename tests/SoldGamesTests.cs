@@ -3,6 +3,7 @@
 // lock, and the steps, typed as a player types them, run to the ending.
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -193,9 +194,10 @@ public class SoldGamesTests
 		Do("wait 5", "tap big006", "wait 4", "tap small002");
 		Until("p015_003");
 
-		// pour into the big mould, then into the small one
+		// pour into the big mould, then into the small one; the page moves on once
 		Do("wait 4", "drag spine_huhu big001", "wait 8", "drag spine_huhu small001");
 		Until("p015_004");
+		Assert.Single(Regex.Matches(Game.Output, "P015_3 goes to"));
 		Do("wait 3", "tap dish_panel", "wait 3", "tap oven_off");
 		Until("p015_005");
 

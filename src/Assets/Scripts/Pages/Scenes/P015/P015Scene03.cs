@@ -140,7 +140,7 @@ public class P015Scene03 : PBase {
 				Interaction.DelayExec(te.animation.duration*0.8f,delegate{
 					SoundUtil.StopSoundPlay("P015:010");
 				});
-				anim.state.Complete += delegate(TrackEntry entry) {
+				if (_isFirst) anim.state.Complete += delegate(TrackEntry entry) { // one handler serves both bowls
 					if (entry.animation.name == "aniPour") {
 						anim.Play ("aniIdle", false);
 						Interaction.PlayParticle ("finish04", null, GameObject.Find ("UI Root").FindGameObjectByNameInAllChildren ("particle_pos").transform.position);
