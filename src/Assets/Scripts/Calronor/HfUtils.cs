@@ -255,7 +255,7 @@ public class HfUtils {
         if (str != null && str != string.Empty) {
             str = Regex.Replace(str, @"[^\d.\d]", "");
             if (Regex.IsMatch(str, @"^[+-]?\d*[.]?\d*$")) {
-                int.TryParse(str, out number);
+                int.TryParse(str.Split('.')[0], out number);
             }
         }
         return number;
